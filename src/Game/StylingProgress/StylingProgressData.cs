@@ -1,0 +1,9 @@
+namespace Game.StylingProgress
+{
+	/// <summary>
+	/// Holds no data.
+	/// </summary>
+	public class StylingProgressData
+	{
+	}
+}

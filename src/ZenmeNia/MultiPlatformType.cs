@@ -1,0 +1,17 @@
+namespace ZenmeNia
+{
+    using UnityEngine;
+    using UnityEngine.Purchasing;
+    using Game;
+
+    /// <summary>
+    /// iOS (0) is what an unset field holds.
+    /// </summary>
+    public enum MultiPlatformType
+    {
+        iOS,
+        GooglePlay,
+        Amazon,
+    }
+
+}
