@@ -1,7 +1,6 @@
 namespace ZenmeNia
 {
     using UnityEngine;
-    using UnityEngine.Purchasing;
     using Game;
 
     /// <summary>

@@ -1,0 +1,10 @@
+// Stand-in for Unity's inspector and serialization attributes.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+}

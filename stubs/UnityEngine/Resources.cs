@@ -1,0 +1,84 @@
+// Stand-in for Unity's Resources: assets with a file under Resources/ load from it; any other asset is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        private static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+
+        internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(GameObject));
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            string key = type.FullName + ":" + path;
+            if (!s_Loaded.TryGetValue(key, out Object asset) || asset == null)
+            {
+                s_Loaded[key] = asset = Create(path, type);
+            }
+            return asset;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { isDone = true };
+        }
+
+        private static Object Create(string path, Type type)
+        {
+            string name = Path.GetFileName(path);
+            string file = FindFile(path);
+            if (file != null && type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
+            if (file != null && file.EndsWith(".json") && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {
+                Object data = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+                using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(file)))
+                {
+                    FieldInfo[] fields = Engine.SerializedFields(type).ToArray();
+                    foreach (JsonProperty property in json.RootElement.EnumerateObject())
+                    {
+                        FieldInfo field = fields.First(f => f.Name == property.Name);
+                        field.SetValue(data, property.Value.Deserialize(field.FieldType, s_Json));
+                    }
+                }
+                data.name = name;
+                return data;
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = new GameObject(name);
+                prefab.m_IsAsset = true;
+                prefab.m_PlaceholderDepth = 0;
+                return type == typeof(GameObject) ? prefab : prefab.AddComponent(type);
+            }
+            Object blank = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+            blank.name = name;
+            return blank;
+        }
+
+        private static string FindFile(string path)
+        {
+            string full = Path.Combine(Folder, path);
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            return Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for Unity UI's graphics (Text, Image): their values are kept; nothing is drawn.
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : MonoBehaviour
+    {
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField]
+        private string m_Text = string.Empty;
+
+        public string text
+        {
+            get { return m_Text; }
+            set { m_Text = value; }
+        }
+    }
+
+    public class Image : Graphic
+    {
+        [SerializeField]
+        private float m_FillAmount = 1f;
+
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
+    }
+}
