@@ -3,6 +3,14 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
     }
 
     public class Text : Graphic
