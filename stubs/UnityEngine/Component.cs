@@ -55,6 +55,8 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
+
+        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -190,7 +190,7 @@ namespace UnityEngine
         {
             Time.Advance(step);
             Input.BeginFrame();
-            while (s_Posted.Count > 0) s_Posted.Dequeue()();
+            for (int n = s_Posted.Count; n > 0; n--) s_Posted.Dequeue()();
             SceneManagement.SceneManager.ProcessPending();
             foreach (Behaviour b in s_Behaviours.ToArray())
             {

@@ -65,6 +65,18 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        /// <summary>A finger tap on the object, through the event system.</summary>
+        public static void Tap(GameObject target)
+        {
+            EventSystems.PointerInput.Tap(target);
+        }
+
+        /// <summary>A finger drag from one object to another, through the event system.</summary>
+        public static void Drag(GameObject source, GameObject target)
+        {
+            EventSystems.PointerInput.Drag(source, target);
+        }
+
         public static IEnumerable<GameObject> ActiveObjects => Engine.AllGameObjects().Where(g => g.activeInHierarchy);
     }
 }

@@ -81,6 +81,16 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => m_Children[index];
 
+        /// <summary>True for this transform and for anything below parent.</summary>
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.m_Parent)
+            {
+                if (t == parent) return true;
+            }
+            return false;
+        }
+
         public void SetAsLastSibling()
         {
             if (m_Parent == null) return;

@@ -6,6 +6,20 @@ namespace UnityEngine.UI
         [SerializeField]
         private Color m_Color = Color.white;
 
+        public bool raycastTarget = true;
+
+        public RectTransform rectTransform => transform as RectTransform;
+
+        /// <summary>The rectangle a UI transform covers on the screen, its world units taken as pixels.</summary>
+        internal static Rect ScreenRect(RectTransform rt)
+        {
+            if (rt == null) return new Rect();
+            Vector3 scale = rt.lossyScale;
+            Rect local = rt.rect;
+            Vector3 p = rt.position;
+            return new Rect(p.x + local.x * scale.x, p.y + local.y * scale.y, local.width * scale.x, local.height * scale.y);
+        }
+
         public virtual Color color
         {
             get { return m_Color; }

@@ -1,0 +1,15 @@
+namespace ZenmeNia
+{
+    using strange.extensions.injector.impl;
+
+    /// <summary>
+    /// The way to the shared bindings for code that is not injected itself.
+    /// </summary>
+    public static class TallenorRoot
+    {
+        public static T GetInstance<T>()
+        {
+            return (T)InjectionBinder.Instance.GetInstance(typeof(T));
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace ZenmeNia
+{
+    using strange.extensions.signal.impl;
+
+    /// <summary>A UI button was clicked.</summary>
+    public class TallenorUIButtonClickSignal : Signal<TallenorUINormalButton>
+    {
+    }
+
+    /// <summary>A popup closed; carries the path it was opened with.</summary>
+    public class TallenorPopupClosedSignal : Signal<string>
+    {
+    }
+
+    /// <summary>A scene has been entered and its transition has finished.</summary>
+    public class TallenorSceneLoadingFinishSignal : Signal
+    {
+    }
+}

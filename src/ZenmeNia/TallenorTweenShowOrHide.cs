@@ -1,0 +1,36 @@
+namespace ZenmeNia
+{
+    using System;
+    using UnityEngine;
+
+    /// <summary>
+    /// Shows or hides its object by scaling it in or out over showTime. It starts shown.
+    /// </summary>
+    public class TallenorTweenShowOrHide : MonoBehaviour
+    {
+        public float showTime = 0.3f;
+
+        public bool IsShowed { get; private set; } = true;
+
+        public bool IsHided => !IsShowed;
+
+        public void Show(Action endAction = null)
+        {
+            IsShowed = true;
+            gameObject.SetActive(true);
+            Tween(Vector3.one, LeanTweenType.easeOutBack, endAction);
+        }
+
+        public void Hide(Action endAction = null)
+        {
+            IsShowed = false;
+            Tween(Vector3.zero, LeanTweenType.easeInBack, endAction);
+        }
+
+        private void Tween(Vector3 scale, LeanTweenType ease, Action endAction)
+        {
+            LeanTween.cancel(gameObject);
+            LeanTween.scale(gameObject, scale, showTime).setEase(ease).setOnComplete(() => endAction?.Invoke());
+        }
+    }
+}
