@@ -12,3 +12,38 @@ namespace TabTale
         }
     }
 }
+
+namespace TabTale
+{
+    public class TapGestureSignal : Signal<TapGesture>
+    {
+    }
+
+    public class DragGestureSignal : Signal<DragGesture>
+    {
+    }
+
+    public class SwipeGestureSignal : Signal<SwipeGesture>
+    {
+    }
+
+    public class PinchGestureSignal : Signal<PinchGesture>
+    {
+    }
+
+    public class TwoFingerDragGestureSignal : Signal<DragGesture>
+    {
+    }
+
+    public class TwistGestureSignal : Signal<TwistGesture>
+    {
+    }
+
+    public class DownEventSignal : Signal<FingerDownEvent>
+    {
+    }
+
+    public class UpEventSignal : Signal<FingerUpEvent>
+    {
+    }
+}

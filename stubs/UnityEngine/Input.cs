@@ -15,6 +15,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
+        public static bool multiTouchEnabled { get; set; } = true;
+
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
 
         /// <summary>A key pressed by the host goes down in the next frame and up in the one after.</summary>

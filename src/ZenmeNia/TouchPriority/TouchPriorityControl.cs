@@ -59,7 +59,7 @@ namespace ZenmeNia.TouchPriority
         /// Adds touchType to the high-priority flags of every listed type, so each of them can find
         /// its blockers. A null array clears touchType's low list only.
         /// </summary>
-        public void SetTouchPriorities(PriorityTouchType touchType, PriorityTouchType[] lowPriorityTouchTypes)
+        public void SetTouchPriorities(PriorityTouchType touchType, params PriorityTouchType[] lowPriorityTouchTypes)
         {
             TouchPriorityConfigData data = GetOrAddPriorityConfigData(touchType);
             data.LowPriorityTouchTypes = lowPriorityTouchTypes;
