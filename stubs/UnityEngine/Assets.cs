@@ -28,6 +28,11 @@ namespace UnityEngine
             this.text = text;
         }
 
+        /// <summary>A blank placeholder: empty text.</summary>
+        private TextAsset() : this(string.Empty)
+        {
+        }
+
         public string text { get; }
     }
 

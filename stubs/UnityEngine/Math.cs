@@ -77,6 +77,8 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
+        public float sqrMagnitude => x * x + y * y + z * z;
+
         public Vector3 normalized => magnitude > 1E-05f ? this / magnitude : zero;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -311,6 +313,20 @@ namespace UnityEngine
         public Vector2 size => new Vector2(width, height);
 
         public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+    }
+
+    /// <summary>An axis-aligned box.</summary>
+    public struct Bounds
+    {
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 center { get; set; }
+
+        public Vector3 size { get; set; }
     }
 
     public static class Mathf

@@ -128,6 +128,12 @@ namespace UnityEngine
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
 
+        /// <summary>A direction and length turned and scaled into world space, as the position does not apply.</summary>
+        public Vector3 TransformVector(Vector3 vector)
+        {
+            return TransformPoint(vector) - TransformPoint(Vector3.zero);
+        }
+
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 local = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);

@@ -28,7 +28,21 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         [SerializeField]
+        private Sprite m_Sprite;
+        [SerializeField]
         private float m_FillAmount = 1f;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        /// <summary>Sizes the image's RectTransform to its sprite's pixel size.</summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite != null && transform is RectTransform rectTransform) rectTransform.sizeDelta = m_Sprite.rect.size;
+        }
 
         public float fillAmount
         {
