@@ -17,3 +17,13 @@ namespace ZenmeNia
     {
     }
 }
+
+namespace ZenmeNia
+{
+    using strange.extensions.signal.impl;
+
+    /// <summary>What the player owns in the store has changed.</summary>
+    public class TallenorStoreUpdateStateSignal : Signal
+    {
+    }
+}
