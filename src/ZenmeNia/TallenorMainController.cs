@@ -94,6 +94,32 @@ namespace ZenmeNia
             TallenorRoot.GetInstance<TallenorSceneLoadingFinishSignal>().Dispatch();
         }
 
+        /// <summary>The store, with storeID's product first (all products for None).</summary>
+        public void ShowMainStorePopup(Vector3 position, TallenorStoreID storeID = TallenorStoreID.None)
+        {
+            TallenorStorePopup popup = ShowPopup<TallenorStorePopup>(TallenorPopupKeys.MainStore);
+            popup.OpenPosition = position;
+            if (storeID != TallenorStoreID.None)
+            {
+                popup.Products.Add(storeID);
+            }
+            foreach (TallenorStoreID product in TallenorRoot.GetInstance<StoreConfigData>().StoreIds)
+            {
+                if (product != storeID)
+                {
+                    popup.Products.Add(product);
+                }
+            }
+        }
+
+        /// <summary>A store with only the product that unlocks an item.</summary>
+        public void ShowMiniStorePopup(TallenorStoreID storeProductId, TallenorMiniStoreOpenType openType)
+        {
+            TallenorStorePopup popup = ShowPopup<TallenorStorePopup>(TallenorPopupKeys.MiniStore);
+            popup.Products.Add(storeProductId);
+            popup.OpenType = openType;
+        }
+
         public static TallenorGenericPopupBase ShowPopup(string path, IModalMaskType maskType = IModalMaskType.Masked, TallenorAudioID audioID = TallenorAudioID.None)
         {
             return ShowPopup<TallenorGenericPopupBase>(path, maskType, audioID);

@@ -27,3 +27,13 @@ namespace ZenmeNia
     {
     }
 }
+
+namespace ZenmeNia
+{
+    using strange.extensions.signal.impl;
+
+    /// <summary>Reward-video unlocks have changed, so lockable items look again.</summary>
+    public class UpdateRvStatusSignal : Signal
+    {
+    }
+}

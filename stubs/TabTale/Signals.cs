@@ -47,3 +47,11 @@ namespace TabTale
     {
     }
 }
+
+namespace TabTale
+{
+    /// <summary>Stand-in for the SDK's command that asks for a local notification: notifications are a plain stand-in, nothing is scheduled.</summary>
+    public class RequestGeneralLocalNotificationCommand
+    {
+    }
+}

@@ -13,7 +13,7 @@ namespace TabTale
     }
 
     /// <summary>
-    /// Loads its state when bound and first injected (Init), from the file named after the state,
+    /// Loads its state once bound and first injected (Init), from the file named after the state,
     /// or starts from new data; Save writes it back.
     /// </summary>
     public class StateModel<T> where T : class, IStateData, new()
@@ -22,6 +22,7 @@ namespace TabTale
 
         private static string FilePath(T data) => Path.Combine(Application.persistentDataPath, data.GetStateName() + ".json");
 
+        [PostConstruct]
         public virtual void Init()
         {
             _data = new T();

@@ -56,6 +56,10 @@ namespace UnityEngine
                 if (!(transform is RectTransform) && type == typeof(RectTransform)) ReplaceTransform(new RectTransform());
                 return transform;
             }
+            if ((typeof(UI.Graphic).IsAssignableFrom(type) || type == typeof(Canvas)) && !(transform is RectTransform))
+            {
+                ReplaceTransform(new RectTransform());
+            }
             Component component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             Engine.FillPlaceholders(component, m_PlaceholderDepth);

@@ -41,6 +41,16 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type
+        {
+            Simple,
+            Sliced,
+            Tiled,
+            Filled,
+        }
+
+        public Type type;
+
         [SerializeField]
         private Sprite m_Sprite;
         [SerializeField]
