@@ -1,6 +1,5 @@
 using ZenmeNia;
 using Game;
-using strange.extensions.mediation.impl;
 using TabTale;
 using UnityEngine;
 using UnityEngine.UI;

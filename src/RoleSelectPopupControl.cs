@@ -6,7 +6,6 @@ using Game;
 using Game.Makeup;
 using Game.Map.Avatar;
 using Game.Role;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

@@ -1,7 +1,6 @@
 using ZenmeNia;
 using Game;
 using Game.Role;
-using strange.extensions.mediation.impl;
 using TabTale;
 using UnityEngine;
 

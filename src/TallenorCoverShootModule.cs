@@ -1,6 +1,4 @@
-using strange.extensions.injector.api;
 using ZenmeNia;
-using strange.extensions.command.api;
 
 /// <summary>
 /// Each Bind has a matching Unbind; add or remove them in pairs.

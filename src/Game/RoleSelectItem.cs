@@ -1,6 +1,5 @@
 using ZenmeNia;
 using Game;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenmeNia;
-using strange.extensions.context.api;
 using Game.StylingProgress;
 using TabTale;
 using Game.Misc;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ZenmeNia;
-using strange.extensions.context.api;
 
 namespace Game.Makeup
 {

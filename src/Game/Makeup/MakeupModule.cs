@@ -1,12 +1,10 @@
 using UnityEngine;
-using strange.extensions.command.impl;
 using ZenmeNia;
 using System;
 using Game.StylingProgress;
 using Game.Misc;
 using Game.GLD;
 using Game.Chibies.Events;
-using strange.extensions.mediation.impl;
 using Game.Map.Styling;
 using Game.StylingScene;
 

@@ -1,7 +1,6 @@
 using System;
 using ZenmeNia;
 using Game.Role;
-using strange.extensions.mediation.impl;
 using TabTale;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using Game.GLD;
 using Game.Map.Avatar;
 using Game.Role;
 using Game.Snapshot;
-using strange.extensions.mediation.impl;
 using TabTale;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using strange.extensions.injector;
 using ZenmeNia;
 
 namespace Game.StylingProgress
