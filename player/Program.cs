@@ -1,18 +1,24 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using ZenmeNia;
 
 namespace Player
 {
     /// <summary>
     /// The start: plays the engine's part. It loads scene 0, runs the game on game time, and then
-    /// reads typed lines, each followed by one second of game time; end of input quits.
+    /// reads typed lines, each followed by one second of game time; end of input quits. Debug
+    /// output, scene changes and popups are printed.
     /// </summary>
     public static class Program
     {
         /// <summary>Game time run after loading scene 0, before the first typed line.</summary>
         public const float BootSeconds = 3f;
+
+        private static readonly HashSet<TallenorGenericPopupBase> s_Popups = new HashSet<TallenorGenericPopupBase>();
 
         public static void Main()
         {
@@ -35,6 +41,9 @@ namespace Player
                 Directory.CreateDirectory(Path.GetDirectoryName(DeviceSettings.MainExpansionFile));
                 File.WriteAllBytes(DeviceSettings.MainExpansionFile, new byte[0]);
             }
+            s_Popups.Clear();
+            Host.FrameEnded -= ReportPopups;
+            Host.FrameEnded += ReportPopups;
             SceneTable.Register();
             SceneManager.LoadScene(0);
         }
@@ -46,20 +55,47 @@ namespace Player
             if (words.Length == 0) return;
             switch (words[0])
             {
+                case "tap" when words.Length == 2 && Find(words[1]) != null:
+                    Host.Tap(Find(words[1]));
+                    break;
+                case "drag" when words.Length == 3 && Find(words[1]) != null && Find(words[2]) != null:
+                    Host.Drag(Find(words[1]), Find(words[2]));
+                    break;
                 case "back":
                     Host.PressKey(KeyCode.Escape);
                     break;
-                case "wait":
+                case "wait" when words.Length == 2:
                     Host.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "quit":
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("unknown command: " + line);
+                    Host.Output("cannot do: " + line);
                     return;
             }
             Host.Run(1f);
+        }
+
+        /// <summary>An active object by name, or a button by its key or button id.</summary>
+        private static GameObject Find(string name)
+        {
+            return Host.ActiveObjects.FirstOrDefault(go => go.name == name)
+                ?? Host.ActiveObjects.Select(go => go.GetComponent<TallenorUINormalButton>())
+                    .FirstOrDefault(button => button != null && (button.ButtonKey == name || button.ButtonID.ToString() == name))?.gameObject;
+        }
+
+        private static void ReportPopups()
+        {
+            foreach (TallenorGenericPopupBase popup in Host.ActiveObjects.Select(go => go.GetComponent<TallenorGenericPopupBase>()).Where(p => p != null))
+            {
+                if (s_Popups.Add(popup)) Host.Output("[popup] " + popup.PopupKey + " opened");
+            }
+            foreach (TallenorGenericPopupBase popup in s_Popups.Where(p => p == null).ToArray())
+            {
+                Host.Output("[popup] " + popup.PopupKey + " closed");
+                s_Popups.Remove(popup);
+            }
         }
     }
 }

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Game.GLD;
 using UnityEngine;
 using Xunit;
+using ZenmeNia;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,12 +16,24 @@ namespace Game.Tests
     {
         public static readonly List<string> Log = new List<string>();
 
-        public static void Boot(bool expansionFileInstalled = true)
+        public static void Boot(bool expansionFileInstalled = true, string dataFolder = null)
         {
-            Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GAME_DATA", dataFolder ?? NewDataFolder());
             Log.Clear();
             Host.Output = Log.Add;
+            TallenorGlobalData.m_GamePlayIsStarted = false;
             Player.Program.Boot(expansionFileInstalled);
+        }
+
+        public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+        /// <summary>Boots to the cover page and lets its loading bar finish; the intro step done first when asked.</summary>
+        public static void BootToCoverPage(bool introDone = true, string dataFolder = null)
+        {
+            Boot(dataFolder: dataFolder);
+            while (!SceneLoaded(1, "CoverPage")) Host.Frame();
+            if (introDone) TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Intro);
+            Host.Run(2f);
         }
 
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);

@@ -4,11 +4,13 @@ namespace ZenmeNia
     using System.Collections.Generic;
     using System.Linq;
     using Game;
+    using Game.Common;
+    using Game.GLD;
     using TabTale;
 
     /// <summary>
     /// The start module, on the main controller: it binds once per run what every scene's views
-    /// inject, and names the scene each scene id enters.
+    /// inject, starts the saved progress, and names the scene each scene id enters.
     /// </summary>
     public class TallenorStartModule : TallenorSceneModuleBase
     {
@@ -22,7 +24,17 @@ namespace ZenmeNia
             Bind<TallenorUIButtonClickSignal>();
             Bind<TallenorPopupClosedSignal>();
             Bind<TallenorSceneLoadingFinishSignal>();
+            Bind<TallenorStoreUpdateStateSignal>();
+            Bind<UpdateRvStatusSignal>();
             Bind<PsdkSessionStartSignal>();
+            Bind<TapGestureSignal>();
+            Bind<DragGestureSignal>();
+            Bind<SwipeGestureSignal>();
+            Bind<PinchGestureSignal>();
+            Bind<TwoFingerDragGestureSignal>();
+            Bind<TwistGestureSignal>();
+            Bind<DownEventSignal>();
+            Bind<UpEventSignal>();
         }
 
         protected override void InitDatas()
@@ -31,6 +43,23 @@ namespace ZenmeNia
             GameAudioData audioData = new GameAudioData();
             TallenorAudio.Init(audioData);
             BindValue(audioData);
+            StoreConfigData storeConfigData = StoreConfigData.Load();
+            BindValue(storeConfigData);
+            BindValue<ITallenorStoreConfigData>(storeConfigData);
+            Bind<TallenorStoreControl>();
+            Bind<TallenorDressStateModel>();
+            Bind<GroupItemStateModel>();
+            Bind<TallenorGlobalRecordModel>();
+            Bind<TallenorRoleControl>();
+            BindValue<IModalityManager>(new ModalityManager());
+            Bind<GameGlobalData>();
+            BindValue<TallenorGlobalData>(TallenorRoot.GetInstance<GameGlobalData>());
+        }
+
+        protected override void InitSubModules()
+        {
+            base.InitSubModules();
+            BindSubModule<GLDModule>();
         }
 
         protected override void InitObjects()
@@ -39,6 +68,7 @@ namespace ZenmeNia
             BackButtonService backButtonService = gameObject.AddComponent<BackButtonService>();
             BindValue(backButtonService);
             BindValue<IBackButtonService>(backButtonService);
+            TallenorRoot.GetInstance<GLDControl>().Startup();
         }
     }
 }

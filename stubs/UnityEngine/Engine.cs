@@ -26,7 +26,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray()) go.m_Destroyed = true;
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

@@ -43,9 +43,13 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>Runs after each frame, for the host to look at the game.</summary>
+        public static event Action FrameEnded;
+
         public static void Frame()
         {
             Engine.Frame(FrameTime);
+            FrameEnded?.Invoke();
         }
 
         /// <summary>Runs frames for the given game time, or until the game quits.</summary>
