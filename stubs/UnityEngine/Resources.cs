@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: assets with a file under Resources/ load from it; any other asset is a blank placeholder.
+// Stand-in for Unity's Resources: assets with a file under Resources/ load from it (a prefab's file lists its components); any other asset is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,11 +66,24 @@ namespace UnityEngine
                 GameObject prefab = new GameObject(name);
                 prefab.m_IsAsset = true;
                 prefab.m_PlaceholderDepth = 0;
-                return type == typeof(GameObject) ? prefab : prefab.AddComponent(type);
+                if (file != null)
+                {
+                    foreach (string component in JsonSerializer.Deserialize<PrefabDescription>(File.ReadAllText(file), s_Json).components)
+                    {
+                        prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component)).First(t => t != null));
+                    }
+                }
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
             }
             Object blank = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
             blank.name = name;
             return blank;
+        }
+
+        /// <summary>A prefab's file under Resources lists the components of its root, by full type name.</summary>
+        private sealed class PrefabDescription
+        {
+            public string[] components = new string[0];
         }
 
         private static string FindFile(string path)
