@@ -32,6 +32,8 @@ namespace ZenmeNia
 
         public static Canvas Canvas_UI => Instance.m_CanvasUI;
 
+        public static TallenorPluginManager PluginManager { get; } = new TallenorPluginManager();
+
         public static bool isPopupShowing => Canvas_UI.GetComponentsInChildren<TallenorGenericPopupBase>().Length > 0;
 
         /// <summary>While false no touch reaches the game.</summary>
