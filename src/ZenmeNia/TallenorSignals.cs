@@ -7,6 +7,11 @@ namespace ZenmeNia
     {
     }
 
+    /// <summary>Acts as a click on the named button, for flows that go on without a tap.</summary>
+    public class TallenorUIButtonTriggerClickSignal : Signal<TallenorUIButtonIDProperty>
+    {
+    }
+
     /// <summary>A popup closed; carries the path it was opened with.</summary>
     public class TallenorPopupClosedSignal : Signal<string>
     {

@@ -22,6 +22,7 @@ namespace ZenmeNia
         {
             base.InitSignals();
             Bind<TallenorUIButtonClickSignal>();
+            Bind<TallenorUIButtonTriggerClickSignal>();
             Bind<TallenorPopupClosedSignal>();
             Bind<TallenorSceneLoadingFinishSignal>();
             Bind<TallenorStoreUpdateStateSignal>();

@@ -5,6 +5,7 @@ namespace ZenmeNia
     using TabTale;
     using UnityEngine;
     using UnityEngine.EventSystems;
+    using UnityEngine.UI;
 
     /// <summary>
     /// A value of a button that can be switched off, such as the press scale.
@@ -43,6 +44,9 @@ namespace ZenmeNia
         /// <summary>The button's object name.</summary>
         public string ButtonKey => gameObject.name;
 
+        /// <summary>The image on the button's own object.</summary>
+        public Image MainImage => GetComponent<Image>();
+
         protected virtual void OnButtonPress(bool press)
         {
             if (pressScale.Used)
@@ -58,7 +62,7 @@ namespace ZenmeNia
             OnClickEvent?.Invoke(this);
         }
 
-        public void OnPointerDown(PointerEventData eventData)
+        public virtual void OnPointerDown(PointerEventData eventData)
         {
             OnButtonPress(true);
         }
@@ -68,7 +72,7 @@ namespace ZenmeNia
             OnButtonPress(false);
         }
 
-        public void OnPointerClick(PointerEventData eventData)
+        public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (handleClick)
             {

@@ -56,7 +56,7 @@ namespace UnityEngine
                 if (!(transform is RectTransform) && type == typeof(RectTransform)) ReplaceTransform(new RectTransform());
                 return transform;
             }
-            if ((typeof(UI.Graphic).IsAssignableFrom(type) || type == typeof(Canvas)) && !(transform is RectTransform))
+            if ((typeof(UI.Graphic).IsAssignableFrom(type) || type == typeof(Canvas) || type == typeof(UI.ScrollRect) || type == typeof(UI.GridLayoutGroup)) && !(transform is RectTransform))
             {
                 ReplaceTransform(new RectTransform());
             }
