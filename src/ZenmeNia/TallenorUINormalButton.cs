@@ -28,7 +28,7 @@ namespace ZenmeNia
         [SerializeField] private TallenorAudioID m_ClickAudioID = TallenorAudioID.Button_Click_01;
         [SerializeField] protected TallenorUIButtonProperty<float> pressScale = new TallenorUIButtonProperty<float> { Value = 0.9f };
 
-        protected bool handleClick = true;
+        public bool handleClick = true;
 
         public event Action<TallenorUINormalButton> OnClickEvent;
 
