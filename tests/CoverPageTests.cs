@@ -65,7 +65,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APopupOpenedByPathClosesWithItsCloseButtonAndReportsItsPath()
+        public void TheStoreButtonOpensTheStoreWhereABuyStaysUnpaidAndCloseReportsItsPath()
         {
             Play.BootToCoverPage();
             string closed = null;
@@ -73,6 +73,8 @@ namespace Game.Tests
             Player.Program.Execute("tap CoverPage_Store");
             Assert.Contains("[popup] " + TallenorPopupKeys.MainStore + " opened", Play.Log);
             Assert.True(TallenorMainController.isPopupShowing);
+            Player.Program.Execute("tap Buy_FullVersion");
+            Assert.False(TallenorRoot.GetInstance<TallenorStoreControl>().IsPurchased(TallenorStoreID.FullVersion));
 
             Player.Program.Execute("tap Close");
             Assert.Equal(TallenorPopupKeys.MainStore, closed);

@@ -23,6 +23,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterFifteenLevelsTheNextSeasonStartsAtLevelOne()
+        {
+            Play.BootToCoverPage();
+            GLDLevelUnit levels = TallenorRoot.GetInstance<GLDControl>().LevelUnit;
+            for (int i = 1; i < 15; i++) levels.LevelUp();
+            Assert.Equal((15, 1), (levels.CurrLevel, levels.CurrSeason));
+            levels.LevelUp();
+            Assert.Equal((1, 2), (levels.CurrLevel, levels.CurrSeason));
+        }
+
+        [Fact]
         public void ATimerReachingItsTargetIsReportedOnce()
         {
             Play.BootToCoverPage();
