@@ -42,8 +42,6 @@ namespace strange.extensions.injector.impl
 
         public static InjectionBinder Instance => s_Instance ?? (s_Instance = new InjectionBinder());
 
-        public bool HasBinding(Type type) => m_Bindings.ContainsKey(type);
-
         public void Bind(Type type)
         {
             object instance = null;

@@ -9,10 +9,6 @@ namespace UnityEngine
         [SerializeField]
         private float m_FieldOfView = 60f;
         [SerializeField]
-        private bool m_Orthographic;
-        [SerializeField]
-        private float m_OrthographicSize = 5f;
-        [SerializeField]
         private float m_NearClipPlane = 0.3f;
         [SerializeField]
         private float m_FarClipPlane = 1000f;
@@ -33,19 +29,6 @@ namespace UnityEngine
         {
             get { return m_FieldOfView; }
             set { m_FieldOfView = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
-
-        /// <summary>Half the view's height in world units, when orthographic.</summary>
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
         }
 
         public float nearClipPlane
@@ -76,10 +59,10 @@ namespace UnityEngine
 
         public float aspect => pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height;
 
-        /// <summary>Half the view's size at one unit in front of the camera (perspective) or anywhere (orthographic).</summary>
+        /// <summary>Half the view's size at the given distance in front of the camera.</summary>
         private Vector2 HalfExtent(float depth)
         {
-            float halfHeight = m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
+            float halfHeight = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
             return new Vector2(halfHeight * aspect, halfHeight);
         }
 
@@ -108,8 +91,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-            Vector3 direction = m_Orthographic ? transform.forward : origin - transform.position;
-            return new Ray(origin, direction);
+            return new Ray(origin, origin - transform.position);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 3D physics queries: rays against box and sphere colliders on active objects, filtered by layer.
+// Stand-in for Unity's 3D physics queries: rays against the colliders on active objects, filtered by layer.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -51,20 +51,6 @@ namespace UnityEngine
         /// <summary>The world-space box around the collider.</summary>
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
-        /// <summary>The world-space box around the given local-space corners.</summary>
-        internal Bounds WorldBounds(Vector3 localMin, Vector3 localMax)
-        {
-            Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = new Vector3((i & 1) == 0 ? localMin.x : localMax.x, (i & 2) == 0 ? localMin.y : localMax.y, (i & 4) == 0 ? localMin.z : localMax.z);
-                Vector3 p = transform.TransformPoint(corner);
-                min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
-                max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
-            }
-            return new Bounds((min + max) * 0.5f, max - min);
-        }
-
         /// <summary>Distance along the ray to where it enters the collider, or false when it misses.</summary>
         internal bool Raycast(Ray ray, out float distance)
         {
@@ -82,88 +68,6 @@ namespace UnityEngine
         {
             t = 0f;
             return false;
-        }
-    }
-
-    public class BoxCollider : Collider
-    {
-        [SerializeField]
-        private Vector3 m_Center;
-        [SerializeField]
-        private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
-
-        public override Bounds bounds => WorldBounds(m_Center - m_Size * 0.5f, m_Center + m_Size * 0.5f);
-
-        internal override bool LocalRaycast(Vector3 origin, Vector3 direction, out float t)
-        {
-            float near = 0f, far = float.MaxValue;
-            float[] o = { origin.x - m_Center.x, origin.y - m_Center.y, origin.z - m_Center.z };
-            float[] d = { direction.x, direction.y, direction.z };
-            float[] h = { Mathf.Abs(m_Size.x) * 0.5f, Mathf.Abs(m_Size.y) * 0.5f, Mathf.Abs(m_Size.z) * 0.5f };
-            t = 0f;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Mathf.Abs(d[i]) < 1E-08f)
-                {
-                    if (o[i] < -h[i] || o[i] > h[i]) return false;
-                    continue;
-                }
-                float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
-                near = Mathf.Max(near, Mathf.Min(t1, t2));
-                far = Mathf.Min(far, Mathf.Max(t1, t2));
-                if (near > far) return false;
-            }
-            t = near;
-            return true;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        [SerializeField]
-        private Vector3 m_Center;
-        [SerializeField]
-        private float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        /// <summary>The box around the local sphere, so a rotated one is a little larger than in Unity.</summary>
-        public override Bounds bounds => WorldBounds(m_Center - Vector3.one * m_Radius, m_Center + Vector3.one * m_Radius);
-
-        internal override bool LocalRaycast(Vector3 origin, Vector3 direction, out float t)
-        {
-            Vector3 o = origin - m_Center;
-            float a = Vector3.Dot(direction, direction), b = 2f * Vector3.Dot(o, direction), c = Vector3.Dot(o, o) - m_Radius * m_Radius;
-            float disc = b * b - 4f * a * c;
-            t = 0f;
-            if (a < 1E-12f || disc < 0f) return false;
-            float root = Mathf.Sqrt(disc);
-            float t1 = (-b - root) / (2f * a), t2 = (-b + root) / (2f * a);
-            if (t2 < 0f) return false;
-            t = t1 >= 0f ? t1 : 0f;
-            return true;
         }
     }
 

@@ -50,8 +50,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 pressPosition { get; set; }
 
-        public int pointerId { get; set; }
-
         public void Reset()
         {
             position = delta = pressPosition = Vector2.zero;
