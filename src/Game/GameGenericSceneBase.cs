@@ -1,5 +1,4 @@
 using Game.GLD;
-using TabTale;
 using UnityEngine;
 using ZenmeNia;
 
@@ -7,10 +6,10 @@ namespace Game
 {
     /// <summary>
     /// Base of the scene managers. It hears the scene's button clicks, the end of the scene's
-    /// loading, and the back button while it is the newest listener; back leaves the scene: the
-    /// cover page quits, the map goes back to the cover page, any other scene to the map.
+    /// loading, and, as a back view, the back button; back leaves the scene: the cover page quits,
+    /// the map goes back to the cover page, any other scene to the map.
     /// </summary>
-    public class GameGenericSceneBase : GameView, IBackButtonListener
+    public class GameGenericSceneBase : GameBackView
     {
         [Inject]
         public GLDControl gldControl { get; set; }
@@ -27,20 +26,15 @@ namespace Game
         [Inject]
         public TallenorSceneLoadingFinishSignal SceneLoadingFinishSignal { get; set; }
 
-        [Inject]
-        public IBackButtonService BackButtonService { get; set; }
-
         protected override void AddListeners()
         {
             base.AddListeners();
             ButtonClickSignal.AddListener(OnButtonClick);
             SceneLoadingFinishSignal.AddListener(OnLoadingFinished);
-            BackButtonService.AddListener(this);
         }
 
         protected override void RemoveListeners()
         {
-            BackButtonService.RemoveListener(this);
             SceneLoadingFinishSignal.RemoveListener(OnLoadingFinished);
             ButtonClickSignal.RemoveListener(OnButtonClick);
             base.RemoveListeners();
@@ -71,26 +65,7 @@ namespace Game
         {
         }
 
-        public bool HandleBackButtonPress()
-        {
-            return OnBackButtonPress();
-        }
-
-        /// <summary>
-        /// True when the press is used up. While touch is disabled the press is used up without
-        /// acting.
-        /// </summary>
-        protected virtual bool OnBackButtonPress()
-        {
-            if (!TallenorMainController.Instance.TouchEnable)
-            {
-                return true;
-            }
-            OnBackButtonClick();
-            return true;
-        }
-
-        protected virtual void OnBackButtonClick()
+        protected override void OnBackButtonClick()
         {
             switch (gameGlobalData.CurSceneID)
             {
