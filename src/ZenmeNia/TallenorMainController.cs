@@ -114,12 +114,11 @@ namespace ZenmeNia
             }
         }
 
-        /// <summary>A store with only the product that unlocks an item.</summary>
+        /// <summary>A store with only the product that unlocks an item; it looks the same however it was opened.</summary>
         public void ShowMiniStorePopup(TallenorStoreID storeProductId, TallenorMiniStoreOpenType openType)
         {
             TallenorStorePopup popup = ShowPopup<TallenorStorePopup>(TallenorPopupKeys.MiniStore);
             popup.Products.Add(storeProductId);
-            popup.OpenType = openType;
         }
 
         public static TallenorGenericPopupBase ShowPopup(string path, IModalMaskType maskType = IModalMaskType.Masked, TallenorAudioID audioID = TallenorAudioID.None)

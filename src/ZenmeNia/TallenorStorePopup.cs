@@ -26,8 +26,6 @@ namespace ZenmeNia
 
         public Vector3 OpenPosition { get; set; }
 
-        public TallenorMiniStoreOpenType OpenType { get; set; }
-
         protected override void Init()
         {
             base.Init();

@@ -3,16 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
     public static class Resources
     {
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
-        private static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 
         internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -49,15 +45,7 @@ namespace UnityEngine
             if (file != null && file.EndsWith(".json") && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
             {
                 Object data = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
-                using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(file)))
-                {
-                    FieldInfo[] fields = Engine.SerializedFields(type).ToArray();
-                    foreach (JsonProperty property in json.RootElement.EnumerateObject())
-                    {
-                        FieldInfo field = fields.First(f => f.Name == property.Name);
-                        field.SetValue(data, property.Value.Deserialize(field.FieldType, s_Json));
-                    }
-                }
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), data);
                 data.name = name;
                 return data;
             }
@@ -68,7 +56,7 @@ namespace UnityEngine
                 prefab.m_PlaceholderDepth = 0;
                 if (file != null)
                 {
-                    foreach (string component in JsonSerializer.Deserialize<PrefabDescription>(File.ReadAllText(file), s_Json).components)
+                    foreach (string component in JsonUtility.FromJson<PrefabDescription>(File.ReadAllText(file)).components)
                     {
                         prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component)).First(t => t != null));
                     }

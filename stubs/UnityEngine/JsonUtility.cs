@@ -1,0 +1,71 @@
+// Stand-in for Unity's JsonUtility: JSON read into what Unity serializes, public and [SerializeField] fields, not [NonSerialized] ones.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+
+namespace UnityEngine
+{
+    /// <summary>Enums may be names or numbers; fields the JSON leaves out keep their defaults; comments are allowed.</summary>
+    public static class JsonUtility
+    {
+        private static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            AllowTrailingCommas = true,
+            ReadCommentHandling = JsonCommentHandling.Skip,
+            Converters = { new JsonStringEnumConverter() },
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { MapSerializedFields } },
+        };
+
+        public static T FromJson<T>(string json)
+        {
+            return JsonSerializer.Deserialize<T>(json, s_Options);
+        }
+
+        /// <summary>Sets the serialized fields the JSON names on an existing object, such as an asset.</summary>
+        internal static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            FieldInfo[] fields = Engine.SerializedFields(objectToOverwrite.GetType()).ToArray();
+            using (JsonDocument document = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
+            {
+                foreach (JsonProperty property in document.RootElement.EnumerateObject())
+                {
+                    FieldInfo field = fields.FirstOrDefault(f => f.Name == property.Name);
+                    field?.SetValue(objectToOverwrite, property.Value.Deserialize(field.FieldType, s_Options));
+                }
+            }
+        }
+
+        private static void MapSerializedFields(JsonTypeInfo info)
+        {
+            if (info.Kind != JsonTypeInfoKind.Object)
+            {
+                return;
+            }
+            for (int i = info.Properties.Count - 1; i >= 0; i--)
+            {
+                if (info.Properties[i].AttributeProvider is FieldInfo field && field.IsDefined(typeof(NonSerializedAttribute), false))
+                {
+                    info.Properties.RemoveAt(i);
+                }
+            }
+            for (Type type = info.Type; type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsDefined(typeof(SerializeField), false))
+                    {
+                        continue;
+                    }
+                    JsonPropertyInfo property = info.CreateJsonPropertyInfo(field.FieldType, field.Name);
+                    property.Get = field.GetValue;
+                    property.Set = field.SetValue;
+                    info.Properties.Add(property);
+                }
+            }
+        }
+    }
+}
