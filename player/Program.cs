@@ -53,13 +53,15 @@ namespace Player
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
+            GameObject target = words.Length > 1 ? Find(words[1]) : null;
+            GameObject dropTarget = words.Length > 2 ? Find(words[2]) : null;
             switch (words[0])
             {
-                case "tap" when words.Length == 2 && Find(words[1]) != null:
-                    Host.Tap(Find(words[1]));
+                case "tap" when words.Length == 2 && target != null:
+                    Host.Tap(target);
                     break;
-                case "drag" when words.Length == 3 && Find(words[1]) != null && Find(words[2]) != null:
-                    Host.Drag(Find(words[1]), Find(words[2]));
+                case "drag" when words.Length == 3 && target != null && dropTarget != null:
+                    Host.Drag(target, dropTarget);
                     break;
                 case "back":
                     Host.PressKey(KeyCode.Escape);
