@@ -1,4 +1,4 @@
-// Stand-in for the publisher framework's signals the game injects.
+// Stand-in for the publisher framework's signals the game injects; the gesture signals carry the gestures FingerGestures recognises.
 using strange.extensions.signal.impl;
 
 namespace TabTale
@@ -15,11 +15,23 @@ namespace TabTale
 
 namespace TabTale
 {
-    public class TapGestureSignal : Signal<TapGesture>
+    /// <summary>Dispatches each gesture of its type that the FingerGestures stand-in recognises.</summary>
+    public class GestureSignal<T> : Signal<T> where T : Gesture
+    {
+        public GestureSignal()
+        {
+            FingerGestures.OnGestureEvent += gesture =>
+            {
+                if (gesture is T typed) Dispatch(typed);
+            };
+        }
+    }
+
+    public class TapGestureSignal : GestureSignal<TapGesture>
     {
     }
 
-    public class DragGestureSignal : Signal<DragGesture>
+    public class DragGestureSignal : GestureSignal<DragGesture>
     {
     }
 
@@ -27,7 +39,7 @@ namespace TabTale
     {
     }
 
-    public class PinchGestureSignal : Signal<PinchGesture>
+    public class PinchGestureSignal : GestureSignal<PinchGesture>
     {
     }
 

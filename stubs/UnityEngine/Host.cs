@@ -69,16 +69,56 @@ namespace UnityEngine
             Input.Press(key);
         }
 
-        /// <summary>A finger tap on the object, through the event system.</summary>
+        /// <summary>
+        /// A finger tap on the object: a world object (a collider, or nothing the event system
+        /// handles, and no UI graphic) is tapped at its screen point through the main camera and
+        /// recognised as a tap gesture; anything else goes through the event system.
+        /// </summary>
         public static void Tap(GameObject target)
         {
-            EventSystems.PointerInput.Tap(target);
+            if (!IsWorld(target)) EventSystems.PointerInput.Tap(target);
+            else if (Camera.main != null) Tap(WorldScreenPoint(target));
         }
 
-        /// <summary>A finger drag from one object to another, through the event system.</summary>
+        /// <summary>A finger tap at a screen point, recognised as a tap gesture.</summary>
+        public static void Tap(Vector2 screenPosition)
+        {
+            FingerGestures.Tap(screenPosition);
+        }
+
+        /// <summary>A finger drag from one object to another: from a world object a drag gesture, else through the event system.</summary>
         public static void Drag(GameObject source, GameObject target)
         {
-            EventSystems.PointerInput.Drag(source, target);
+            if (!IsWorld(source)) EventSystems.PointerInput.Drag(source, target);
+            else if (Camera.main != null) FingerGestures.Drag(WorldScreenPoint(source), IsWorld(target) ? WorldScreenPoint(target) : EventSystems.PointerInput.ScreenPoint(target));
+        }
+
+        /// <summary>Two fingers spread (factor above 1) or closed (below 1), recognised as a pinch gesture.</summary>
+        public static void Pinch(float factor)
+        {
+            FingerGestures.Pinch(factor);
+        }
+
+        /// <summary>Types the value into the object's input field in the next frame.</summary>
+        public static void Text(GameObject target, string value)
+        {
+            Post(() =>
+            {
+                UI.InputField field = target.GetComponent<UI.InputField>();
+                if (field != null) field.Type(value);
+            });
+        }
+
+        private static bool IsWorld(GameObject go)
+        {
+            return go.GetComponent<UI.Graphic>() == null && (go.GetComponent<Collider>() != null || go.GetComponentInParent<EventSystems.IEventSystemHandler>() == null);
+        }
+
+        /// <summary>Where the main camera shows the object: its collider's centre, else its position.</summary>
+        private static Vector2 WorldScreenPoint(GameObject go)
+        {
+            Collider collider = go.GetComponent<Collider>();
+            return Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
         }
 
         public static IEnumerable<GameObject> ActiveObjects => Engine.AllGameObjects().Where(g => g.activeInHierarchy);

@@ -51,6 +51,20 @@ namespace UnityEngine
         /// <summary>The world-space box around the collider.</summary>
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
+        /// <summary>The world-space box around the given local-space corners.</summary>
+        internal Bounds WorldBounds(Vector3 localMin, Vector3 localMax)
+        {
+            Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = new Vector3((i & 1) == 0 ? localMin.x : localMax.x, (i & 2) == 0 ? localMin.y : localMax.y, (i & 4) == 0 ? localMin.z : localMax.z);
+                Vector3 p = transform.TransformPoint(corner);
+                min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+                max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
+            }
+            return new Bounds((min + max) * 0.5f, max - min);
+        }
+
         /// <summary>Distance along the ray to where it enters the collider, or false when it misses.</summary>
         internal bool Raycast(Ray ray, out float distance)
         {
@@ -68,6 +82,39 @@ namespace UnityEngine
         {
             t = 0f;
             return false;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField]
+        private Vector3 m_Center;
+        [SerializeField]
+        private Vector3 m_Size = Vector3.one;
+
+        public override Bounds bounds => WorldBounds(m_Center - m_Size * 0.5f, m_Center + m_Size * 0.5f);
+
+        internal override bool LocalRaycast(Vector3 origin, Vector3 direction, out float t)
+        {
+            float near = 0f, far = float.MaxValue;
+            float[] o = { origin.x - m_Center.x, origin.y - m_Center.y, origin.z - m_Center.z };
+            float[] d = { direction.x, direction.y, direction.z };
+            float[] h = { Mathf.Abs(m_Size.x) * 0.5f, Mathf.Abs(m_Size.y) * 0.5f, Mathf.Abs(m_Size.z) * 0.5f };
+            t = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1E-08f)
+                {
+                    if (o[i] < -h[i] || o[i] > h[i]) return false;
+                    continue;
+                }
+                float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+                if (near > far) return false;
+            }
+            t = near;
+            return true;
         }
     }
 

@@ -90,6 +90,20 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        /// <summary>Whether the finger with this id is on the screen over a graphic that takes raycasts.</summary>
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            List<RaycastResult> results = new List<RaycastResult>();
+            foreach (Touch touch in Input.s_Touches.Where(t => t.fingerId == pointerId))
+            {
+                RaycastAll(new PointerEventData(this) { position = touch.m_Position }, results);
+            }
+            return results.Count > 0;
+        }
+
+        /// <summary>The mouse pointer (id -1), which a phone does not have.</summary>
+        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
+
         /// <summary>Sends an event to the nearest object at or above target that handles it.</summary>
         internal static bool Execute<T>(GameObject target, PointerEventData data, System.Action<T, PointerEventData> send) where T : IEventSystemHandler
         {
