@@ -48,7 +48,7 @@ namespace Player
             SceneManager.LoadScene(0);
         }
 
-        /// <summary>One typed line: tap NAME, drag NAME TARGET, draw SHAPE, back, wait SECONDS or quit.</summary>
+        /// <summary>One typed line: tap NAME, drag NAME TARGET, draw SHAPE, pinch FACTOR, text NAME VALUE, back, wait SECONDS or quit.</summary>
         public static void Execute(string line)
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -62,6 +62,12 @@ namespace Player
                     break;
                 case "drag" when words.Length == 3 && target != null && dropTarget != null:
                     Host.Drag(target, dropTarget);
+                    break;
+                case "pinch" when words.Length == 2:
+                    Host.Pinch(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "text" when words.Length >= 2 && target != null:
+                    Host.Text(target, string.Join(" ", words.Skip(2)));
                     break;
                 case "back":
                     Host.PressKey(KeyCode.Escape);
