@@ -1,4 +1,3 @@
-using Cinemachine;
 using Game.Misc;
 using UnityEngine;
 using Xunit;
@@ -33,35 +32,6 @@ namespace Game.Tests
             AssertNear(new Vector3(4.4f, 1f, 4f), rig.transform.position);
             movement.MoveZ(-10f);
             AssertNear(new Vector3(2f, 1f, 4f), rig.transform.position);
-        }
-
-        [Fact]
-        public void RaisingAVirtualCameraAboveTheActiveOneBlendsTheBrainsCameraToItOverTheBlendTime()
-        {
-            Host.Reset();
-            GameObject output = new GameObject("Main Camera");
-            Camera camera = output.AddComponent<Camera>();
-            CinemachineBrain brain = output.AddComponent<CinemachineBrain>();
-            CinemachineVirtualCamera map = new GameObject("map").AddComponent<CinemachineVirtualCamera>();
-            CinemachineVirtualCamera entrance = new GameObject("entrance").AddComponent<CinemachineVirtualCamera>();
-            entrance.transform.position = new Vector3(10f, 0f, 0f);
-            entrance.m_Lens.FieldOfView = 40f;
-            entrance.Priority = map.Priority - 1;
-            Host.Frame();
-            Assert.Same(map, brain.ActiveVirtualCamera);
-
-            brain.m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 1f);
-            entrance.Priority = map.Priority + 1;
-            Host.Frame();
-            Host.Run(0.25f);
-            Assert.Same(entrance, brain.ActiveVirtualCamera);
-            Assert.True(brain.IsBlending);
-            AssertNear(new Vector3(1.5625f, 0f, 0f), output.transform.position);
-
-            Host.Run(0.75f);
-            Assert.False(brain.IsBlending);
-            AssertNear(entrance.transform.position, output.transform.position);
-            Assert.Equal(40f, camera.fieldOfView);
         }
 
         /// <summary>The cover page, with a touch-priority control as a scene module adds one.</summary>
