@@ -10,21 +10,32 @@ namespace Game
         /// </summary>
         public static IEnumerator WaitForPlay(this Animator _this, string clipName, int layer = 0)
         {
-            float time = 0;
-            RuntimeAnimatorController ac = _this.runtimeAnimatorController;    //取出动画控制器
-            foreach (AnimationClip clip in ac.animationClips)
-            {
-                // If several clips share the name, the length of the last one is used.
-                if (clip.name == clipName)
-                    time = clip.length;
-            }
-            if (time > 0)
-            {
-                _this.Play(clipName, 0, 0);
-                yield return new WaitForSeconds(time);
-            }
+            // Waits for the clip the state really plays (an override, or a placeholder's blank clip), not a clip
+            // looked up by the state's name.
+            _this.Play(clipName, 0, 0);
+            AnimatorStateInfo state = _this.GetCurrentAnimatorStateInfo(0);
+            if (state.IsName(clipName) && state.length > 0)
+                yield return new WaitForSeconds(state.length);
+        }
+
+        /// <summary>
+        /// Poses the animator at a time of the state on layer 0: normalized (0 start, 1 end) or in seconds.
+        /// </summary>
+        public static void Sample(this Animator _this, float time, string state, bool normalized)
+        {
+            if (normalized)
+                _this.Play(state, 0, time);
             else
-                yield break;
+                _this.PlayInFixedTime(state, 0, time);
+        }
+
+        /// <summary>
+        /// Plays the legacy Animation's clip of that name, or its default clip for null, and waits for its end.
+        /// </summary>
+        public static IEnumerator WaitForPlay(this Animation _this, string clipName)
+        {
+            if (clipName == null ? _this.Play() : _this.Play(clipName))
+                yield return new WaitWhile(() => _this.isPlaying);
         }
 
         public static float GetClipLength(this Animator _this, string clipName, int layer = 0)

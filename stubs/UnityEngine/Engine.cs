@@ -160,7 +160,7 @@ namespace UnityEngine
             }
         }
 
-        private static MethodInfo FindMessage(Type type, string message)
+        internal static MethodInfo FindMessage(Type type, string message)
         {
             if (!s_Messages.TryGetValue(type, out Dictionary<string, MethodInfo> methods))
             {

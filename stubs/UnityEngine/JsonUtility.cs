@@ -1,4 +1,4 @@
-// Stand-in for Unity's JsonUtility: JSON read into what Unity serializes, public and [SerializeField] fields, not [NonSerialized] ones.
+// Stand-in for Unity's JsonUtility: JSON read into what Unity serializes, public and [SerializeField] fields, not [NonSerialized] ones; a string names an asset.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -16,7 +16,7 @@ namespace UnityEngine
             IncludeFields = true,
             AllowTrailingCommas = true,
             ReadCommentHandling = JsonCommentHandling.Skip,
-            Converters = { new JsonStringEnumConverter() },
+            Converters = { new JsonStringEnumConverter(), new AssetReference() },
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { MapSerializedFields } },
         };
 
@@ -36,6 +36,30 @@ namespace UnityEngine
                     FieldInfo field = fields.FirstOrDefault(f => f.Name == property.Name);
                     field?.SetValue(objectToOverwrite, property.Value.Deserialize(field.FieldType, s_Options));
                 }
+            }
+        }
+
+        /// <summary>A string for a field of a UnityEngine.Object type is the Resources path of the asset it refers to.</summary>
+        private sealed class AssetReference : JsonConverterFactory
+        {
+            public override bool CanConvert(Type typeToConvert) => typeof(Object).IsAssignableFrom(typeToConvert);
+
+            public override JsonConverter CreateConverter(Type typeToConvert, JsonSerializerOptions options)
+            {
+                return (JsonConverter)Activator.CreateInstance(typeof(AssetPath<>).MakeGenericType(typeToConvert));
+            }
+        }
+
+        private sealed class AssetPath<T> : JsonConverter<T> where T : Object
+        {
+            public override T Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+            {
+                return (T)Resources.Load(reader.GetString(), typeToConvert);
+            }
+
+            public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options)
+            {
+                throw new NotSupportedException();
             }
         }
 

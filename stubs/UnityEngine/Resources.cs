@@ -32,6 +32,16 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>Every asset under the path: one per file in that folder, or the file itself; none without files.</summary>
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string folder = Path.Combine(Folder, path);
+            IEnumerable<string> names = Directory.Exists(folder)
+                ? Directory.GetFiles(folder).Select(f => path + "/" + Path.GetFileNameWithoutExtension(f))
+                : FindFile(path) != null ? new[] { path } : new string[0];
+            return names.Distinct().Select(Load<T>).ToArray();
+        }
+
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation { isDone = true };
@@ -58,7 +68,7 @@ namespace UnityEngine
                 {
                     foreach (string component in JsonUtility.FromJson<PrefabDescription>(File.ReadAllText(file)).components)
                     {
-                        prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component)).First(t => t != null));
+                        prefab.AddComponent(TypeNamed(component));
                     }
                 }
                 return type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
@@ -72,6 +82,12 @@ namespace UnityEngine
         private sealed class PrefabDescription
         {
             public string[] components = new string[0];
+        }
+
+        /// <summary>A type by its full name, from any loaded assembly.</summary>
+        internal static Type TypeNamed(string fullName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).First(t => t != null);
         }
 
         private static string FindFile(string path)
