@@ -19,17 +19,6 @@ namespace Game
         }
 
         /// <summary>
-        /// Poses the animator at a time of the state on layer 0: normalized (0 start, 1 end) or in seconds.
-        /// </summary>
-        public static void Sample(this Animator _this, float time, string state, bool normalized)
-        {
-            if (normalized)
-                _this.Play(state, 0, time);
-            else
-                _this.PlayInFixedTime(state, 0, time);
-        }
-
-        /// <summary>
         /// Plays the legacy Animation's clip of that name, or its default clip for null, and waits for its end.
         /// </summary>
         public static IEnumerator WaitForPlay(this Animation _this, string clipName)
