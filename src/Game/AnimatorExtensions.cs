@@ -10,8 +10,7 @@ namespace Game
         /// </summary>
         public static IEnumerator WaitForPlay(this Animator _this, string clipName, int layer = 0)
         {
-            // Waits for the clip the state really plays (an override, or a placeholder's blank clip), not a clip
-            // looked up by the state's name.
+            // The wait is the length of the clip the state plays: an override's clip, or a placeholder's blank clip.
             _this.Play(clipName, 0, 0);
             AnimatorStateInfo state = _this.GetCurrentAnimatorStateInfo(0);
             if (state.IsName(clipName) && state.length > 0)
