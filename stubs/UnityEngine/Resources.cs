@@ -32,6 +32,15 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>Drops a loaded asset; the next Load of its path makes it afresh.</summary>
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (string key in s_Loaded.Where(entry => entry.Value == assetToUnload).Select(entry => entry.Key).ToList())
+            {
+                s_Loaded.Remove(key);
+            }
+        }
+
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation { isDone = true };
