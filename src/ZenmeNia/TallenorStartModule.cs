@@ -51,6 +51,7 @@ namespace ZenmeNia
             Bind<TallenorDressStateModel>();
             Bind<GroupItemStateModel>();
             Bind<TallenorGlobalRecordModel>();
+            Bind<Game.Role.GameRoleModule>();
             Bind<TallenorRoleControl>();
             BindValue<IModalityManager>(new ModalityManager());
             Bind<GameGlobalData>();

@@ -31,12 +31,17 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = string.Empty;
+        [SerializeField]
+        private int m_FontSize = 14;
 
         public string text
         {
             get { return m_Text; }
             set { m_Text = value; }
         }
+
+        /// <summary>The height the text needs: one font size per line; without font metrics lines are not wrapped.</summary>
+        public float preferredHeight => m_Text.Split('\n').Length * m_FontSize;
     }
 
     public class Image : Graphic
