@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZenmeNia;
-using Game.UI;
 using Game.Nail;
 
 
