@@ -20,6 +20,9 @@ namespace ZenmeNia
 
         public IModalMaskType MaskType { get; set; }
 
+        /// <summary>Called once the popup has closed.</summary>
+        public System.Action onClose;
+
         [Inject]
         public TallenorUIButtonClickSignal ButtonClickSignal { get; set; }
 
@@ -103,6 +106,10 @@ namespace ZenmeNia
         {
             Destroy(gameObject);
             PopupClosedSignal.Dispatch(PopupKey);
+            if (onClose != null)
+            {
+                onClose();
+            }
         }
     }
 }

@@ -54,6 +54,7 @@ namespace ZenmeNia
             Bind<Game.Role.GameRoleModule>();
             Bind<TallenorRoleControl>();
             BindValue<IModalityManager>(new ModalityManager());
+            BindValue<IRateUsService>(new RateUsService());
             Bind<GameGlobalData>();
             BindValue<TallenorGlobalData>(TallenorRoot.GetInstance<GameGlobalData>());
         }
