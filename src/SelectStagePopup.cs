@@ -2,21 +2,16 @@ using System;
 using System.Collections;
 using Game;
 using Game.Common;
-using Game.CoverShoot;
 using Game.GLD;
 using Game.Map.Styling;
 using Game.Misc;
 using Game.Role;
-using Game.UI;
 using ZenmeNia;
-using ZenmeNia.UI;
 using ZenmeNia.Localization;
-using ZenmeNia.Plugin;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using Game.Util;
 using TabTale;
 
 /// <summary>

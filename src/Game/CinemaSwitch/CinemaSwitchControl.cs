@@ -8,7 +8,7 @@ namespace Game.CinemaSwitch
     /// <summary>
     /// On CinemaSwitchCameraSignal, raises the target camera's priority above the active one. The
     /// outcome is reported on CinemaSwitchCameraEndedSignal as NotEntity, NotTarget, Interrupted or
-    /// Successful.
+    /// Success.
     /// </summary>
     public class CinemaSwitchControl : GameView
     {
@@ -134,7 +134,7 @@ namespace Game.CinemaSwitch
             CinemachineVirtualCameraBase virtualCamera = _currVirtualCamera;
             _currVirtualCamera = null;
 
-            OnSwitchCameraEnded(virtualCamera, interrupted ? CinemaSwitchEndStatus.Interrupted : CinemaSwitchEndStatus.Successful);
+            OnSwitchCameraEnded(virtualCamera, interrupted ? CinemaSwitchEndStatus.Interrupted : CinemaSwitchEndStatus.Success);
         }
 
         private void InterruptCameraSwitch()

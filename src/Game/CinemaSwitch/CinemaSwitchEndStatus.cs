@@ -11,5 +11,6 @@ namespace Game.CinemaSwitch
         Interrupted,
         NotTarget,
         NotEntity,
+        Success,
     }
 }

@@ -37,7 +37,7 @@ namespace Game.CinemaSwitch
 
             // The control is created on the module's object and bound as a value so it can be
             // injected.
-            var control = TallenorLoad.InstantiateOrCreate<CinemaSwitchControl>(this.gameObject, this.transform, TallenorLoad.TransStayOption.Non);
+            var control = TallenorLoad.GetOrAddComponent<CinemaSwitchControl>(this.gameObject);
             BindValue(control);
         }
 

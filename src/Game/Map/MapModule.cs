@@ -1,10 +1,4 @@
-using TallenorEvents.Replay;
 using ZenmeNia;
-using Game.Map.Scene;
-using Game.Map.Settings;
-using Game.Map.World;
-using Game.Map.World.SpawnShadow;
-using Game.State.Map;
 
 namespace Game.Map
 {

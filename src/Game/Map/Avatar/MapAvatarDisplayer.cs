@@ -1,9 +1,7 @@
-using TallenorEvents.Replay;
 using ZenmeNia;
 using Game.GLD;
 using Game.Snapshot;
 using TabTale;
-using TabTale.Promotion;
 using UnityEngine;
 using UnityEngine.UI;
 

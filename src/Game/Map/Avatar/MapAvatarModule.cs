@@ -1,4 +1,3 @@
-using TallenorEvents.Replay;
 using ZenmeNia;
 
 namespace Game.Map.Avatar

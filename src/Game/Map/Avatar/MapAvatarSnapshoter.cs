@@ -1,7 +1,5 @@
-using TallenorEvents.Replay;
 using ZenmeNia;
 using Game.Snapshot;
-using Game.Video;
 using TabTale;
 using UnityEngine;
 

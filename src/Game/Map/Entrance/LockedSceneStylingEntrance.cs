@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZenmeNia;
-using TPSupersonicLibraryUnity;
 using Game.Store;
 
 namespace Game.Map.Entrance

@@ -1,7 +1,6 @@
 using ZenmeNia.Localization;
 using Game.GLD;
 using Game.Map.Avatar;
-using Game.Profile.User;
 using UnityEngine;
 using UnityEngine.UI;
 
