@@ -1,6 +1,7 @@
 using System.IO;
 using Game.Rank;
 using Game.Role;
+using Game.Snapshot;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -44,6 +45,20 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { 15 }, rank.competitorList);
             Assert.Equal(14, rank.GetTopCount());
+        }
+
+        [Fact]
+        public void ASavedSnapshotLoadsBackAtItsSizeAndAMissingOneLoadsAsNull()
+        {
+            Play.BootToCoverPage();
+            Camera camera = new GameObject("snapshot camera").AddComponent<Camera>();
+            GameObject role = Object.Instantiate(TallenorRoot.GetInstance<TallenorRoleControl>().CurRole.gameObject);
+            RoleSnapshoter.Instance.SaveSnapshot(RoleSnapshotId.Poster, camera, role);
+
+            Texture2D poster = RoleSnapshoter.Instance.LoadSnapshot(RoleSnapshotId.Poster);
+            Assert.Equal((314, 556), (poster.width, poster.height));
+            Assert.Equal(new Color(1f, 1f, 1f, 0f), poster.GetPixel(157, 278));
+            Assert.Null(RoleSnapshoter.Instance.LoadSnapshot(RoleSnapshotId.Avatar));
         }
     }
 }

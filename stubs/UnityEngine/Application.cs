@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
 
+        /// <summary>The game runs only in the player, never in an editor.</summary>
+        public static bool isPlaying => true;
+
         public static SystemLanguage systemLanguage => DeviceSettings.Language;
 
         public static string persistentDataPath => Folder("persistent");

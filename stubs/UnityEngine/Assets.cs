@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types: ScriptableObject, TextAsset and readable textures (JPG/PNG through StbImageSharp and StbImageWriteSharp).
+// Stand-in for Unity's asset types: ScriptableObject, TextAsset and readable textures (JPG/PNG through StbImageSharp and StbImageWriteSharp, also as ImageConversion).
 using System;
 using System.IO;
 using StbImageSharp;
@@ -40,6 +40,13 @@ namespace UnityEngine
     {
         RGB24 = 3,
         RGBA32 = 4,
+        ARGB32 = 5,
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
     }
 
     public class Texture : Object
@@ -47,6 +54,8 @@ namespace UnityEngine
         public virtual int width { get; protected set; }
 
         public virtual int height { get; protected set; }
+
+        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>Pixels are kept as colours, row 0 at the bottom as in Unity.</summary>
@@ -98,6 +107,25 @@ namespace UnityEngine
             Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
             Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
             return Color.Lerp(bottom, top, fy);
+        }
+
+        /// <summary>
+        /// Copies the source rectangle of RenderTexture.active into this texture at (destX, destY);
+        /// pixels outside either texture are left out.
+        /// </summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            RenderTexture from = RenderTexture.active;
+            int x0 = (int)source.x, y0 = (int)source.y;
+            for (int y = 0; y < (int)source.height; y++)
+            {
+                for (int x = 0; x < (int)source.width; x++)
+                {
+                    int sx = x0 + x, sy = y0 + y;
+                    if (sx < 0 || sy < 0 || sx >= from.width || sy >= from.height) continue;
+                    SetPixel(destX + x, destY + y, from.m_Pixels[sy * from.width + sx]);
+                }
+            }
         }
 
         public void Apply()
@@ -165,6 +193,20 @@ namespace UnityEngine
                 }
             }
             return true;
+        }
+    }
+
+    /// <summary>Image encoding and decoding of textures, handed on to Texture2D.</summary>
+    public static class ImageConversion
+    {
+        public static byte[] EncodeToPNG(Texture2D tex)
+        {
+            return tex.EncodeToPNG();
+        }
+
+        public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable)
+        {
+            return tex.LoadImage(data, markNonReadable);
         }
     }
 }

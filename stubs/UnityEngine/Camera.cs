@@ -1,8 +1,14 @@
-// Stand-in for Unity's Camera: the projection between world and screen, computed for real from the camera's transform; nothing is rendered.
+// Stand-in for Unity's Camera: the projection between world and screen, computed for real from the camera's transform; rendering gives blank pixels.
 using System.Linq;
 
 namespace UnityEngine
 {
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        Color = 2,
+    }
+
     /// <summary>Draws to its rect of the screen (Screen.width x Screen.height); the transform's scale is ignored, as Unity does.</summary>
     public sealed class Camera : Behaviour
     {
@@ -14,6 +20,13 @@ namespace UnityEngine
         private float m_FarClipPlane = 1000f;
         [SerializeField]
         private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+        [SerializeField]
+        private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
+        [SerializeField]
+        private Color m_BackGroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+        [SerializeField]
+        private int m_CullingMask = -1;
+        private RenderTexture m_TargetTexture;
 
         /// <summary>
         /// Stands in for the camera tagged MainCamera: the first enabled camera on an active object
@@ -41,6 +54,43 @@ namespace UnityEngine
         {
             get { return m_FarClipPlane; }
             set { m_FarClipPlane = value; }
+        }
+
+        public CameraClearFlags clearFlags
+        {
+            get { return m_ClearFlags; }
+            set { m_ClearFlags = value; }
+        }
+
+        public Color backgroundColor
+        {
+            get { return m_BackGroundColor; }
+            set { m_BackGroundColor = value; }
+        }
+
+        /// <summary>The layers the camera renders, one bit per layer.</summary>
+        public int cullingMask
+        {
+            get { return m_CullingMask; }
+            set { m_CullingMask = value; }
+        }
+
+        /// <summary>The texture Render draws into; null draws to the screen.</summary>
+        public RenderTexture targetTexture
+        {
+            get { return m_TargetTexture; }
+            set { m_TargetTexture = value; }
+        }
+
+        /// <summary>
+        /// Renders the camera now. The renderer is not rebuilt: the target texture is cleared to the
+        /// background colour when clearFlags is Color, otherwise to transparent, and nothing is drawn on it.
+        /// </summary>
+        public void Render()
+        {
+            if (m_TargetTexture == null) return;
+            Color clear = m_ClearFlags == CameraClearFlags.Color ? m_BackGroundColor : Color.clear;
+            for (int i = 0; i < m_TargetTexture.m_Pixels.Length; i++) m_TargetTexture.m_Pixels[i] = clear;
         }
 
         /// <summary>The part of the screen the camera draws to, in 0..1 of the screen.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types (Vector2/3, Quaternion, Color, Rect, Mathf, Random), computed for real.
+// Stand-in for Unity's math types (Vector2/3, Vector2Int, Quaternion, Color, Rect, Mathf, Random), computed for real.
 using System;
 
 namespace UnityEngine
@@ -46,6 +46,20 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector2 v && x == v.x && y == v.y;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
         public override string ToString() => "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
+    }
+
+    public struct Vector2Int
+    {
+        public int x;
+        public int y;
+
+        public Vector2Int(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
     }
 
     public struct Vector3
