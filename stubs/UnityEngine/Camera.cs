@@ -26,7 +26,6 @@ namespace UnityEngine
         private Color m_BackGroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         [SerializeField]
         private int m_CullingMask = -1;
-        private RenderTexture m_TargetTexture;
 
         /// <summary>
         /// Stands in for the camera tagged MainCamera: the first enabled camera on an active object
@@ -76,11 +75,7 @@ namespace UnityEngine
         }
 
         /// <summary>The texture Render draws into; null draws to the screen.</summary>
-        public RenderTexture targetTexture
-        {
-            get { return m_TargetTexture; }
-            set { m_TargetTexture = value; }
-        }
+        public RenderTexture targetTexture { get; set; }
 
         /// <summary>
         /// Renders the camera now. The renderer is not rebuilt: the target texture is cleared to the
@@ -88,9 +83,9 @@ namespace UnityEngine
         /// </summary>
         public void Render()
         {
-            if (m_TargetTexture == null) return;
+            if (targetTexture == null) return;
             Color clear = m_ClearFlags == CameraClearFlags.Color ? m_BackGroundColor : Color.clear;
-            for (int i = 0; i < m_TargetTexture.m_Pixels.Length; i++) m_TargetTexture.m_Pixels[i] = clear;
+            for (int i = 0; i < targetTexture.m_Pixels.Length; i++) targetTexture.m_Pixels[i] = clear;
         }
 
         /// <summary>The part of the screen the camera draws to, in 0..1 of the screen.</summary>
