@@ -50,9 +50,10 @@ namespace ZenmeNia
         {
         }
 
-        protected override void AddListeners()
+        /// <summary>The popup hears its buttons from the start, also when a popup's Start does not run the base one.</summary>
+        protected override void OnRegister()
         {
-            base.AddListeners();
+            base.OnRegister();
             ButtonClickSignal.AddListener(OnButtonClick);
         }
 

@@ -19,7 +19,7 @@ namespace Game.Makeup
         public void SetRole(TallenorRoleEntity role, MakeupRoleData makeupData)
         {
             m_CurRole = role;
-            _nailRootControl = role.GetComponentInChildren<NailRootControl>();
+            _nailRootControl = role.GetComponentInChildren<NailRootControl>(true);
             m_MakeupData = makeupData;
         }
 

@@ -1,4 +1,7 @@
 // The host's pointer for the event-system stand-in: taps and drags on named objects, one step a frame.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine.EventSystems
 {
     internal static class PointerInput
@@ -16,6 +19,18 @@ namespace UnityEngine.EventSystems
             return new Vector2(r.x + r.width / 2f, r.y + r.height / 2f);
         }
 
+        /// <summary>
+        /// A graphic taking raycasts that lies over the object's screen point, made after it and
+        /// outside it, covers it and takes the tap; else the object itself.
+        /// </summary>
+        private static GameObject Uncovered(GameObject target, Vector2 position)
+        {
+            List<RaycastResult> hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = position }, hits);
+            List<GameObject> order = Host.ActiveObjects.ToList();
+            return hits.Select(h => h.gameObject).FirstOrDefault(g => order.IndexOf(g) > order.IndexOf(target) && !g.transform.IsChildOf(target.transform)) ?? target;
+        }
+
         /// <summary>Pointer down in the next frame; up and click in the one after.</summary>
         internal static void Tap(GameObject target)
         {
@@ -23,6 +38,7 @@ namespace UnityEngine.EventSystems
             {
                 if (!Deliverable(target)) return;
                 PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPoint(target) };
+                target = Uncovered(target, data.position);
                 data.pressPosition = data.position;
                 EventSystem.Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
                 Host.Post(() =>
