@@ -41,7 +41,7 @@ namespace Game.Tests
             Play.BootToCoverPage();
             Player.Program.Execute("tap CoverPage_Start");
             bool entered = false;
-            while (!entered && !Play.SceneLoaded(2, "Map")) Host.Frame();
+            while (!Play.SceneLoaded(2, "Map")) Host.Frame();
             TallenorRoot.GetInstance<MapSceneEnteredSignal>().AddListener(() => entered = true);
             List<string> flows = new List<string>();
             TallenorRoot.GetInstance<FTUEStartSceneFlowSignal>().AddListener(() => flows.Add("SceneFTUE"));
@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndWithThemEntersTheContest()
+        public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndACompletedStylingLightsTheStarAndEntersTheContest()
         {
             BootToMap();
             Player.Program.Execute("tap ContestNPC");
@@ -144,9 +144,10 @@ namespace Game.Tests
             Assert.False(Has<MapContestNotEnoughStarPopup>());
             Assert.Equal(MapEntranceId.None, EntranceInProgress);
 
-            Billing.BillingService.Own("fullversion");
+            TallenorRoot.GetInstance<GLDControl>().StylingUnit.CompleteProgress(GLDStylingType.Dressup);
             Player.Program.Execute("tap ContestNPC");
-            Host.Run(5f);
+            Assert.True(Play.Find("light1").activeSelf);
+            Host.Run(4f);
             Assert.True(Play.SceneLoaded(8, "Contest"));
         }
 
