@@ -1,5 +1,4 @@
 using System;
-using TabTale;
 using ZenmeNia;
 
 namespace Game.Store
@@ -8,7 +7,7 @@ namespace Game.Store
     /// The lock popup of a locked styling scene. Its buy button buys the store product that unlocks
     /// the scene; its close button runs BackClickAction, and the one who opened it removes it.
     /// </summary>
-    public class GameSceneLockManager : GameView
+    public class GameSceneLockManager : TallenorGenericPopupBase
     {
         private const string AssetPath = "store/scene_lock_popup";
 
@@ -17,42 +16,25 @@ namespace Game.Store
         public Action BackClickAction;
 
         [Inject]
-        public TallenorUIButtonClickSignal ButtonClickSignal { get; set; }
-
-        [Inject]
         public TallenorStoreControl StoreControl { get; set; }
 
-        /// <summary>Opens the popup on the UI canvas, offering the product that unlocks the scene.</summary>
+        /// <summary>Opens the popup, offering the product that unlocks the scene.</summary>
         public static GameSceneLockManager Create(TallenorSceneID sceneId)
         {
-            GameSceneLockManager popup = TallenorLoad.Instantiate<GameSceneLockManager>(AssetPath, TallenorMainController.Canvas_UI.transform, TallenorLoad.TransStayOption.Local);
+            GameSceneLockManager popup = TallenorMainController.ShowPopup<GameSceneLockManager>(AssetPath);
             popup._storeId = TallenorRoot.GetInstance<GameGlobalData>().GetSceneStoreID(sceneId);
             return popup;
         }
 
-        protected override void AddListeners()
+        protected override void CloseBtnClick()
         {
-            base.AddListeners();
-            ButtonClickSignal.AddListener(OnButtonClick);
+            BackClickAction?.Invoke();
         }
 
-        protected override void RemoveListeners()
+        protected override void OnButtonClickWithButtonName(string buttonName)
         {
-            ButtonClickSignal.RemoveListener(OnButtonClick);
-            base.RemoveListeners();
-        }
-
-        private void OnButtonClick(TallenorUINormalButton button)
-        {
-            if (!button.transform.IsChildOf(transform))
-            {
-                return;
-            }
-            if (button.ButtonID == TallenorUIButtonID.Popup_Close)
-            {
-                BackClickAction?.Invoke();
-            }
-            else if (button.ButtonKey == "Buy")
+            base.OnButtonClickWithButtonName(buttonName);
+            if (buttonName == "Buy")
             {
                 StoreControl.Buy(_storeId);
             }
