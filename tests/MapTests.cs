@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.True(brain.IsBlending);
             Assert.Same(Play.Find("Dressup").GetComponent<MapEntranceBase>().CameraPoint, brain.ActiveVirtualCamera);
             Host.Run(4f);
-            Assert.True(Play.SceneLoaded(3, "Dressup"));
+            Assert.True(Play.SceneLoaded(4, "Dressup"));
         }
 
         [Fact]
@@ -110,7 +110,7 @@ namespace Game.Tests
             Billing.BillingService.Own("makeup");
             Player.Program.Execute("tap MakeupNPC");
             Host.Run(5f);
-            Assert.True(Play.SceneLoaded(4, "Makeup"));
+            Assert.True(Play.SceneLoaded(5, "Makeup"));
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace Game.Tests
             Player.Program.Execute("tap fans");
             Host.Run(3f);
             Assert.Equal(CoverShootType.Fans, TallenorRoot.GetInstance<GameGlobalData>().CurShootType);
-            Assert.True(Play.SceneLoaded(7, "CoverShoot"));
+            Assert.True(Play.SceneLoaded(9, "CoverShoot"));
         }
 
         [Fact]
@@ -148,7 +148,7 @@ namespace Game.Tests
             Player.Program.Execute("tap ContestNPC");
             Assert.True(Play.Find("light1").activeSelf);
             Host.Run(4f);
-            Assert.True(Play.SceneLoaded(8, "Contest"));
+            Assert.True(Play.SceneLoaded(6, "Contest"));
         }
 
         [Fact]

@@ -89,7 +89,8 @@ namespace UnityEngine
         /// <summary>
         /// A prefab's file under Resources: the components of its root by full type name, the
         /// serialized values the prefab sets on them, its children (each described the same way,
-        /// with its name), and fields of the root's components that refer to children, by name.
+        /// with its name; a child named as a blank reference the components made describes that
+        /// one), and fields of the root's components that refer to children, by name.
         /// </summary>
         private sealed class PrefabDescription
         {
@@ -108,9 +109,13 @@ namespace UnityEngine
             }
             foreach (PrefabDescription child in description.children)
             {
-                GameObject childObject = new GameObject(child.name);
-                childObject.m_PlaceholderDepth = 0;
-                childObject.transform.SetParent(go.transform, false);
+                GameObject childObject = go.transform.Find(child.name)?.gameObject;
+                if (childObject == null)
+                {
+                    childObject = new GameObject(child.name);
+                    childObject.m_PlaceholderDepth = 0;
+                    childObject.transform.SetParent(go.transform, false);
+                }
                 Build(childObject, child);
             }
             foreach (Component component in go.GetComponents<Component>())
