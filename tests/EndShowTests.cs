@@ -4,7 +4,6 @@ using System.Linq;
 using Game.Common;
 using Game.Contest;
 using Game.GLD;
-using Game.Map.Avatar;
 using Game.Map.EndShow;
 using Game.Map.Entrance;
 using Game.Role;
@@ -22,7 +21,7 @@ namespace Game.Tests
     {
         private int m_Ended;
 
-        /// <summary>Boots, saves a won show (showRank, the rival passed, the replays) and enters the map.</summary>
+        /// <summary>Boots and saves a won show (showRank, the rival passed, the replays).</summary>
         private static GameRoleModule WonShow(int replays = 1)
         {
             Play.BootToCoverPage();
