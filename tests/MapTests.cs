@@ -36,7 +36,7 @@ namespace Game.Tests
         private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
-        public void EnteringRunsTheSubFlowsInOrderThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
+        public void EnteringRunsTheThreeSubFlowsAndOnlyThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
         {
             Play.BootToCoverPage();
             Player.Program.Execute("tap CoverPage_Start");
