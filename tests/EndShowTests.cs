@@ -66,6 +66,15 @@ namespace Game.Tests
             Host.Run(0.2f);
         }
 
+        /// <summary>A won show whose rank has been seen, once the map's first-time step is done.</summary>
+        private static GLDControl RankSeenAfterTheMapStep()
+        {
+            WonShow().ContestSaveData.showRank = false;
+            GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
+            gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Map);
+            return gld;
+        }
+
         private static GameRoleData Saved()
         {
             return JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
@@ -91,11 +100,14 @@ namespace Game.Tests
             Text playerRank = Play.Find("m_Rank").GetComponentsInChildren<Game.Rank.RankItem>()
                 .Where(row => Label(row, "m_TextName").text == "You").Select(row => Label(row, "m_TextRank")).Single();
             Assert.Equal("16", playerRank.text);
+            Assert.Equal("1", Play.Find("season_0").GetComponent<Text>().text);
+            Assert.True(TallenorRoot.GetInstance<GLDControl>().MapUnit.IsRankVideoPopupInProgress);
 
             Host.Run(4f);
             Assert.Equal("15", playerRank.text);
             Assert.False(Saved().contestSaveData.showRank);
             Assert.Null(Play.Find("m_Rank"));
+            Assert.False(TallenorRoot.GetInstance<GLDControl>().MapUnit.IsRankVideoPopupInProgress);
             Assert.Equal(1, m_Ended);
         }
 
@@ -122,10 +134,14 @@ namespace Game.Tests
         public void TheGallerySlidesBetweenTwoSavedReplaysAndPlaysTheOneShown()
         {
             GameRoleModule profile = WonShow(replays: 2);
+            Directory.CreateDirectory(ContestData.GetLoadPath(string.Empty));
+            File.WriteAllBytes(ContestData.GetLoadPath("shot.png"), new Texture2D(4, 2).EncodeToPNG());
+            profile.ReplayData.replayData[1].shotPath = "shot.png";
             StartEndShow();
             Tap("m_ButtonVideo");
             Text title = Play.Find("m_Tittle").GetComponent<Text>();
             Assert.Equal("Season 1 Episode 2", title.text);
+            Assert.Equal(4, Play.Find("item_1").GetComponentInChildren<Image>().sprite.texture.width);
             Assert.Null(Play.Find("replay_right"));
 
             Tap("replay_left");
@@ -163,9 +179,7 @@ namespace Game.Tests
         [Fact]
         public void TheSpecialOfferWaitsForTwoShowsAndThreeDaysAndGetNowLeavesItUnbought()
         {
-            WonShow().ContestSaveData.showRank = false;
-            GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
-            gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Map);
+            GLDControl gld = RankSeenAfterTheMapStep();
             gld.StatisticsUnit.IncreaseCount(GLDStatisticsCountType.CompleteShow);
             gld.StatisticsUnit.IncreaseCount(GLDStatisticsCountType.CompleteShow);
             StartEndShow();
@@ -189,9 +203,7 @@ namespace Game.Tests
         [Fact]
         public void TheOfferBubbleReopensThePopupAndGoesWhenTheOfferEnds()
         {
-            WonShow().ContestSaveData.showRank = false;
-            GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
-            gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Map);
+            GLDControl gld = RankSeenAfterTheMapStep();
             gld.LifeCycleUnit.StartSpecialOfferTimer();
             StartEndShow();
             Assert.Equal(0, Opened("special_offer/special_offer_popup"));
@@ -220,9 +232,7 @@ namespace Game.Tests
         [Fact]
         public void RateUsOpensWhenPendingAndAskMeTurnsTheServiceOff()
         {
-            WonShow().ContestSaveData.showRank = false;
-            GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
-            gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Map);
+            GLDControl gld = RankSeenAfterTheMapStep();
             gld.LevelUnit.LevelUp();
             gld.LevelUnit.CompleteEndShowFlow(GLDLevelEndShowFlowType.Season);
             StartEndShow();
