@@ -11,5 +11,11 @@ namespace ZenmeNia
         {
             return (T)InjectionBinder.Instance.GetInstance(typeof(T));
         }
+
+        /// <summary>The binding of T under a name; bindings here carry none, so callers pass null.</summary>
+        public static T GetInstance<T>(object name)
+        {
+            return GetInstance<T>();
+        }
     }
 }

@@ -26,6 +26,8 @@ namespace UnityEngine
         private Color m_BackGroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         [SerializeField]
         private int m_CullingMask = -1;
+        [SerializeField]
+        private float m_Depth;
 
         /// <summary>
         /// Stands in for the camera tagged MainCamera: the first enabled camera on an active object
@@ -72,6 +74,13 @@ namespace UnityEngine
         {
             get { return m_CullingMask; }
             set { m_CullingMask = value; }
+        }
+
+        /// <summary>Drawing order among cameras: higher draws later, on top.</summary>
+        public float depth
+        {
+            get { return m_Depth; }
+            set { m_Depth = value; }
         }
 
         /// <summary>The texture Render draws into; null draws to the screen.</summary>

@@ -6,6 +6,9 @@ namespace UnityEngine.UI
         [SerializeField]
         private Color m_Color = Color.white;
 
+        [SerializeField]
+        private Material m_Material;
+
         public bool raycastTarget = true;
 
         public RectTransform rectTransform => transform as RectTransform;
@@ -25,6 +28,15 @@ namespace UnityEngine.UI
             get { return m_Color; }
             set { m_Color = value; }
         }
+
+        public virtual Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+
+        /// <summary>The material drawn with: the graphic's own, as no mask modifies it.</summary>
+        public virtual Material materialForRendering => material;
     }
 
     public class Text : Graphic
