@@ -10,6 +10,11 @@ namespace UnityEngine
     {
         internal Color[] m_Pixels;
 
+        /// <summary>A blank reference of wired content: no pixels.</summary>
+        private RenderTexture() : this(0, 0, 0)
+        {
+        }
+
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.ARGB32)
         {
         }
