@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZenmeNia;
-using Game.DIY;
 using System.Collections.Generic;
 
 /// <summary>

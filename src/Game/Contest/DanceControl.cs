@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenmeNia;
 using TabTale;
 using UnityEngine;
-using zp.util;
 
 namespace Game.Contest
 {

@@ -1,5 +1,4 @@
 using strange.extensions.signal.impl;
-using P31RestKit;
 using UnityEngine;
 
 namespace Game.Contest

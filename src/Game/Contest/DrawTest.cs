@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TabTale;
 using ZenmeNia;
-using Game.DIY;
 
 namespace Game.Contest
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZenmeNia;
+using TabTale;
 using Game.GLD;
 using UnityEngine.UI;
 
