@@ -1,8 +1,10 @@
-// Stand-in for Unity's Resources: assets with a file under Resources/ load from it (a prefab's file lists its components); any other asset is a blank placeholder.
+// Stand-in for Unity's Resources: assets with a file under Resources/ load from it (a prefab's file describes its components, values and children); any other asset is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -75,10 +77,7 @@ namespace UnityEngine
                 prefab.m_PlaceholderDepth = 0;
                 if (file != null)
                 {
-                    foreach (string component in JsonUtility.FromJson<PrefabDescription>(File.ReadAllText(file)).components)
-                    {
-                        prefab.AddComponent(TypeNamed(component));
-                    }
+                    Build(prefab, JsonUtility.FromJson<PrefabDescription>(File.ReadAllText(file)));
                 }
                 return type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
             }
@@ -87,10 +86,52 @@ namespace UnityEngine
             return blank;
         }
 
-        /// <summary>A prefab's file under Resources lists the components of its root, by full type name.</summary>
+        /// <summary>
+        /// A prefab's file under Resources: the components of its root by full type name, the
+        /// serialized values the prefab sets on them, its children (each described the same way,
+        /// with its name; a child named as a blank reference the components made describes that
+        /// one), and fields (one, an array or a list) of its components that refer to children, by name.
+        /// </summary>
         private sealed class PrefabDescription
         {
+            public string name = string.Empty;
             public string[] components = new string[0];
+            public JsonElement values;
+            public PrefabDescription[] children = new PrefabDescription[0];
+            public Dictionary<string, string[]> refs = new Dictionary<string, string[]>();
+        }
+
+        private static void Build(GameObject go, PrefabDescription description)
+        {
+            foreach (string component in description.components)
+            {
+                go.AddComponent(TypeNamed(component));
+            }
+            foreach (PrefabDescription child in description.children)
+            {
+                GameObject childObject = go.transform.Find(child.name)?.gameObject;
+                if (childObject == null)
+                {
+                    childObject = new GameObject(child.name);
+                    childObject.m_PlaceholderDepth = 0;
+                    childObject.transform.SetParent(go.transform, false);
+                }
+                Build(childObject, child);
+            }
+            foreach (Component component in go.GetComponents<Component>())
+            {
+                if (description.values.ValueKind == JsonValueKind.Object) JsonUtility.FromJsonOverwrite(description.values.GetRawText(), component);
+                foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => description.refs.ContainsKey(f.Name)))
+                {
+                    bool isList = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : isList ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+                    object[] targets = description.refs[field.Name].Select(n => go.transform.Find(n).gameObject)
+                        .Select(c => type == typeof(GameObject) ? (object)c : c.GetComponent(type)).ToArray();
+                    Array array = Array.CreateInstance(type, targets.Length);
+                    Array.Copy(targets, array, targets.Length);
+                    field.SetValue(component, field.FieldType.IsArray ? array : isList ? Activator.CreateInstance(field.FieldType, (object)array) : targets[0]);
+                }
+            }
         }
 
         /// <summary>A type by its full name, from any loaded assembly.</summary>
