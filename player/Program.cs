@@ -20,6 +20,8 @@ namespace Player
 
         private static readonly HashSet<TallenorGenericPopupBase> s_Popups = new HashSet<TallenorGenericPopupBase>();
 
+        private static readonly HashSet<DrawTipModelControl> s_Shapes = new HashSet<DrawTipModelControl>();
+
         public static void Main()
         {
             Boot(true);
@@ -42,8 +44,11 @@ namespace Player
                 File.WriteAllBytes(DeviceSettings.MainExpansionFile, new byte[0]);
             }
             s_Popups.Clear();
+            s_Shapes.Clear();
             Host.FrameEnded -= ReportPopups;
             Host.FrameEnded += ReportPopups;
+            Host.FrameEnded -= ReportShapes;
+            Host.FrameEnded += ReportShapes;
             SceneTable.Register();
             SceneManager.LoadScene(0);
         }
@@ -62,6 +67,8 @@ namespace Player
                     break;
                 case "drag" when words.Length == 3 && target != null && dropTarget != null:
                     Host.Drag(target, dropTarget);
+                    break;
+                case "draw" when words.Length == 2 && Host.Draw(Resources.Load<PointCloudGestureTemplate>("FingerCloud/gestures_" + words[1])):
                     break;
                 case "pinch" when words.Length == 2:
                     Host.Pinch(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -103,6 +110,16 @@ namespace Player
             {
                 Host.Output("[popup] " + popup.PopupKey + " closed");
                 s_Popups.Remove(popup);
+            }
+        }
+
+        /// <summary>Each shape the dance asks for as its tip shows, by the name draw takes.</summary>
+        private static void ReportShapes()
+        {
+            s_Shapes.RemoveWhere(tip => tip == null);
+            foreach (DrawTipModelControl tip in Host.ActiveObjects.Select(go => go.GetComponent<DrawTipModelControl>()).Where(t => t != null))
+            {
+                if (s_Shapes.Add(tip)) Host.Output("[draw] " + tip.ModelName.Substring("gestures_".Length) + " shown");
             }
         }
     }

@@ -9,6 +9,8 @@ public class PointCloudGestureTemplate : ScriptableObject
     [SerializeField]
     private List<Vector2> points = new List<Vector2>();
 
+    internal List<Vector2> Points => points;
+
     internal Vector2[] Cloud => PointCloud.Normalize(points);
 }
 
@@ -82,8 +84,8 @@ internal static class PointCloud
 {
     private const int Count = 32;
 
-    /// <summary>The mean paired distance at which the score reaches 0.</summary>
-    private const float ZeroScoreDistance = 0.25f;
+    /// <summary>The mean paired distance, in shape sizes, at which the score reaches 0.</summary>
+    private const float ZeroScoreDistance = 0.15f;
 
     internal static Vector2[] Normalize(IList<Vector2> stroke)
     {

@@ -99,6 +99,14 @@ namespace UnityEngine
             FingerGestures.Pinch(factor);
         }
 
+        /// <summary>A finger drawing the shape's points in the screen's middle; false, drawing nothing, for a shape of fewer than two points.</summary>
+        public static bool Draw(PointCloudGestureTemplate shape)
+        {
+            if (shape.Points.Count < 2) return false;
+            FingerGestures.Draw(shape.Points);
+            return true;
+        }
+
         /// <summary>Types the value into the object's input field in the next frame.</summary>
         public static void Text(GameObject target, string value)
         {
