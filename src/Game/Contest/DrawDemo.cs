@@ -4,7 +4,6 @@ using TabTale;
 using System.Collections;
 using System.Collections.Generic;
 using Game.GLD;
-using Game.DIY;
 
 namespace Game.Contest
 {
