@@ -43,7 +43,10 @@ namespace Game.Tests
             Host.Run(4f);
         }
 
-        /// <summary>The first category, the typed moves, Go, then the dance, drawing each shape shown when asked, until the scene is left.</summary>
+        /// <summary>
+        /// The first category, the typed moves, Go, then the dance, drawing each shape shown when
+        /// asked, until the result leaves for the map, opens a contest popup or offers the elimination.
+        /// </summary>
         private static void Show(bool drawShapes, params string[] moves)
         {
             Player.Program.Execute("tap contest_type_Trapze");
@@ -54,7 +57,9 @@ namespace Game.Tests
             }
             Player.Program.Execute("tap m_GoButton");
             int drawn = 0;
-            for (float limit = Time.unscaledTime + 120f; Time.unscaledTime < limit && !Play.Log.Any(line => line.StartsWith("[popup] contest_") || line == "[scene] 2 Map loaded");)
+            bool Ended() => Play.Log.Any(line => line.StartsWith("[popup] contest_") || line == "[scene] 2 Map loaded")
+                || UnityEngine.Object.FindObjectOfType<ContestEliminationTip>() != null;
+            for (float limit = Time.unscaledTime + 120f; Time.unscaledTime < limit && !Ended();)
             {
                 string[] shown = Play.Log.Where(line => line.StartsWith("[draw] ")).ToArray();
                 if (drawShapes && shown.Length > drawn) Player.Program.Execute("draw " + shown[drawn++].Split(' ')[1]);
