@@ -12,6 +12,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
+        static Resources()
+        {
+            Host.ResetStatics += s_Loaded.Clear;
+        }
+
         internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object
@@ -90,7 +95,7 @@ namespace UnityEngine
         /// A prefab's file under Resources: the components of its root by full type name, the
         /// serialized values the prefab sets on them, its children (each described the same way,
         /// with its name; a child named as a blank reference the components made describes that
-        /// one), and fields of the root's components that refer to children, by name.
+        /// one), and fields (one, an array or a list) of its components that refer to children, by name.
         /// </summary>
         private sealed class PrefabDescription
         {
@@ -123,12 +128,13 @@ namespace UnityEngine
                 if (description.values.ValueKind == JsonValueKind.Object) JsonUtility.FromJsonOverwrite(description.values.GetRawText(), component);
                 foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => description.refs.ContainsKey(f.Name)))
                 {
-                    Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+                    bool isList = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : isList ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
                     object[] targets = description.refs[field.Name].Select(n => go.transform.Find(n).gameObject)
                         .Select(c => type == typeof(GameObject) ? (object)c : c.GetComponent(type)).ToArray();
                     Array array = Array.CreateInstance(type, targets.Length);
                     Array.Copy(targets, array, targets.Length);
-                    field.SetValue(component, field.FieldType.IsArray ? array : targets[0]);
+                    field.SetValue(component, field.FieldType.IsArray ? array : isList ? Activator.CreateInstance(field.FieldType, (object)array) : targets[0]);
                 }
             }
         }
