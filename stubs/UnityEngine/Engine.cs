@@ -333,10 +333,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A parent's components go before its children, so a child moved away in OnDestroy stays.</summary>
         private static void DestroyTree(GameObject go)
         {
-            foreach (Transform child in go.transform.m_Children.ToArray()) DestroyTree(child.gameObject);
             foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
+            foreach (Transform child in go.transform.m_Children.ToArray()) DestroyTree(child.gameObject);
             go.m_Destroyed = true;
             s_Objects.Remove(go);
         }

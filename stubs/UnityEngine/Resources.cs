@@ -100,12 +100,12 @@ namespace UnityEngine
             public Dictionary<string, string[]> refs = new Dictionary<string, string[]>();
         }
 
+        /// <summary>The prefab's values and refs are set before its unset references get blanks.</summary>
         private static void Build(GameObject go, PrefabDescription description)
         {
-            foreach (string component in description.components)
-            {
-                go.AddComponent(TypeNamed(component));
-            }
+            int depth = go.m_PlaceholderDepth;
+            go.m_PlaceholderDepth = -1;
+            List<Component> added = description.components.Select(component => go.AddComponent(TypeNamed(component))).ToList();
             foreach (PrefabDescription child in description.children)
             {
                 GameObject childObject = new GameObject(child.name);
@@ -126,6 +126,8 @@ namespace UnityEngine
                     field.SetValue(component, field.FieldType.IsArray ? array : targets[0]);
                 }
             }
+            go.m_PlaceholderDepth = depth;
+            added.ForEach(component => Engine.FillPlaceholders(component, depth));
         }
 
         /// <summary>A type by its full name, from any loaded assembly.</summary>

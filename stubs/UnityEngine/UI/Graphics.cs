@@ -1,6 +1,8 @@
 // Stand-in for Unity UI's graphics (Text, Image): their values are kept; nothing is drawn.
 namespace UnityEngine.UI
 {
+    using System.Collections;
+
     public abstract class Graphic : MonoBehaviour
     {
         [SerializeField]
@@ -24,6 +26,34 @@ namespace UnityEngine.UI
         {
             get { return m_Color; }
             set { m_Color = value; }
+        }
+
+        /// <summary>The alpha the graphic is drawn with, on top of its colour.</summary>
+        private float m_Alpha = 1f;
+        private Coroutine m_AlphaFade;
+
+        /// <summary>Fades the drawn alpha to alpha over duration; at once while the graphic is inactive.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            StopCoroutine(m_AlphaFade);
+            if (!gameObject.activeInHierarchy || duration <= 0f)
+            {
+                m_Alpha = alpha;
+                return;
+            }
+            m_AlphaFade = StartCoroutine(FadeAlpha(alpha, duration, ignoreTimeScale));
+        }
+
+        private IEnumerator FadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            float from = m_Alpha;
+            float start = ignoreTimeScale ? Time.unscaledTime : Time.time;
+            for (float elapsed = 0f; elapsed < duration;)
+            {
+                yield return null;
+                elapsed = (ignoreTimeScale ? Time.unscaledTime : Time.time) - start;
+                m_Alpha = Mathf.Lerp(from, alpha, elapsed / duration);
+            }
         }
     }
 
