@@ -49,6 +49,7 @@ namespace Game.Dressup
 
         private void Init()
         {
+            name = CategoryData.Id;
             _iconImage.sprite = Resources.Load<Sprite>(CategoryData.IconAssetPath);
             _iconSelectedImage.sprite = Resources.Load<Sprite>(CategoryData.IconSelectedAssetPath);
         }
