@@ -36,12 +36,12 @@ namespace Game.Tests
         private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
-        public void EnteringRunsTheSubFlowsInOrderThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
+        public void EnteringRunsTheThreeSubFlowsAndOnlyThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
         {
             Play.BootToCoverPage();
             Player.Program.Execute("tap CoverPage_Start");
             bool entered = false;
-            while (!entered && !Play.SceneLoaded(2, "Map")) Host.Frame();
+            while (!Play.SceneLoaded(2, "Map")) Host.Frame();
             TallenorRoot.GetInstance<MapSceneEnteredSignal>().AddListener(() => entered = true);
             List<string> flows = new List<string>();
             TallenorRoot.GetInstance<FTUEStartSceneFlowSignal>().AddListener(() => flows.Add("SceneFTUE"));
@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.True(brain.IsBlending);
             Assert.Same(Play.Find("Dressup").GetComponent<MapEntranceBase>().CameraPoint, brain.ActiveVirtualCamera);
             Host.Run(4f);
-            Assert.True(Play.SceneLoaded(3, "Dressup"));
+            Assert.True(Play.SceneLoaded(4, "Dressup"));
         }
 
         [Fact]
@@ -110,7 +110,7 @@ namespace Game.Tests
             Billing.BillingService.Own("makeup");
             Player.Program.Execute("tap MakeupNPC");
             Host.Run(5f);
-            Assert.True(Play.SceneLoaded(4, "Makeup"));
+            Assert.True(Play.SceneLoaded(5, "Makeup"));
         }
 
         [Fact]
@@ -129,11 +129,11 @@ namespace Game.Tests
             Player.Program.Execute("tap fans");
             Host.Run(3f);
             Assert.Equal(CoverShootType.Fans, TallenorRoot.GetInstance<GameGlobalData>().CurShootType);
-            Assert.True(Play.SceneLoaded(7, "CoverShoot"));
+            Assert.True(Play.SceneLoaded(9, "CoverShoot"));
         }
 
         [Fact]
-        public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndWithThemEntersTheContest()
+        public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndACompletedStylingLightsTheStarAndEntersTheContest()
         {
             BootToMap();
             Player.Program.Execute("tap ContestNPC");
@@ -144,10 +144,11 @@ namespace Game.Tests
             Assert.False(Has<MapContestNotEnoughStarPopup>());
             Assert.Equal(MapEntranceId.None, EntranceInProgress);
 
-            Billing.BillingService.Own("fullversion");
+            TallenorRoot.GetInstance<GLDControl>().StylingUnit.CompleteProgress(GLDStylingType.Dressup);
             Player.Program.Execute("tap ContestNPC");
-            Host.Run(5f);
-            Assert.True(Play.SceneLoaded(8, "Contest"));
+            Assert.True(Play.Find("light1").activeSelf);
+            Host.Run(4f);
+            Assert.True(Play.SceneLoaded(6, "Contest"));
         }
 
         [Fact]

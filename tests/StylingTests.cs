@@ -33,7 +33,7 @@ namespace Game.Tests
         public void TheDressupNPCEntersTheDressupSceneWhereTheRoleAndTheDressPanelComeIn()
         {
             EnterFromMap();
-            Assert.True(Play.SceneLoaded(3, "Dressup"));
+            Assert.True(Play.SceneLoaded(4, "Dressup"));
             Assert.Equal("RolePoint", Role.transform.parent.parent.parent.name);
             Assert.Equal(Vector3.zero, Role.transform.localPosition);
             Assert.NotNull(Play.Find("leotards_001_003"));
@@ -137,7 +137,7 @@ namespace Game.Tests
         public void AStylingSceneWithNoStationYetRunsItsProgressBarAndTheBackKeyReturnsToTheMap()
         {
             EnterFromMap("HairNPC");
-            Assert.True(Play.SceneLoaded(5, "Hair"));
+            Assert.True(Play.SceneLoaded(7, "Hair"));
             Assert.NotNull(Play.Find("styling_step_unit(Clone)"));
             Player.Program.Execute("back");
             Host.Run(6f);

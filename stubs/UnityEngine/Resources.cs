@@ -89,7 +89,8 @@ namespace UnityEngine
         /// <summary>
         /// A prefab's file under Resources: the components of its root by full type name, the
         /// serialized values the prefab sets on them, its children (each described the same way,
-        /// with its name), and fields of the root's components that refer to children, by name.
+        /// with its name; a child named as a blank reference the components made describes that
+        /// one), and fields of the root's components that refer to children, by name.
         /// </summary>
         private sealed class PrefabDescription
         {
@@ -100,17 +101,21 @@ namespace UnityEngine
             public Dictionary<string, string[]> refs = new Dictionary<string, string[]>();
         }
 
-        /// <summary>The prefab's values and refs are set before its unset references get blanks.</summary>
         private static void Build(GameObject go, PrefabDescription description)
         {
-            int depth = go.m_PlaceholderDepth;
-            go.m_PlaceholderDepth = -1;
-            List<Component> added = description.components.Select(component => go.AddComponent(TypeNamed(component))).ToList();
+            foreach (string component in description.components)
+            {
+                go.AddComponent(TypeNamed(component));
+            }
             foreach (PrefabDescription child in description.children)
             {
-                GameObject childObject = new GameObject(child.name);
-                childObject.m_PlaceholderDepth = 0;
-                childObject.transform.SetParent(go.transform, false);
+                GameObject childObject = go.transform.Find(child.name)?.gameObject;
+                if (childObject == null)
+                {
+                    childObject = new GameObject(child.name);
+                    childObject.m_PlaceholderDepth = 0;
+                    childObject.transform.SetParent(go.transform, false);
+                }
                 Build(childObject, child);
             }
             foreach (Component component in go.GetComponents<Component>())
@@ -125,9 +130,22 @@ namespace UnityEngine
                     Array.Copy(targets, array, targets.Length);
                     field.SetValue(component, field.FieldType.IsArray ? array : targets[0]);
                 }
+                DropReplacedBlanks(go, component);
             }
-            go.m_PlaceholderDepth = depth;
-            added.ForEach(component => Engine.FillPlaceholders(component, depth));
+        }
+
+        /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere.</summary>
+        private static void DropReplacedBlanks(GameObject go, Component component)
+        {
+            foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
+            {
+                Transform blank = go.transform.Find(field.Name);
+                Object value = field.GetValue(component) as Object;
+                if (blank != null && value != null && value != blank.gameObject && !(value is Component c && c.gameObject == blank.gameObject))
+                {
+                    Engine.DestroyNow(blank.gameObject);
+                }
+            }
         }
 
         /// <summary>A type by its full name, from any loaded assembly.</summary>

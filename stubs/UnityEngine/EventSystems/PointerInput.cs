@@ -20,15 +20,17 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// A graphic taking raycasts that lies over the object's screen point, made after it and
-        /// outside it, covers it and takes the tap; else the object itself.
+        /// A later sibling's graphic that takes raycasts and lies over the object's screen point
+        /// covers it, as later siblings draw on top, and takes the tap; else the object itself.
         /// </summary>
         private static GameObject Uncovered(GameObject target, Vector2 position)
         {
+            Transform parent = target.transform.parent;
+            if (parent == null) return target;
             List<RaycastResult> hits = new List<RaycastResult>();
             EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = position }, hits);
-            List<GameObject> order = Host.ActiveObjects.ToList();
-            return hits.Select(h => h.gameObject).FirstOrDefault(g => order.IndexOf(g) > order.IndexOf(target) && !g.transform.IsChildOf(target.transform)) ?? target;
+            int index = Enumerable.Range(0, parent.childCount).First(i => parent.GetChild(i) == target.transform);
+            return hits.Select(h => h.gameObject).FirstOrDefault(g => g.transform.parent == parent && Enumerable.Range(index + 1, parent.childCount - index - 1).Any(i => parent.GetChild(i) == g.transform)) ?? target;
         }
 
         /// <summary>Pointer down in the next frame; up and click in the one after.</summary>
