@@ -52,6 +52,7 @@ namespace Game.Tests
             Assert.False(Role.Dress.ItemIsDressed("hair_001"));
             Assert.Equal(4, Stars);
             Assert.Equal(1, GLD.StatisticsUnit.GetDifferenceCount(GLDStatisticsDifferenceCountType.UseDress));
+            Assert.Contains("[gamecenter] key_fashionista 1", Play.Log);
             Assert.True(Role.Animation.animator.GetCurrentAnimatorStateInfo(0).IsName("special"));
 
             Player.Program.Execute("tap hair_002");

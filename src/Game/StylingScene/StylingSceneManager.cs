@@ -1,3 +1,4 @@
+using Game.GLD;
 using Game.Map.Styling;
 using Game.StylingProgress;
 using strange.extensions.injector.impl;
@@ -105,7 +106,7 @@ namespace Game.StylingScene
             holder.SetActive(true);
         }
 
-        private void OnProgresssCompleted(Game.GLD.GLDStylingType stylingType)
+        private void OnProgresssCompleted(GLDStylingType stylingType)
         {
             _completeButton.Show();
         }
