@@ -111,7 +111,7 @@ namespace Game.StylingScene
             _completeButton.Show();
         }
 
-        /// <summary>Ends the station once; its module goes, giving the role back, before the map is entered.</summary>
+        /// <summary>Ends the station once, then enters the map.</summary>
         private void EndStyling(bool complete)
         {
             if (_isEnding)
@@ -126,11 +126,7 @@ namespace Game.StylingScene
                 return;
             }
 
-            _stylingModule.End(complete, () =>
-            {
-                Destroy(_stylingModule.gameObject);
-                EnterMap();
-            });
+            _stylingModule.End(complete, EnterMap);
         }
 
         private void EnterMap()
