@@ -92,10 +92,10 @@ namespace Player
             Host.Run(1f);
         }
 
-        /// <summary>An active object by name, or a button by its key or button id.</summary>
+        /// <summary>An active object by name (a button first, where a world object has the same name), or a button by its key or button id.</summary>
         private static GameObject Find(string name)
         {
-            return Host.ActiveObjects.FirstOrDefault(go => go.name == name)
+            return Host.ActiveObjects.Where(go => go.name == name).OrderByDescending(go => go.GetComponent<TallenorUINormalButton>() != null).FirstOrDefault()
                 ?? Host.ActiveObjects.Select(go => go.GetComponent<TallenorUINormalButton>())
                     .FirstOrDefault(button => button != null && (button.ButtonKey == name || button.ButtonID.ToString() == name))?.gameObject;
         }
