@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.Contest;
 using Game.GLD;
-using DG.Tweening;
 
 namespace Game.Intro
 { 
@@ -228,6 +227,7 @@ namespace Game.Intro
             yield return m_Role.Animation.StartPlay(aniName);
             m_CameraFollow.Stop();
             // After the lose clip the same step is replayed, since the index was not advanced.
+            m_TipIndex = 0;
             PlayAnimation();
         }
 
@@ -301,7 +301,7 @@ namespace Game.Intro
 
         public void PlayGuide()
         {
-            // Index 1 selects the second path; any other index, including 0, uses the first.
+            // The tip index is already past the shape asked: 1 (the first shape) walks the first path, 2 the second.
             m_Guide.Play(m_TipIndex);
         }
 
