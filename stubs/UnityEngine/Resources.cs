@@ -12,6 +12,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
+        static Resources()
+        {
+            Host.ResetStatics += s_Loaded.Clear;
+        }
+
         internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object
