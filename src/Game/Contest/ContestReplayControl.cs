@@ -38,13 +38,6 @@ namespace Game.Contest
 			set;
 		}
 
-		[Inject]
-		public MapSceneReturnedFromReplaySignal SceneReturnedFromReplaySignal
-		{
-			get;
-			set;
-		}
-
 		private TallenorRoleEntity m_Role;
 
 		private Animator m_PropAnimator;
@@ -149,7 +142,7 @@ namespace Game.Contest
 			m_CameraFollow = TallenorLoad.Instantiate<CameraFollow>(ContestTypeExtension.GetCameraName(m_ReplayData.type), base.transform);
 			m_CameraFollow.SetCamera(m_CameraReplay);
 			m_CameraFollow.Init();
-			m_CameraFollow.Sample(0f, m_StepData[0].GetAnimationName(), applyRootMotion: true);
+			m_CameraFollow.Sample(0f, m_StepData[0].GetAnimationName(), normalized: true);
 		}
 
 		private void InitRole()
@@ -237,7 +230,7 @@ namespace Game.Contest
 			yield return new WaitForEndOfFrame();
 			// The map scene gets two frames to initialise before the return signal is dispatched.
 			yield return new WaitForEndOfFrame();
-			SceneReturnedFromReplaySignal.Dispatch();
+			TallenorRoot.GetInstance<MapSceneReturnedFromReplaySignal>().Dispatch();
 			TallenorMainController.Instance.TouchEnable = true;
 		}
 
