@@ -55,6 +55,7 @@ namespace ZenmeNia
             Bind<TallenorRoleControl>();
             BindValue<IModalityManager>(new ModalityManager());
             BindValue<IRateUsService>(new RateUsService());
+            Bind<SoundManager>();
             Bind<GameGlobalData>();
             BindValue<TallenorGlobalData>(TallenorRoot.GetInstance<GameGlobalData>());
         }

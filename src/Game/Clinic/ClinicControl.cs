@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using ZenmeNia;
-using ZenmeNia.Spline;
 using UnityEngine;
 
 namespace Game.Clinic

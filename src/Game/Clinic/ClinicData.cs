@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ZenmeNia;
-using PathologyLib;
 
 namespace Game.Clinic
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ZenmeNia;
 using TabTale;
-using PathologyLib;
 using UnityEngine.UI;
 using System;
 using UnityEngine.EventSystems;

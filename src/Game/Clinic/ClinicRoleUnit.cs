@@ -1,10 +1,6 @@
 using ZenmeNia;
-using ZenmeNia.Spline;
-using ZenmeNia.Timeline;
 using Game.AnimatorState;
 using UnityEngine;
-using UnityEngine.Playables;
-using SS_AnimatorController = Game.AnimatorState.AnimatorController;
 
 namespace Game.Clinic {
     /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ZenmeNia;
-using PathologyLib;
 using Game.AnimatorState;
 
 namespace Game.Clinic
