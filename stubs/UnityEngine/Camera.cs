@@ -26,6 +26,11 @@ namespace UnityEngine
         private Color m_BackGroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         [SerializeField]
         private int m_CullingMask = -1;
+        /// <summary>An orthographic camera shows a box of half-height m_OrthographicSize, the same at every distance.</summary>
+        [SerializeField]
+        private bool m_Orthographic;
+        [SerializeField]
+        private float m_OrthographicSize = 5f;
 
         /// <summary>
         /// Stands in for the camera tagged MainCamera: the first enabled camera on an active object
@@ -107,7 +112,7 @@ namespace UnityEngine
         /// <summary>Half the view's size at the given distance in front of the camera.</summary>
         private Vector2 HalfExtent(float depth)
         {
-            float halfHeight = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
+            float halfHeight = m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
             return new Vector2(halfHeight * aspect, halfHeight);
         }
 
@@ -132,11 +137,11 @@ namespace UnityEngine
             return transform.position + transform.rotation * new Vector3(x, y, position.z);
         }
 
-        /// <summary>Starts on the near plane under the screen position and points away from the camera.</summary>
+        /// <summary>Starts on the near plane under the screen position and points away from the camera (straight ahead when orthographic).</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-            return new Ray(origin, origin - transform.position);
+            return new Ray(origin, m_Orthographic ? transform.forward : origin - transform.position);
         }
     }
 }
