@@ -58,6 +58,7 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_Touches.Clear();
+            multiTouchEnabled = true;
         }
     }
 }

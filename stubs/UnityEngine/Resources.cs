@@ -90,7 +90,8 @@ namespace UnityEngine
         /// A prefab's file under Resources: the components of its root by full type name, the
         /// serialized values the prefab sets on them, its children (each described the same way,
         /// with its name; a child named as a blank reference the components made describes that
-        /// one), and fields of the root's components that refer to children, by name.
+        /// one), fields of the root's components that refer to children, by name (or, failing that,
+        /// to a child of one of its parents, already described), and whether it starts active.
         /// </summary>
         private sealed class PrefabDescription
         {
@@ -99,6 +100,7 @@ namespace UnityEngine
             public JsonElement values;
             public PrefabDescription[] children = new PrefabDescription[0];
             public Dictionary<string, string[]> refs = new Dictionary<string, string[]>();
+            public bool active = true;
         }
 
         private static void Build(GameObject go, PrefabDescription description)
@@ -124,7 +126,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => description.refs.ContainsKey(f.Name)))
                 {
                     Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                    object[] targets = description.refs[field.Name].Select(n => go.transform.Find(n).gameObject)
+                    object[] targets = description.refs[field.Name].Select(n => FindFrom(go.transform, n).gameObject)
                         .Select(c => type == typeof(GameObject) ? (object)c : c.GetComponent(type)).ToArray();
                     Array array = Array.CreateInstance(type, targets.Length);
                     Array.Copy(targets, array, targets.Length);
@@ -132,6 +134,13 @@ namespace UnityEngine
                 }
                 DropReplacedBlanks(go, component);
             }
+            go.SetActive(description.active);
+        }
+
+        /// <summary>The object at the path below t, or else below its nearest parent that has one.</summary>
+        private static Transform FindFrom(Transform t, string path)
+        {
+            return t.Find(path) ?? FindFrom(t.parent, path);
         }
 
         /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere.</summary>
