@@ -85,10 +85,10 @@ namespace Player
             Host.Run(1f);
         }
 
-        /// <summary>An active object by name, or a button by its key or button id.</summary>
+        /// <summary>An active object by name (an instance of a prefab also by the prefab's name), or a button by its key or button id.</summary>
         private static GameObject Find(string name)
         {
-            return Host.ActiveObjects.FirstOrDefault(go => go.name == name)
+            return Host.ActiveObjects.FirstOrDefault(go => go.name == name || go.name == name + "(Clone)")
                 ?? Host.ActiveObjects.Select(go => go.GetComponent<TallenorUINormalButton>())
                     .FirstOrDefault(button => button != null && (button.ButtonKey == name || button.ButtonID.ToString() == name))?.gameObject;
         }
