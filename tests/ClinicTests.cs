@@ -46,7 +46,7 @@ namespace Game.Tests
             EnterClinic();
             ClinicItemId[] config = ClinicConfigData.Load().ItemDatas.Select(data => data.ItemId).ToArray();
             ClinicItemId[] tools = Host.ActiveObjects.Select(g => g.GetComponent<ClinicItemView>()).Where(v => v != null).Select(v => v.ItemID).ToArray();
-            Assert.Equal(4, tools.Distinct().Count());
+            Assert.Equal(new[] { 4, 4 }, new[] { tools.Length, tools.Distinct().Count() });
             Assert.Equal(tools.OrderBy(id => System.Array.IndexOf(config, id)), tools);
             Assert.All(tools, id => Assert.NotNull(Play.Find(id + "Marker")));
             Assert.NotNull(Play.Find("clinic").GetComponentInParent<ClinicRoleUnit>());
