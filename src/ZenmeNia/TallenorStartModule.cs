@@ -36,6 +36,7 @@ namespace ZenmeNia
             Bind<TwistGestureSignal>();
             Bind<DownEventSignal>();
             Bind<UpEventSignal>();
+            Bind<SaveImageSignal>();
         }
 
         protected override void InitDatas()

@@ -37,6 +37,8 @@ namespace UnityEngine
         /// <summary>The game runs only in the player, never in an editor.</summary>
         public static bool isPlaying => true;
 
+        public static bool isEditor => false;
+
         public static SystemLanguage systemLanguage => DeviceSettings.Language;
 
         public static string persistentDataPath => Folder("persistent");

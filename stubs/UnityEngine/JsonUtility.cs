@@ -20,9 +20,20 @@ namespace UnityEngine
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { MapSerializedFields } },
         };
 
+        /// <summary>Only fields are written, by the same rules as FromJson reads them; properties are not.</summary>
+        private static readonly JsonSerializerOptions s_WriteOptions = new JsonSerializerOptions(s_Options)
+        {
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { MapSerializedFields, DropProperties } },
+        };
+
         public static T FromJson<T>(string json)
         {
             return JsonSerializer.Deserialize<T>(json, s_Options);
+        }
+
+        public static string ToJson(object obj)
+        {
+            return JsonSerializer.Serialize(obj, obj.GetType(), s_WriteOptions);
         }
 
         /// <summary>Sets the serialized fields the JSON names on an existing object, such as an asset.</summary>
@@ -60,6 +71,21 @@ namespace UnityEngine
             public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options)
             {
                 throw new NotSupportedException();
+            }
+        }
+
+        private static void DropProperties(JsonTypeInfo info)
+        {
+            if (info.Kind != JsonTypeInfoKind.Object)
+            {
+                return;
+            }
+            for (int i = info.Properties.Count - 1; i >= 0; i--)
+            {
+                if (info.Properties[i].AttributeProvider is PropertyInfo)
+                {
+                    info.Properties.RemoveAt(i);
+                }
             }
         }
 

@@ -30,5 +30,11 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
 
         public int antiAliasing { get; set; } = 1;
+
+        /// <summary>Frees the pixels; the texture is blank when next used.</summary>
+        public void Release()
+        {
+            m_Pixels = new Color[width * height];
+        }
     }
 }

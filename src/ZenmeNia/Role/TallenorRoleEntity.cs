@@ -51,6 +51,12 @@ namespace ZenmeNia
             TallenorLoad.SetParent(this, parent, TallenorLoad.TransStayOption.Non);
         }
 
+        /// <summary>Plays the motion, a CCRoleMotion, once.</summary>
+        public void PlayAction(string motion)
+        {
+            m_Animation.Play(motion);
+        }
+
         private void OnDestroy()
         {
             if (m_UnloadOnDestroy)

@@ -40,6 +40,11 @@ namespace UnityEngine.UI
         /// <summary>The material drawn with: the graphic's own, as no mask modifies it.</summary>
         public virtual Material materialForRendering => material;
 
+        /// <summary>Asks for a redraw with the material; nothing is drawn, so nothing waits for it.</summary>
+        public virtual void SetMaterialDirty()
+        {
+        }
+
         /// <summary>The alpha the graphic is drawn with, on top of its colour.</summary>
         private float m_Alpha = 1f;
         private Coroutine m_AlphaFade;
