@@ -149,14 +149,14 @@ namespace UnityEngine
             return t.Find(path) ?? FindFrom(t.parent, path);
         }
 
-        /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere.</summary>
+        /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere or to nothing.</summary>
         private static void DropReplacedBlanks(GameObject go, Component component)
         {
             foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
             {
                 Transform blank = go.transform.Find(field.Name);
                 Object value = field.GetValue(component) as Object;
-                if (blank != null && value != null && value != blank.gameObject && !(value is Component c && c.gameObject == blank.gameObject))
+                if (blank != null && value != blank.gameObject && !(value is Component c && c.gameObject == blank.gameObject))
                 {
                     Engine.DestroyNow(blank.gameObject);
                 }

@@ -166,9 +166,10 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
         }
 
-        /// <summary>Finds a child by name, or by a path of names below this transform.</summary>
+        /// <summary>Finds a child by name, or by a path of names below this transform; an empty path is the transform itself, as in Unity.</summary>
         public Transform Find(string path)
         {
+            if (path.Length == 0) return this;
             Transform current = this;
             foreach (string part in path.Split('/'))
             {

@@ -51,10 +51,10 @@ namespace ZenmeNia
             TallenorLoad.SetParent(this, parent, TallenorLoad.TransStayOption.Non);
         }
 
-        /// <summary>Plays the motion, a CCRoleMotion, once.</summary>
+        /// <summary>Plays the state of the motion, a CCRoleMotion, on the role's Animator.</summary>
         public void PlayAction(string motion)
         {
-            m_Animation.Play(motion);
+            m_Animation.animator.Play(motion);
         }
 
         private void OnDestroy()
