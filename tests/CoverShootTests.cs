@@ -61,6 +61,9 @@ namespace Game.Tests
             Host.Run(1f);
         }
 
+        /// <summary>The player's votes of the show, as the contest unit reports them.</summary>
+        private static int PlayerVotes => int.Parse(Play.Log.Single(line => line.StartsWith("VOTE RESULT: PlayerVotes: ")).Split(' ')[3].TrimEnd(','));
+
         private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
@@ -81,10 +84,9 @@ namespace Game.Tests
             Player.Program.Execute("tap photo2");
             Player.Program.Execute("tap SureSelect");
             Assert.Equal(CoverPhotoID.CS_Cover_02, Data.SelectPhotoId);
-            ContestFilterStickerView stickers = Object.FindObjectOfType<ContestFilterStickerView>();
+            Assert.NotNull(Object.FindObjectOfType<ContestFilterStickerView>());
             Assert.Same(Data.PlayerPhotoDict[CoverPhotoID.CS_Cover_02], Play.Find("m_ContentImage").GetComponent<Image>().sprite.texture);
             Assert.Equal(55, Play.Find("m_GridSticker").transform.childCount);
-            Assert.NotNull(stickers);
         }
 
         [Fact]
@@ -112,6 +114,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlacedStickerIsMovedScaledAndTurnedByItsHandlesAndRemovedByItsCloseButton()
+        {
+            ReachStickers();
+            Player.Program.Execute("tap StickerItem_000");
+            ContestStickerOperateItemView sticker = Data.Stickers[0];
+            Player.Program.Execute("drag ContestStickerOperateItem(Clone) m_ContentImage");
+            Assert.Equal(Vector3.zero, sticker.transform.localPosition);
+
+            Player.Program.Execute("drag btnScale btnDownload");
+            RectTransform content = (RectTransform)sticker.transform.Find("Content");
+            Assert.Equal(141.4f, content.sizeDelta.x, 1);
+            Assert.Equal(315f, content.localEulerAngles.z, 1);
+
+            Player.Program.Execute("tap btnOperateClose");
+            Assert.Empty(Data.Stickers);
+        }
+
+        [Fact]
         public void NextUploadsThePhotoWithItsStickersThenThePreviewCountsTheVotesUpAndReturnsToTheMapWithThePhotoStar()
         {
             ReachStickers();
@@ -122,7 +142,7 @@ namespace Game.Tests
             while (Object.FindObjectOfType<CSPreviewPanel>() == null) Host.Frame();
             Text votes = Play.Find("_heartNumText").GetComponent<Text>();
             Host.Run(2f);
-            Assert.Equal(Play.Log.Single(line => line.StartsWith("VOTE RESULT: PlayerVotes: ")).Split(' ')[3].TrimEnd(','), votes.text);
+            Assert.Equal(PlayerVotes.ToString(), votes.text);
 
             while (Play.Log.Count(l => l == "[scene] 2 Map loaded") < 2) Host.Frame();
             Assert.Equal(new[] { GLDStylingType.Photo }, GLD.StylingUnit.WillAddStylingTypes);
@@ -140,7 +160,7 @@ namespace Game.Tests
             Assert.Contains("[popup] contest_popup_gameover opened", Play.Log);
             GameRoleData saved = Saved();
             Assert.Equal(ContestMode.Contest, saved.contestSaveData.contestMode);
-            Assert.Equal(int.Parse(Play.Log.Single(line => line.StartsWith("VOTE RESULT: PlayerVotes: ")).Split(' ')[3].TrimEnd(',')), saved.likes);
+            Assert.Equal(PlayerVotes, saved.likes);
         }
 
         [Theory]
