@@ -4,7 +4,6 @@ using System;
 using Game.StylingProgress;
 using Game.Misc;
 using Game.GLD;
-using Game.Chibies.Events;
 using Game.Map.Styling;
 using Game.StylingScene;
 
