@@ -130,18 +130,19 @@ namespace UnityEngine
                     Array.Copy(targets, array, targets.Length);
                     field.SetValue(component, field.FieldType.IsArray ? array : targets[0]);
                 }
-                DropReplacedBlanks(go, component);
+                DropReplacedBlanks(go, component, description.values);
             }
         }
 
-        /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere.</summary>
-        private static void DropReplacedBlanks(GameObject go, Component component)
+        /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere, or to none (null).</summary>
+        private static void DropReplacedBlanks(GameObject go, Component component, JsonElement values)
         {
             foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
             {
                 Transform blank = go.transform.Find(field.Name);
                 Object value = field.GetValue(component) as Object;
-                if (blank != null && value != null && value != blank.gameObject && !(value is Component c && c.gameObject == blank.gameObject))
+                bool none = values.ValueKind == JsonValueKind.Object && values.TryGetProperty(field.Name, out JsonElement set) && set.ValueKind == JsonValueKind.Null;
+                if (blank != null && (none || value != null && value != blank.gameObject && !(value is Component c && c.gameObject == blank.gameObject)))
                 {
                     Engine.DestroyNow(blank.gameObject);
                 }
