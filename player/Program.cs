@@ -20,6 +20,8 @@ namespace Player
 
         private static readonly HashSet<TallenorGenericPopupBase> s_Popups = new HashSet<TallenorGenericPopupBase>();
 
+        private static readonly HashSet<DrawTipModelControl> s_Shapes = new HashSet<DrawTipModelControl>();
+
         public static void Main()
         {
             Boot(true);
@@ -42,8 +44,11 @@ namespace Player
                 File.WriteAllBytes(DeviceSettings.MainExpansionFile, new byte[0]);
             }
             s_Popups.Clear();
+            s_Shapes.Clear();
             Host.FrameEnded -= ReportPopups;
             Host.FrameEnded += ReportPopups;
+            Host.FrameEnded -= ReportShapes;
+            Host.FrameEnded += ReportShapes;
             SceneTable.Register();
             SceneManager.LoadScene(0);
         }
@@ -62,6 +67,8 @@ namespace Player
                     break;
                 case "drag" when words.Length == 3 && target != null && dropTarget != null:
                     Host.Drag(target, dropTarget);
+                    break;
+                case "draw" when words.Length == 2 && Host.Draw(Resources.Load<PointCloudGestureTemplate>("FingerCloud/gestures_" + words[1])):
                     break;
                 case "pinch" when words.Length == 2:
                     Host.Pinch(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -85,10 +92,10 @@ namespace Player
             Host.Run(1f);
         }
 
-        /// <summary>An active object by name, or a button by its key or button id.</summary>
+        /// <summary>An active object by name (a button first, where a world object has the same name; an instance of a prefab also by the prefab's name), or a button by its key or button id.</summary>
         private static GameObject Find(string name)
         {
-            return Host.ActiveObjects.FirstOrDefault(go => go.name == name)
+            return Host.ActiveObjects.Where(go => go.name == name || go.name == name + "(Clone)").OrderByDescending(go => go.GetComponent<TallenorUINormalButton>() != null).FirstOrDefault()
                 ?? Host.ActiveObjects.Select(go => go.GetComponent<TallenorUINormalButton>())
                     .FirstOrDefault(button => button != null && (button.ButtonKey == name || button.ButtonID.ToString() == name))?.gameObject;
         }
@@ -103,6 +110,16 @@ namespace Player
             {
                 Host.Output("[popup] " + popup.PopupKey + " closed");
                 s_Popups.Remove(popup);
+            }
+        }
+
+        /// <summary>Each shape the dance asks for as its tip shows, by the name draw takes.</summary>
+        private static void ReportShapes()
+        {
+            s_Shapes.RemoveWhere(tip => tip == null);
+            foreach (DrawTipModelControl tip in Host.ActiveObjects.Select(go => go.GetComponent<DrawTipModelControl>()).Where(t => t != null))
+            {
+                if (s_Shapes.Add(tip)) Host.Output("[draw] " + tip.ModelName.Substring("gestures_".Length) + " shown");
             }
         }
     }

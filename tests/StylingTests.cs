@@ -135,7 +135,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AStylingSceneWithNoStationYetRunsItsProgressBarAndTheBackKeyReturnsToTheMap()
+        public void TheHairSceneRunsItsProgressBarAndTheBackKeyEndsItsStationAndReturnsToTheMap()
         {
             EnterFromMap("HairNPC");
             Assert.True(Play.SceneLoaded(7, "Hair"));

@@ -12,6 +12,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
+        static Resources()
+        {
+            Host.ResetStatics += s_Loaded.Clear;
+        }
+
         internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object
@@ -90,7 +95,8 @@ namespace UnityEngine
         /// A prefab's file under Resources: the components of its root by full type name, the
         /// serialized values the prefab sets on them, its children (each described the same way,
         /// with its name; a child named as a blank reference the components made describes that
-        /// one), and fields of the root's components that refer to children, by name.
+        /// one), fields (one, an array or a list) of its components that refer to children, by name (or,
+        /// failing that, to a child of one of its parents, already described), and whether it starts active.
         /// </summary>
         private sealed class PrefabDescription
         {
@@ -99,6 +105,7 @@ namespace UnityEngine
             public JsonElement values;
             public PrefabDescription[] children = new PrefabDescription[0];
             public Dictionary<string, string[]> refs = new Dictionary<string, string[]>();
+            public bool active = true;
         }
 
         private static void Build(GameObject go, PrefabDescription description)
@@ -123,15 +130,23 @@ namespace UnityEngine
                 if (description.values.ValueKind == JsonValueKind.Object) JsonUtility.FromJsonOverwrite(description.values.GetRawText(), component);
                 foreach (FieldInfo field in Engine.SerializedFields(component.GetType()).Where(f => description.refs.ContainsKey(f.Name)))
                 {
-                    Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                    object[] targets = description.refs[field.Name].Select(n => go.transform.Find(n).gameObject)
+                    bool isList = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : isList ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+                    object[] targets = description.refs[field.Name].Select(n => FindFrom(go.transform, n).gameObject)
                         .Select(c => type == typeof(GameObject) ? (object)c : c.GetComponent(type)).ToArray();
                     Array array = Array.CreateInstance(type, targets.Length);
                     Array.Copy(targets, array, targets.Length);
-                    field.SetValue(component, field.FieldType.IsArray ? array : targets[0]);
+                    field.SetValue(component, field.FieldType.IsArray ? array : isList ? Activator.CreateInstance(field.FieldType, (object)array) : targets[0]);
                 }
                 DropReplacedBlanks(go, component, description.values);
             }
+            go.SetActive(description.active);
+        }
+
+        /// <summary>The object at the path below t, or else below its nearest parent that has one.</summary>
+        private static Transform FindFrom(Transform t, string path)
+        {
+            return t.Find(path) ?? FindFrom(t.parent, path);
         }
 
         /// <summary>A blank the component was given for a reference goes once the prefab's values or refs set that reference elsewhere, or to none (null).</summary>
