@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 /// <summary>
 /// Debug helper that toggles a set of objects on and off.
 /// </summary>

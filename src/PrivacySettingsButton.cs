@@ -1,11 +1,8 @@
 using Game.GLD;
-using Game.Review;
 using Game.Role;
-using Game.Rule;
 using Game.Snapshot;
 using TabTale;
 using TabTale.Plugins.PSDK;
-using TabTale.Plugins.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,8 @@
 namespace ZenmeNia
 {
-    /// <summary>Debug switches, all off unless set (by a debug tool or a test).</summary>
+    using UnityEngine;
+
+    /// <summary>Debug switches, read at start: all on in a development build, all off in a release build.</summary>
     public class TallenorDebugSettingsData
     {
         private static TallenorDebugSettingsData _instance;
@@ -15,5 +17,15 @@ namespace ZenmeNia
 
         /// <summary>Offers a debug popup that can skip the rewarded video of a locked item.</summary>
         public bool IsSkipRVPopupEnabled { get; set; }
+
+        /// <summary>Sets every switch from the build; the start module calls it once per run.</summary>
+        public static void Load()
+        {
+            _instance = new TallenorDebugSettingsData
+            {
+                IsGodModeEnabled = Debug.isDebugBuild,
+                IsSkipRVPopupEnabled = Debug.isDebugBuild,
+            };
+        }
     }
 }

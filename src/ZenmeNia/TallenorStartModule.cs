@@ -41,6 +41,7 @@ namespace ZenmeNia
         protected override void InitDatas()
         {
             base.InitDatas();
+            TallenorDebugSettingsData.Load();
             GameAudioData audioData = new GameAudioData();
             TallenorAudio.Init(audioData);
             BindValue(audioData);

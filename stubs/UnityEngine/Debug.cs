@@ -5,6 +5,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        /// <summary>True in a development build (DeviceSettings.DevelopmentBuild), false in a release build.</summary>
+        public static bool isDebugBuild => DeviceSettings.DevelopmentBuild;
+
         public static void Log(object message)
         {
             Host.Output(message?.ToString() ?? "Null");

@@ -342,6 +342,8 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public Vector2 position => new Vector2(x, y);
+
         public Vector2 size => new Vector2(width, height);
 
         public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
