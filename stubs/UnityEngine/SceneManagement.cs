@@ -62,13 +62,13 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            int index = s_Table.FirstOrDefault(e => e.Value.Name == sceneName).Key;
-            if (!s_Table.TryGetValue(index, out TableEntry entry) || entry.Name != sceneName)
+            KeyValuePair<int, TableEntry> found = s_Table.FirstOrDefault(e => e.Value.Name == sceneName);
+            if (found.Value == null)
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            return LoadSceneAsync(index, mode);
+            return LoadSceneAsync(found.Key, mode);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
