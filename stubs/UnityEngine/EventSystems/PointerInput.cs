@@ -29,8 +29,8 @@ namespace UnityEngine.EventSystems
             if (parent == null) return target;
             List<RaycastResult> hits = new List<RaycastResult>();
             EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = position }, hits);
-            int index = Enumerable.Range(0, parent.childCount).First(i => parent.GetChild(i) == target.transform);
-            return hits.Select(h => h.gameObject).FirstOrDefault(g => g.transform.parent == parent && Enumerable.Range(index + 1, parent.childCount - index - 1).Any(i => parent.GetChild(i) == g.transform)) ?? target;
+            int index = parent.m_Children.IndexOf(target.transform);
+            return hits.Select(h => h.gameObject).FirstOrDefault(g => g.transform.parent == parent && parent.m_Children.IndexOf(g.transform) > index) ?? target;
         }
 
         /// <summary>Pointer down in the next frame; up and click in the one after.</summary>
