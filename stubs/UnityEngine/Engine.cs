@@ -86,16 +86,24 @@ namespace UnityEngine
         internal static void EnabledChanged(Behaviour b)
         {
             if (s_Deferred > 0 || !b.gameObject.activeInHierarchy || !b.m_Awoken) return;
-            if (b.enabled && !b.m_IsEnabledState)
-            {
-                b.m_IsEnabledState = true;
-                Send(b, "OnEnable");
-            }
-            else if (!b.enabled && b.m_IsEnabledState)
-            {
-                b.m_IsEnabledState = false;
-                Send(b, "OnDisable");
-            }
+            if (b.enabled) Enable(b);
+            else Disable(b);
+        }
+
+        /// <summary>Sends OnEnable to a behaviour that has not had it since its last OnDisable.</summary>
+        private static void Enable(Behaviour b)
+        {
+            if (b.m_IsEnabledState) return;
+            b.m_IsEnabledState = true;
+            Send(b, "OnEnable");
+        }
+
+        /// <summary>Sends OnDisable to a behaviour that has had OnEnable.</summary>
+        private static void Disable(Behaviour b)
+        {
+            if (!b.m_IsEnabledState) return;
+            b.m_IsEnabledState = false;
+            Send(b, "OnDisable");
         }
 
         /// <summary>Sends Awake and OnEnable through a hierarchy that has just become active.</summary>
@@ -120,22 +128,14 @@ namespace UnityEngine
                 b.m_Awoken = true;
                 Send(b, "Awake");
             }
-            if (b.enabled && !b.m_IsEnabledState && !b.m_Destroyed && b.gameObject.activeInHierarchy)
-            {
-                b.m_IsEnabledState = true;
-                Send(b, "OnEnable");
-            }
+            if (b.enabled && !b.m_Destroyed && b.gameObject.activeInHierarchy) Enable(b);
         }
 
         private static void Deactivate(GameObject go)
         {
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (c is Behaviour b && b.m_IsEnabledState)
-                {
-                    b.m_IsEnabledState = false;
-                    Send(b, "OnDisable");
-                }
+                if (c is Behaviour b) Disable(b);
                 if (c is MonoBehaviour mb) StopCoroutines(mb, r => true);
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
@@ -319,11 +319,7 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                if (c is Behaviour b && b.m_IsEnabledState)
-                {
-                    b.m_IsEnabledState = false;
-                    Send(b, "OnDisable");
-                }
+                if (c is Behaviour b) Disable(b);
                 DestroyComponent(c);
                 c.gameObject.m_Components.Remove(c);
             }
