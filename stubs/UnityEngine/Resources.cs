@@ -68,13 +68,6 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             string file = FindFile(path);
             if (file != null && type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
-            if (file != null && file.EndsWith(".json") && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
-            {
-                Object data = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), data);
-                data.name = name;
-                return data;
-            }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = new GameObject(name);
@@ -86,9 +79,10 @@ namespace UnityEngine
                 }
                 return type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
             }
-            Object blank = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
-            blank.name = name;
-            return blank;
+            Object asset = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+            if (file != null && file.EndsWith(".json")) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+            asset.name = name;
+            return asset;
         }
 
         /// <summary>
