@@ -70,9 +70,8 @@ namespace UnityEngine
             if (file != null && type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject prefab = new GameObject(name);
+                GameObject prefab = Host.SceneObject(name);
                 prefab.m_IsAsset = true;
-                prefab.m_PlaceholderDepth = 0;
                 if (file != null)
                 {
                     Build(prefab, JsonUtility.FromJson<PrefabDescription>(File.ReadAllText(file)));
@@ -113,9 +112,7 @@ namespace UnityEngine
                 GameObject childObject = go.transform.Find(child.name)?.gameObject;
                 if (childObject == null)
                 {
-                    childObject = new GameObject(child.name);
-                    childObject.m_PlaceholderDepth = 0;
-                    childObject.transform.SetParent(go.transform, false);
+                    childObject = Host.SceneObject(child.name, go.transform);
                 }
                 Build(childObject, child);
             }
