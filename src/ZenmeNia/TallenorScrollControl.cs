@@ -19,11 +19,7 @@ namespace ZenmeNia
         /// <summary>Destroys every item in the grid; as with any Destroy, they go at the end of the frame.</summary>
         public void Clear()
         {
-            Transform grid = m_GridGroup.transform;
-            for (int i = grid.childCount - 1; i >= 0; i--)
-            {
-                Destroy(grid.GetChild(i).gameObject);
-            }
+            m_GridGroup.transform.RemoveAllChildren();
         }
 
         /// <summary>
