@@ -16,20 +16,6 @@ namespace ZenmeNia
         /// <summary>The list this press scrolls; null when it does not scroll one.</summary>
         private ScrollRect m_Scrolling;
 
-        public override void OnPointerDown(PointerEventData eventData)
-        {
-            m_Scrolling = null;
-            base.OnPointerDown(eventData);
-        }
-
-        public override void OnPointerClick(PointerEventData eventData)
-        {
-            if (m_Scrolling == null)
-            {
-                base.OnPointerClick(eventData);
-            }
-        }
-
         public override void OnBeginDrag(PointerEventData eventData)
         {
             m_Choosing = true;
@@ -51,6 +37,7 @@ namespace ZenmeNia
                     && (Mathf.Abs(move.y) >= Mathf.Abs(move.x) ? scrollRect.vertical : scrollRect.horizontal);
                 if (alongList)
                 {
+                    m_Dragged = true;
                     m_Scrolling = scrollRect;
                     m_Scrolling.OnBeginDrag(eventData);
                 }

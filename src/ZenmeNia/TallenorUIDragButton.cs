@@ -18,9 +18,11 @@ namespace ZenmeNia
         /// <summary>True from OnCCDragStart until the drag ends or is stopped; drag moves and the end are only handled while it is true.</summary>
         protected bool m_InDrag;
 
+        /// <summary>The press has turned into a drag since it went down, so it is no click.</summary>
+        protected bool m_Dragged;
+
         private Vector3 m_DragStartPos;
         private bool m_MovingBack;
-        private bool m_Dragged;
 
         public override void OnPointerDown(PointerEventData eventData)
         {
