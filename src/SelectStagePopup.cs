@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Game;
 using Game.Common;
+using Game.CoverShoot;
 using Game.GLD;
 using Game.Map.Styling;
 using Game.Misc;
