@@ -6,7 +6,6 @@ using Game.Contest;
 using Game.CoverShoot;
 using Game.GLD;
 using Game.Role;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -63,8 +62,6 @@ namespace Game.Tests
 
         /// <summary>The player's votes of the show, as the contest unit reports them.</summary>
         private static int PlayerVotes => int.Parse(Play.Log.Single(line => line.StartsWith("VOTE RESULT: PlayerVotes: ")).Split(' ')[3].TrimEnd(','));
-
-        private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
         public void AFansShootTakesThreeShotsIntoFilesAndTheirSlotsAndPickingTheSecondOpensTheStickerStepOnIt()
@@ -158,7 +155,7 @@ namespace Game.Tests
             Host.Run(12f);
             Assert.NotNull(Object.FindObjectOfType<PhotoContestControl>());
             Assert.Contains("[popup] contest_popup_gameover opened", Play.Log);
-            GameRoleData saved = Saved();
+            GameRoleData saved = Play.Saved();
             Assert.Equal(ContestMode.Contest, saved.contestSaveData.contestMode);
             Assert.Equal(PlayerVotes, saved.likes);
         }

@@ -7,7 +7,6 @@ using Game.GLD;
 using Game.Map.EndShow;
 using Game.Map.Entrance;
 using Game.Role;
-using LitJson;
 using TabTale;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,11 +65,6 @@ namespace Game.Tests
             return gld;
         }
 
-        private static GameRoleData Saved()
-        {
-            return JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
-        }
-
         private static Text Label(Component row, string name) => row.transform.Find(name).GetComponent<Text>();
 
         private static void Tap(string name)
@@ -96,7 +90,7 @@ namespace Game.Tests
 
             Host.Run(4f);
             Assert.Equal("15", playerRank.text);
-            Assert.False(Saved().contestSaveData.showRank);
+            Assert.False(Play.Saved().contestSaveData.showRank);
             Assert.Null(Play.Find("m_Rank"));
             Assert.False(TallenorRoot.GetInstance<GLDControl>().MapUnit.IsRankVideoPopupInProgress);
             Assert.Equal(1, m_Ended);
@@ -115,7 +109,7 @@ namespace Game.Tests
 
             Host.Run(4f);
             Assert.Equal(1, slot.Count);
-            GameRoleData saved = Saved();
+            GameRoleData saved = Play.Saved();
             Assert.False(saved.contestSaveData.showRank);
             Assert.False(saved.trophyData.needPlay);
             Assert.Equal(1, m_Ended);

@@ -1,10 +1,7 @@
-using System.IO;
 using Game.GLD;
 using Game.Makeup;
 using Game.Nail;
-using Game.Role;
 using Game.StylingProgress;
-using LitJson;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -15,7 +12,7 @@ namespace Game.Tests
     {
         private static TallenorRoleEntity Role => TallenorRoot.GetInstance<TallenorRoleControl>().CurRole;
 
-        private static MakeupRoleData Saved => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json"))).makeUpData;
+        private static MakeupRoleData Saved => Play.Saved().makeUpData;
 
         private static int SavedIndex(GameMakeupCategory category) => Saved.GetItemData(category).index;
 

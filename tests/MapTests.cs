@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Cinemachine;
 using Game.Common;
@@ -12,7 +11,6 @@ using Game.Map.Entrance;
 using Game.Misc;
 using Game.Role;
 using Game.Store;
-using LitJson;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -32,8 +30,6 @@ namespace Game.Tests
         private static bool Has<T>() where T : Component => Host.ActiveObjects.Any(g => g.GetComponent<T>() != null);
 
         private static MapEntranceId EntranceInProgress => TallenorRoot.GetInstance<GLDControl>().MapUnit.InProgressEntranceId;
-
-        private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
         public void EnteringRunsTheThreeSubFlowsAndOnlyThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
@@ -159,12 +155,12 @@ namespace Game.Tests
             Player.Program.Execute("tap changename");
             Player.Program.Execute("text NameInput Alice");
             Player.Program.Execute("tap Save");
-            Assert.Equal("Alice", Saved().roleName);
+            Assert.Equal("Alice", Play.Saved().roleName);
 
             Player.Program.Execute("tap changename");
             Player.Program.Execute("text NameInput");
             Player.Program.Execute("tap Save");
-            Assert.Equal("Alice", Saved().roleName);
+            Assert.Equal("Alice", Play.Saved().roleName);
             Assert.Equal("Alice", TallenorRoot.GetInstance<GameRoleModule>().RoleName);
         }
 
@@ -178,8 +174,8 @@ namespace Game.Tests
             Player.Program.Execute("tap EnterRoleSelect");
             Player.Program.Execute("tap character3");
             Host.Run(2f);
-            Assert.Equal(2, Saved().curRoleIndex);
-            Assert.Equal(TallenorRoot.GetInstance<GameGlobalData>().GetMultiRoleHiarIndex(2), Saved().makeUpData.GetItemData(Makeup.GameMakeupCategory.Hair).index);
+            Assert.Equal(2, Play.Saved().curRoleIndex);
+            Assert.Equal(TallenorRoot.GetInstance<GameGlobalData>().GetMultiRoleHiarIndex(2), Play.Saved().makeUpData.GetItemData(Makeup.GameMakeupCategory.Hair).index);
             Assert.True(rendered);
             Assert.False(Has<RoleSelectPopupControl>());
         }

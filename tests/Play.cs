@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.GLD;
+using Game.Role;
+using LitJson;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -35,6 +37,9 @@ namespace Game.Tests
             if (introDone) TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Intro);
             Host.Run(2f);
         }
+
+        /// <summary>The profile as saved in the data folder.</summary>
+        public static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);
 

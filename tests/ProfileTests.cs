@@ -1,8 +1,6 @@
-using System.IO;
 using Game.Rank;
 using Game.Role;
 using Game.Snapshot;
-using LitJson;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -17,7 +15,7 @@ namespace Game.Tests
             string data = Play.NewDataFolder();
             Play.BootToCoverPage(dataFolder: data);
             GameRoleModule profile = TallenorRoot.GetInstance<GameRoleModule>();
-            GameRoleData saved = JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
+            GameRoleData saved = Play.Saved();
             Assert.Equal(("You", 5000), (saved.roleName, saved.likes));
             Assert.Equal(new[] { 1, 2, 3 }, saved.rankData.competitorList);
             profile.RoleName = "Ann";
