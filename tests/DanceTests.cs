@@ -63,11 +63,11 @@ namespace Game.Tests
         public void AnotherShapeIsAMissAndTheMoveIsReplayed()
         {
             Dance dance = StartDance(1);
-            RunUntil(() => dance.Tip.InPlay);
+            Play.RunUntil(() => dance.Tip.InPlay);
             DrawPrompt(dance, Shapes.First(s => s != Prompt()));
 
             Assert.Equal(1, dance.Misses);
-            RunUntil(() => dance.Played.Count == 3);
+            Play.RunUntil(() => dance.Played.Count == 3);
             Assert.Matches("cyrwheel_lose0[12]", dance.Played[1]);
             Assert.Equal("cyrwheel_dance01", dance.Played[2]);
             dance.Control.Clear();
@@ -77,7 +77,7 @@ namespace Game.Tests
         public void ThePauseButtonFreezesTheDanceAndResumeRestoresTheDrawingSpeed()
         {
             Dance dance = StartDance(1);
-            RunUntil(() => dance.Tip.InPlay);
+            Play.RunUntil(() => dance.Tip.InPlay);
 
             Host.Tap(Button("contest_pause"));
             Host.Run(0.5f);
@@ -142,13 +142,7 @@ namespace Game.Tests
         {
             Host.Draw(Template(shape));
             Host.Frame();
-            RunUntil(() => !dance.Tip.InPlay);
-        }
-
-        /// <summary>Frames until done, within the time limit.</summary>
-        private static void RunUntil(System.Func<bool> done)
-        {
-            while (!done() && Time.unscaledTime < TimeLimit) Host.Frame();
+            Play.RunUntil(() => !dance.Tip.InPlay);
         }
 
         private static GameObject Button(string name) => Host.ActiveObjects.First(g => g.name == name && g.GetComponent<TallenorUINormalButton>() != null);

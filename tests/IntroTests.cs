@@ -49,7 +49,7 @@ namespace Game.Tests
             DrawTip tip = Object.FindObjectOfType<DrawTip>();
             typeof(DrawTip).GetField("m_InIntroMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tip, false);
             Host.Draw(Resources.Load<PointCloudGestureTemplate>("FingerCloud/gestures_v"));
-            RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == 2);
+            Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == 2);
 
             Assert.Matches("swing_lose0[12]", played[0]);
             Assert.Equal("swing_dance01", played[1]);
@@ -93,7 +93,7 @@ namespace Game.Tests
             NewStaticSignals();
             Player.Program.Execute("tap CoverPage_Start");
             Assert.Contains(IntroLoaded, Play.Log);
-            RunUntil(() => Play.Log.Any(l => l.StartsWith("[draw] ")));
+            Play.RunUntil(() => Play.Log.Any(l => l.StartsWith("[draw] ")));
         }
 
         /// <summary>Draws each of the dance's two shapes once it is shown, as the player reads it.</summary>
@@ -101,7 +101,7 @@ namespace Game.Tests
         {
             for (int i = 1; i <= 2; i++)
             {
-                RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == i);
+                Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == i);
                 Player.Program.Execute("draw " + Play.Log.Last(l => l.StartsWith("[draw] ")).Split(' ')[1]);
             }
         }
@@ -113,12 +113,6 @@ namespace Game.Tests
             {
                 field.SetValue(null, System.Activator.CreateInstance(field.FieldType));
             }
-        }
-
-        /// <summary>Frames until done, within a minute of game time.</summary>
-        private static void RunUntil(System.Func<bool> done)
-        {
-            while (!done() && Time.unscaledTime < 60f) Host.Frame();
         }
     }
 }

@@ -41,6 +41,12 @@ namespace Game.Tests
         /// <summary>The profile as saved in the data folder.</summary>
         public static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
+        /// <summary>Frames until done, within a minute of game time.</summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            while (!done() && Time.unscaledTime < 60f) Host.Frame();
+        }
+
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);
 
         public static bool SceneLoaded(int index, string name) => Log.Contains("[scene] " + index + " " + name + " loaded");
