@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using Game.Rank;
@@ -23,10 +22,7 @@ namespace Game.Tests
         private static void EnterContest(string dataFolder = null, Action<GameRoleModule, GLDControl> setUp = null)
         {
             Play.BootToCoverPage(dataFolder: dataFolder);
-            foreach (FieldInfo signal in new[] { typeof(ContestSignals), typeof(DrawSignals) }.SelectMany(type => type.GetFields(BindingFlags.Public | BindingFlags.Static)))
-            {
-                signal.SetValue(null, Activator.CreateInstance(signal.FieldType));
-            }
+            Play.NewStaticSignals();
             GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
             gld.StylingUnit.FillFullFinalStar();
             setUp?.Invoke(TallenorRoot.GetInstance<GameRoleModule>(), gld);

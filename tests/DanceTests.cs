@@ -4,7 +4,6 @@ using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using strange.extensions.injector.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -23,7 +22,7 @@ namespace Game.Tests
         public void EachDrawnShapeScoresHighestAgainstItsOwnTemplate()
         {
             Play.BootToCoverPage();
-            NewDrawSignals();
+            Play.NewStaticSignals();
             GameObject surface = Host.SceneObject("DrawSurface");
             PointCloudRegognizer recognizer = surface.AddComponent<PointCloudRegognizer>();
             surface.AddComponent<DrawTest>();
@@ -105,8 +104,7 @@ namespace Game.Tests
         private static Dance StartDance(int moves)
         {
             Play.BootToCoverPage();
-            NewDrawSignals();
-            ContestSignals.ContestStepSingal = new Signal<ContestSceneStep>();
+            Play.NewStaticSignals();
             TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Contest);
             Dance dance = new Dance { Data = new ContestData { contestType = ContestType.Cyrwheel } };
             ContestStepConfigData config = new ContestStepConfigData();
@@ -146,16 +144,6 @@ namespace Game.Tests
         }
 
         private static GameObject Button(string name) => Host.ActiveObjects.First(g => g.name == name && g.GetComponent<TallenorUINormalButton>() != null);
-
-        private static void NewDrawSignals()
-        {
-            DrawSignals.DrawMissSignal = new Signal();
-            DrawSignals.DrawSuccessSignal = new Signal<Vector3, bool>();
-            DrawSignals.PlayDrawSingal = new Signal<int>();
-            DrawSignals.DrawGestureSignal = new Signal<PointCloudGesture>();
-            DrawSignals.DrawEnableSignal = new Signal<bool>();
-            DrawSignals.InterruptDrawSignal = new Signal();
-        }
 
         private static void Set(object component, string field, object value)
         {

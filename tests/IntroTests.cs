@@ -76,7 +76,7 @@ namespace Game.Tests
             string data = Play.NewDataFolder();
             Play.BootToCoverPage(dataFolder: data);
             Play.BootToCoverPage(dataFolder: data);
-            NewStaticSignals();
+            Play.NewStaticSignals();
             Player.Program.Execute("tap CoverPage_Intro");
             Assert.Contains(IntroLoaded, Play.Log);
 
@@ -90,7 +90,7 @@ namespace Game.Tests
         private static void StartAsNewPlayer()
         {
             Play.BootToCoverPage(introDone: false);
-            NewStaticSignals();
+            Play.NewStaticSignals();
             Player.Program.Execute("tap CoverPage_Start");
             Assert.Contains(IntroLoaded, Play.Log);
             Play.RunUntil(() => Play.Log.Any(l => l.StartsWith("[draw] ")));
@@ -103,15 +103,6 @@ namespace Game.Tests
             {
                 Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == i);
                 Player.Program.Execute("draw " + Play.Log.Last(l => l.StartsWith("[draw] ")).Split(' ')[1]);
-            }
-        }
-
-        /// <summary>Fresh static dance signals: the objects of an earlier boot went without their OnDestroy, so without removing their listeners.</summary>
-        private static void NewStaticSignals()
-        {
-            foreach (FieldInfo field in typeof(DrawSignals).GetFields().Concat(typeof(ContestSignals).GetFields()))
-            {
-                field.SetValue(null, System.Activator.CreateInstance(field.FieldType));
             }
         }
     }

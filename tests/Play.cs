@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Game.Contest;
 using Game.GLD;
 using Game.Role;
 using LitJson;
@@ -45,6 +47,15 @@ namespace Game.Tests
         public static void RunUntil(Func<bool> done)
         {
             while (!done() && Time.unscaledTime < 60f) Host.Frame();
+        }
+
+        /// <summary>Fresh static dance and contest signals: the objects of an earlier boot went without their OnDestroy, so without removing their listeners.</summary>
+        public static void NewStaticSignals()
+        {
+            foreach (FieldInfo field in typeof(DrawSignals).GetFields().Concat(typeof(ContestSignals).GetFields()))
+            {
+                field.SetValue(null, Activator.CreateInstance(field.FieldType));
+            }
         }
 
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);
