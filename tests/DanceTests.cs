@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using strange.extensions.injector.impl;
@@ -116,9 +115,9 @@ namespace Game.Tests
             stage.AddComponent<DrawTest>();
             dance.Control = stage.AddComponent<DanceControl>();
             ContestNPCControl judges = Host.SceneObject("Judges").AddComponent<ContestNPCControl>();
-            Set(judges, "m_JudgeArray", Enumerable.Range(0, 3).Select(i => Host.SceneObject("judge" + i, judges.transform).AddComponent<Animator>()).ToArray());
-            Set(judges, "m_CameraMissTrans", Enumerable.Range(0, 2).Select(i => Host.SceneObject("judge_camera" + i, judges.transform).transform).ToArray());
-            Set(dance.Control, "m_NPCControl", judges);
+            Play.Set(judges, "m_JudgeArray", Enumerable.Range(0, 3).Select(i => Host.SceneObject("judge" + i, judges.transform).AddComponent<Animator>()).ToArray());
+            Play.Set(judges, "m_CameraMissTrans", Enumerable.Range(0, 2).Select(i => Host.SceneObject("judge_camera" + i, judges.transform).transform).ToArray());
+            Play.Set(dance.Control, "m_NPCControl", judges);
 
             DrawSignals.DrawSuccessSignal.AddListener((position, complete) => dance.Successes++);
             DrawSignals.DrawMissSignal.AddListener(() => dance.Misses++);
@@ -144,10 +143,5 @@ namespace Game.Tests
         }
 
         private static GameObject Button(string name) => Host.ActiveObjects.First(g => g.name == name && g.GetComponent<TallenorUINormalButton>() != null);
-
-        private static void Set(object component, string field, object value)
-        {
-            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using UnityEngine;
@@ -47,7 +46,7 @@ namespace Game.Tests
 
             // In the intro the tip lets a wrong shape be drawn again; out of intro mode it misses it, as in the contest.
             DrawTip tip = Object.FindObjectOfType<DrawTip>();
-            typeof(DrawTip).GetField("m_InIntroMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tip, false);
+            Play.Set(tip, "m_InIntroMode", false);
             Host.Draw(Resources.Load<PointCloudGestureTemplate>("FingerCloud/gestures_v"));
             Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == 2);
 

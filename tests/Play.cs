@@ -58,6 +58,12 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Sets a private field of the component, as a scene file would.</summary>
+        public static void Set(object component, string field, object value)
+        {
+            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+        }
+
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);
 
         public static bool SceneLoaded(int index, string name) => Log.Contains("[scene] " + index + " " + name + " loaded");
