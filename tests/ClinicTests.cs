@@ -19,13 +19,11 @@ namespace Game.Tests
         /// </summary>
         private void EnterClinic(bool bought = true)
         {
-            Play.BootToCoverPage();
-            TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
-            if (bought) Billing.BillingService.Own("doctor");
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-            Player.Program.Execute("tap ClinicNPC");
-            Host.Run(6f);
+            Play.EnterFromMap("ClinicNPC", () =>
+            {
+                TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
+                if (bought) Billing.BillingService.Own("doctor");
+            });
             if (bought) TallenorRoot.GetInstance<StylingProgressAddStepSignal>().AddListener(useRV => m_Steps++);
         }
 

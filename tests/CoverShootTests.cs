@@ -29,10 +29,7 @@ namespace Game.Tests
         private static void EnterCoverShoot(string shootType, System.Action<GameRoleModule> setUp = null)
         {
             typeof(CoverShootData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Play.BootToCoverPage();
-            setUp?.Invoke(Profile);
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
+            Play.BootToMap(() => setUp?.Invoke(Profile));
             Player.Program.Execute("tap PhotoNPC");
             Host.Run(2f);
             Player.Program.Execute("tap " + shootType);

@@ -24,13 +24,11 @@ namespace Game.Tests
         /// </summary>
         private static void EnterFromMap(bool buyMakeup = false)
         {
-            Play.BootToCoverPage();
-            TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
-            if (buyMakeup) Billing.BillingService.Own("makeup");
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-            Player.Program.Execute(buyMakeup ? "tap MakeupNPC" : "tap HairNPC");
-            Host.Run(6f);
+            Play.EnterFromMap(buyMakeup ? "MakeupNPC" : "HairNPC", () =>
+            {
+                TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
+                if (buyMakeup) Billing.BillingService.Own("makeup");
+            });
             s_Steps = 0;
             TallenorRoot.GetInstance<StylingProgressAddStepSignal>().AddListener(locked => s_Steps++);
         }

@@ -19,14 +19,6 @@ namespace Game.Tests
 {
     public class MapTests
     {
-        /// <summary>Boots past the intro and enters the map from the cover page; its sub-flows end and the camera is free.</summary>
-        private static void BootToMap()
-        {
-            Play.BootToCoverPage();
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-        }
-
         private static bool Has<T>() where T : Component => Host.ActiveObjects.Any(g => g.GetComponent<T>() != null);
 
         private static MapEntranceId EntranceInProgress => TallenorRoot.GetInstance<GLDControl>().MapUnit.InProgressEntranceId;
@@ -61,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void TheFirstTimeHintPointsAtTheDressupEntranceForANewPlayerAndAtPhotoOnceDressupIsDone()
         {
-            BootToMap();
+            Play.BootToMap();
             SimpleClickGuide guide = Object.FindObjectOfType<SimpleClickGuide>();
             Assert.Equal("DressupNPC", guide.transform.parent.name);
 
@@ -74,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void ADragPansAndAPinchZoomsTheCameraRigUpToTheEndsOfItsRanges()
         {
-            BootToMap();
+            Play.BootToMap();
             ObjectViewportMovement rig = Play.Find("Map").GetComponent<MapSceneManager>().CameraMovement;
             Vector3 start = rig.transform.position;
             Player.Program.Execute("drag DressupNPC ContestNPC");
@@ -92,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void TheUnpaidMakeupEntranceOpensTheLockPopupAndClosingItStaysOnTheMapOnceBoughtItEnters()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap MakeupNPC");
             Host.Run(2f);
             Assert.True(Has<GameSceneLockManager>());
@@ -112,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void ThePhotoPopupsBackExitsTheEntranceAndFansEntersTheCoverShootWithThatShootType()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap PhotoNPC");
             Host.Run(2f);
             Player.Program.Execute("tap photoBack");
@@ -131,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndACompletedStylingLightsTheStarAndEntersTheContest()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap ContestNPC");
             Host.Run(3f);
             Assert.True(Has<MapContestNotEnoughStarPopup>());
@@ -150,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void RenameSavesTheNewNameAndAnEmptyNameIsNotSaved()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap Map_Avatar");
             Player.Program.Execute("tap changename");
             Player.Program.Execute("text NameInput Alice");
@@ -167,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void RoleSelectAppliesSavesAndRendersTheChosenPreset()
         {
-            BootToMap();
+            Play.BootToMap();
             bool rendered = false;
             TallenorRoot.GetInstance<MapAvatarUpdatedSignal>().AddListener(() => rendered = true);
             Player.Program.Execute("tap Map_Avatar");
@@ -183,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void BackOnTheMapGoesToTheCoverPage()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("back");
             Host.Run(3f);
             Assert.Equal(2, Play.Log.Count(l => l == "[scene] 1 CoverPage loaded"));

@@ -40,6 +40,23 @@ namespace Game.Tests
             Host.Run(2f);
         }
 
+        /// <summary>Boots to the cover page, runs setUp there and enters the map; its sub-flows end and the camera is free.</summary>
+        public static void BootToMap(Action setUp = null)
+        {
+            BootToCoverPage();
+            setUp?.Invoke();
+            Player.Program.Execute("tap CoverPage_Start");
+            Host.Run(6f);
+        }
+
+        /// <summary>Boots to the map (setUp run on the cover page) and taps the NPC of an entrance; its scene's station has come in.</summary>
+        public static void EnterFromMap(string npc, Action setUp = null)
+        {
+            BootToMap(setUp);
+            Player.Program.Execute("tap " + npc);
+            Host.Run(6f);
+        }
+
         /// <summary>The profile as saved in the data folder.</summary>
         public static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 

@@ -17,12 +17,10 @@ namespace Game.Tests
         /// <summary>Boots to the map, as a returning player unless firstVisit, and taps the NPC of a styling scene; its station has come in.</summary>
         private static void EnterFromMap(string npc = "DressupNPC", bool firstVisit = false)
         {
-            Play.BootToCoverPage();
-            if (!firstVisit) GLD.FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-            Player.Program.Execute("tap " + npc);
-            Host.Run(6f);
+            Play.EnterFromMap(npc, () =>
+            {
+                if (!firstVisit) GLD.FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
+            });
         }
 
         private static int Stars => Host.ActiveObjects.Count(g => g.GetComponent<StylingStepStar>() != null);
