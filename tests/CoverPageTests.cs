@@ -34,7 +34,7 @@ namespace Game.Tests
             Host.Run(3f);
             Player.Program.Execute("tap CoverPage_Start");
             Host.Run(3f);
-            Assert.Equal(2, Play.Log.Count(l => l == "[scene] 2 Map loaded"));
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Single(Play.Log, "[psdk] session started");
         }
 

@@ -138,7 +138,7 @@ namespace Game.Tests
             Host.Run(2f);
             Assert.Equal(PlayerVotes.ToString(), votes.text);
 
-            while (Play.Log.Count(l => l == "[scene] 2 Map loaded") < 2) Host.Frame();
+            while (Play.SceneLoads(2, "Map") < 2) Host.Frame();
             Assert.Equal(new[] { GLDStylingType.Photo }, GLD.StylingUnit.WillAddStylingTypes);
             Assert.Equal(1, PlayerPrefs.GetInt("key_photofreak"));
             Assert.Empty(Directory.GetFiles(Application.temporaryCachePath, "shot_*.png"));

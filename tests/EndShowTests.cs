@@ -44,9 +44,9 @@ namespace Game.Tests
         /// </summary>
         private void StartEndShow(Action ready = null)
         {
-            int entries = Play.Log.Count(line => line == "[scene] 2 Map loaded");
+            int entries = Play.SceneLoads(2, "Map");
             TallenorMainController.EnterScene(TallenorSceneID.Map);
-            while (Play.Log.Count(line => line == "[scene] 2 Map loaded") == entries) Host.Frame();
+            while (Play.SceneLoads(2, "Map") == entries) Host.Frame();
             m_Ended = 0;
             bool started = false;
             TallenorRoot.GetInstance<MapEndShowFlowEndedSignal>().AddListener(() => m_Ended++);

@@ -178,7 +178,7 @@ namespace Game.Tests
             Play.BootToMap();
             Player.Program.Execute("back");
             Host.Run(3f);
-            Assert.Equal(2, Play.Log.Count(l => l == "[scene] 1 CoverPage loaded"));
+            Assert.Equal(2, Play.SceneLoads(1, "CoverPage"));
         }
     }
 }

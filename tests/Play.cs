@@ -83,6 +83,9 @@ namespace Game.Tests
 
         public static GameObject Find(string name) => Host.ActiveObjects.FirstOrDefault(g => g.name == name);
 
-        public static bool SceneLoaded(int index, string name) => Log.Contains("[scene] " + index + " " + name + " loaded");
+        public static bool SceneLoaded(int index, string name) => SceneLoads(index, name) > 0;
+
+        /// <summary>How often the scene has been loaded, as the player reports it.</summary>
+        public static int SceneLoads(int index, string name) => Log.Count(line => line == "[scene] " + index + " " + name + " loaded");
     }
 }

@@ -49,8 +49,6 @@ namespace Game.Tests
             return Play.Find("temp").GetComponent<TallenorRoleEntity>();
         }
 
-        private static int MapLoads => Play.Log.Count(line => line == "[scene] 2 Map loaded");
-
         [Fact]
         public void AReplayPlaysItsMovesInOrderOnTheSavedLookThenTheMapGoesOnWithItsEndShow()
         {
@@ -60,7 +58,7 @@ namespace Game.Tests
 
             List<string> moves = new List<string>();
             string effectMove = null;
-            while (MapLoads < 2)
+            while (Play.SceneLoads(2, "Map") < 2)
             {
                 string move = role.Animation._CurPlayingClip.name;
                 if (moves.LastOrDefault() != move) moves.Add(move);
@@ -98,7 +96,7 @@ namespace Game.Tests
 
             Player.Program.Execute("back");
             Player.Program.Execute("tap m_ButtonMap");
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Empty(later);
         }
     }

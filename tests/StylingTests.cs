@@ -25,8 +25,6 @@ namespace Game.Tests
 
         private static int Stars => Host.ActiveObjects.Count(g => g.GetComponent<StylingStepStar>() != null);
 
-        private static int MapLoads => Play.Log.Count(l => l == "[scene] 2 Map loaded");
-
         [Fact]
         public void TheDressupNPCEntersTheDressupSceneWhereTheRoleAndTheDressPanelComeIn()
         {
@@ -71,7 +69,7 @@ namespace Game.Tests
 
             Player.Program.Execute("tap Map_Styling_Complete");
             Host.Run(8f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Empty(GLD.StylingUnit.WillAddStylingTypes);
             Assert.NotNull(Play.Find("light1"));
             Assert.True(Role.Dress.ItemIsDressed("hair_005"));
@@ -85,7 +83,7 @@ namespace Game.Tests
             Player.Program.Execute("tap hair_002");
             Player.Program.Execute("tap Map_Styling_Back");
             Host.Run(8f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Equal(0, GLD.StylingUnit.FinalStarCount);
             Assert.Null(Play.Find("light1"));
         }
@@ -140,7 +138,7 @@ namespace Game.Tests
             Assert.NotNull(Play.Find("styling_step_unit(Clone)"));
             Player.Program.Execute("back");
             Host.Run(6f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
         }
     }
 }
