@@ -6,7 +6,6 @@ using Game.Contest;
 using Game.CoverShoot;
 using Game.GLD;
 using Game.Role;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,10 +29,7 @@ namespace Game.Tests
         private static void EnterCoverShoot(string shootType, System.Action<GameRoleModule> setUp = null)
         {
             typeof(CoverShootData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Play.BootToCoverPage();
-            setUp?.Invoke(Profile);
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
+            Play.BootToMap(() => setUp?.Invoke(Profile));
             Player.Program.Execute("tap PhotoNPC");
             Host.Run(2f);
             Player.Program.Execute("tap " + shootType);
@@ -63,8 +59,6 @@ namespace Game.Tests
 
         /// <summary>The player's votes of the show, as the contest unit reports them.</summary>
         private static int PlayerVotes => int.Parse(Play.Log.Single(line => line.StartsWith("VOTE RESULT: PlayerVotes: ")).Split(' ')[3].TrimEnd(','));
-
-        private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
         public void AFansShootTakesThreeShotsIntoFilesAndTheirSlotsAndPickingTheSecondOpensTheStickerStepOnIt()
@@ -144,7 +138,7 @@ namespace Game.Tests
             Host.Run(2f);
             Assert.Equal(PlayerVotes.ToString(), votes.text);
 
-            while (Play.Log.Count(l => l == "[scene] 2 Map loaded") < 2) Host.Frame();
+            while (Play.SceneLoads(2, "Map") < 2) Host.Frame();
             Assert.Equal(new[] { GLDStylingType.Photo }, GLD.StylingUnit.WillAddStylingTypes);
             Assert.Equal(1, PlayerPrefs.GetInt("key_photofreak"));
             Assert.Empty(Directory.GetFiles(Application.temporaryCachePath, "shot_*.png"));
@@ -158,7 +152,7 @@ namespace Game.Tests
             Host.Run(12f);
             Assert.NotNull(Object.FindObjectOfType<PhotoContestControl>());
             Assert.Contains("[popup] contest_popup_gameover opened", Play.Log);
-            GameRoleData saved = Saved();
+            GameRoleData saved = Play.Saved();
             Assert.Equal(ContestMode.Contest, saved.contestSaveData.contestMode);
             Assert.Equal(PlayerVotes, saved.likes);
         }

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using strange.extensions.injector.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -23,7 +21,7 @@ namespace Game.Tests
         public void EachDrawnShapeScoresHighestAgainstItsOwnTemplate()
         {
             Play.BootToCoverPage();
-            NewDrawSignals();
+            Play.NewStaticSignals();
             GameObject surface = Host.SceneObject("DrawSurface");
             PointCloudRegognizer recognizer = surface.AddComponent<PointCloudRegognizer>();
             surface.AddComponent<DrawTest>();
@@ -63,11 +61,11 @@ namespace Game.Tests
         public void AnotherShapeIsAMissAndTheMoveIsReplayed()
         {
             Dance dance = StartDance(1);
-            RunUntil(() => dance.Tip.InPlay);
+            Play.RunUntil(() => dance.Tip.InPlay);
             DrawPrompt(dance, Shapes.First(s => s != Prompt()));
 
             Assert.Equal(1, dance.Misses);
-            RunUntil(() => dance.Played.Count == 3);
+            Play.RunUntil(() => dance.Played.Count == 3);
             Assert.Matches("cyrwheel_lose0[12]", dance.Played[1]);
             Assert.Equal("cyrwheel_dance01", dance.Played[2]);
             dance.Control.Clear();
@@ -77,7 +75,7 @@ namespace Game.Tests
         public void ThePauseButtonFreezesTheDanceAndResumeRestoresTheDrawingSpeed()
         {
             Dance dance = StartDance(1);
-            RunUntil(() => dance.Tip.InPlay);
+            Play.RunUntil(() => dance.Tip.InPlay);
 
             Host.Tap(Button("contest_pause"));
             Host.Run(0.5f);
@@ -105,8 +103,7 @@ namespace Game.Tests
         private static Dance StartDance(int moves)
         {
             Play.BootToCoverPage();
-            NewDrawSignals();
-            ContestSignals.ContestStepSingal = new Signal<ContestSceneStep>();
+            Play.NewStaticSignals();
             TallenorRoot.GetInstance<GLDControl>().FTUEUnit.CompleteStep(GLDFTUEStepId.Contest);
             Dance dance = new Dance { Data = new ContestData { contestType = ContestType.Cyrwheel } };
             ContestStepConfigData config = new ContestStepConfigData();
@@ -118,9 +115,9 @@ namespace Game.Tests
             stage.AddComponent<DrawTest>();
             dance.Control = stage.AddComponent<DanceControl>();
             ContestNPCControl judges = Host.SceneObject("Judges").AddComponent<ContestNPCControl>();
-            Set(judges, "m_JudgeArray", Enumerable.Range(0, 3).Select(i => Host.SceneObject("judge" + i, judges.transform).AddComponent<Animator>()).ToArray());
-            Set(judges, "m_CameraMissTrans", Enumerable.Range(0, 2).Select(i => Host.SceneObject("judge_camera" + i, judges.transform).transform).ToArray());
-            Set(dance.Control, "m_NPCControl", judges);
+            Play.Set(judges, "m_JudgeArray", Enumerable.Range(0, 3).Select(i => Host.SceneObject("judge" + i, judges.transform).AddComponent<Animator>()).ToArray());
+            Play.Set(judges, "m_CameraMissTrans", Enumerable.Range(0, 2).Select(i => Host.SceneObject("judge_camera" + i, judges.transform).transform).ToArray());
+            Play.Set(dance.Control, "m_NPCControl", judges);
 
             DrawSignals.DrawSuccessSignal.AddListener((position, complete) => dance.Successes++);
             DrawSignals.DrawMissSignal.AddListener(() => dance.Misses++);
@@ -142,30 +139,9 @@ namespace Game.Tests
         {
             Host.Draw(Template(shape));
             Host.Frame();
-            RunUntil(() => !dance.Tip.InPlay);
-        }
-
-        /// <summary>Frames until done, within the time limit.</summary>
-        private static void RunUntil(System.Func<bool> done)
-        {
-            while (!done() && Time.unscaledTime < TimeLimit) Host.Frame();
+            Play.RunUntil(() => !dance.Tip.InPlay);
         }
 
         private static GameObject Button(string name) => Host.ActiveObjects.First(g => g.name == name && g.GetComponent<TallenorUINormalButton>() != null);
-
-        private static void NewDrawSignals()
-        {
-            DrawSignals.DrawMissSignal = new Signal();
-            DrawSignals.DrawSuccessSignal = new Signal<Vector3, bool>();
-            DrawSignals.PlayDrawSingal = new Signal<int>();
-            DrawSignals.DrawGestureSignal = new Signal<PointCloudGesture>();
-            DrawSignals.DrawEnableSignal = new Signal<bool>();
-            DrawSignals.InterruptDrawSignal = new Signal();
-        }
-
-        private static void Set(object component, string field, object value)
-        {
-            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
-        }
     }
 }

@@ -7,7 +7,6 @@ using Game.GLD;
 using Game.Map.EndShow;
 using Game.Map.Entrance;
 using Game.Role;
-using LitJson;
 using TabTale;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,9 +44,9 @@ namespace Game.Tests
         /// </summary>
         private void StartEndShow(Action ready = null)
         {
-            int entries = Play.Log.Count(line => line == "[scene] 2 Map loaded");
+            int entries = Play.SceneLoads(2, "Map");
             TallenorMainController.EnterScene(TallenorSceneID.Map);
-            while (Play.Log.Count(line => line == "[scene] 2 Map loaded") == entries) Host.Frame();
+            while (Play.SceneLoads(2, "Map") == entries) Host.Frame();
             m_Ended = 0;
             bool started = false;
             TallenorRoot.GetInstance<MapEndShowFlowEndedSignal>().AddListener(() => m_Ended++);
@@ -64,11 +63,6 @@ namespace Game.Tests
             GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
             gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Map);
             return gld;
-        }
-
-        private static GameRoleData Saved()
-        {
-            return JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
         }
 
         private static Text Label(Component row, string name) => row.transform.Find(name).GetComponent<Text>();
@@ -96,7 +90,7 @@ namespace Game.Tests
 
             Host.Run(4f);
             Assert.Equal("15", playerRank.text);
-            Assert.False(Saved().contestSaveData.showRank);
+            Assert.False(Play.Saved().contestSaveData.showRank);
             Assert.Null(Play.Find("m_Rank"));
             Assert.False(TallenorRoot.GetInstance<GLDControl>().MapUnit.IsRankVideoPopupInProgress);
             Assert.Equal(1, m_Ended);
@@ -115,7 +109,7 @@ namespace Game.Tests
 
             Host.Run(4f);
             Assert.Equal(1, slot.Count);
-            GameRoleData saved = Saved();
+            GameRoleData saved = Play.Saved();
             Assert.False(saved.contestSaveData.showRank);
             Assert.False(saved.trophyData.needPlay);
             Assert.Equal(1, m_Ended);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Contest;
 using Game.GLD;
 using UnityEngine;
@@ -47,9 +46,9 @@ namespace Game.Tests
 
             // In the intro the tip lets a wrong shape be drawn again; out of intro mode it misses it, as in the contest.
             DrawTip tip = Object.FindObjectOfType<DrawTip>();
-            typeof(DrawTip).GetField("m_InIntroMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tip, false);
+            Play.Set(tip, "m_InIntroMode", false);
             Host.Draw(Resources.Load<PointCloudGestureTemplate>("FingerCloud/gestures_v"));
-            RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == 2);
+            Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == 2);
 
             Assert.Matches("swing_lose0[12]", played[0]);
             Assert.Equal("swing_dance01", played[1]);
@@ -76,7 +75,7 @@ namespace Game.Tests
             string data = Play.NewDataFolder();
             Play.BootToCoverPage(dataFolder: data);
             Play.BootToCoverPage(dataFolder: data);
-            NewStaticSignals();
+            Play.NewStaticSignals();
             Player.Program.Execute("tap CoverPage_Intro");
             Assert.Contains(IntroLoaded, Play.Log);
 
@@ -90,10 +89,10 @@ namespace Game.Tests
         private static void StartAsNewPlayer()
         {
             Play.BootToCoverPage(introDone: false);
-            NewStaticSignals();
+            Play.NewStaticSignals();
             Player.Program.Execute("tap CoverPage_Start");
             Assert.Contains(IntroLoaded, Play.Log);
-            RunUntil(() => Play.Log.Any(l => l.StartsWith("[draw] ")));
+            Play.RunUntil(() => Play.Log.Any(l => l.StartsWith("[draw] ")));
         }
 
         /// <summary>Draws each of the dance's two shapes once it is shown, as the player reads it.</summary>
@@ -101,24 +100,9 @@ namespace Game.Tests
         {
             for (int i = 1; i <= 2; i++)
             {
-                RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == i);
+                Play.RunUntil(() => Play.Log.Count(l => l.StartsWith("[draw] ")) == i);
                 Player.Program.Execute("draw " + Play.Log.Last(l => l.StartsWith("[draw] ")).Split(' ')[1]);
             }
-        }
-
-        /// <summary>Fresh static dance signals: the objects of an earlier boot went without their OnDestroy, so without removing their listeners.</summary>
-        private static void NewStaticSignals()
-        {
-            foreach (FieldInfo field in typeof(DrawSignals).GetFields().Concat(typeof(ContestSignals).GetFields()))
-            {
-                field.SetValue(null, System.Activator.CreateInstance(field.FieldType));
-            }
-        }
-
-        /// <summary>Frames until done, within a minute of game time.</summary>
-        private static void RunUntil(System.Func<bool> done)
-        {
-            while (!done() && Time.unscaledTime < 60f) Host.Frame();
         }
     }
 }

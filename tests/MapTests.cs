@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Cinemachine;
 using Game.Common;
@@ -12,7 +11,6 @@ using Game.Map.Entrance;
 using Game.Misc;
 using Game.Role;
 using Game.Store;
-using LitJson;
 using UnityEngine;
 using Xunit;
 using ZenmeNia;
@@ -21,19 +19,9 @@ namespace Game.Tests
 {
     public class MapTests
     {
-        /// <summary>Boots past the intro and enters the map from the cover page; its sub-flows end and the camera is free.</summary>
-        private static void BootToMap()
-        {
-            Play.BootToCoverPage();
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-        }
-
         private static bool Has<T>() where T : Component => Host.ActiveObjects.Any(g => g.GetComponent<T>() != null);
 
         private static MapEntranceId EntranceInProgress => TallenorRoot.GetInstance<GLDControl>().MapUnit.InProgressEntranceId;
-
-        private static GameRoleData Saved() => JsonMapper.ToObject<GameRoleData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameRoleData.json")));
 
         [Fact]
         public void EnteringRunsTheThreeSubFlowsAndOnlyThenATapOnTheDressupNPCBlendsToItsCameraAndEntersDressup()
@@ -65,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void TheFirstTimeHintPointsAtTheDressupEntranceForANewPlayerAndAtPhotoOnceDressupIsDone()
         {
-            BootToMap();
+            Play.BootToMap();
             SimpleClickGuide guide = Object.FindObjectOfType<SimpleClickGuide>();
             Assert.Equal("DressupNPC", guide.transform.parent.name);
 
@@ -78,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void ADragPansAndAPinchZoomsTheCameraRigUpToTheEndsOfItsRanges()
         {
-            BootToMap();
+            Play.BootToMap();
             ObjectViewportMovement rig = Play.Find("Map").GetComponent<MapSceneManager>().CameraMovement;
             Vector3 start = rig.transform.position;
             Player.Program.Execute("drag DressupNPC ContestNPC");
@@ -96,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void TheUnpaidMakeupEntranceOpensTheLockPopupAndClosingItStaysOnTheMapOnceBoughtItEnters()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap MakeupNPC");
             Host.Run(2f);
             Assert.True(Has<GameSceneLockManager>());
@@ -116,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void ThePhotoPopupsBackExitsTheEntranceAndFansEntersTheCoverShootWithThatShootType()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap PhotoNPC");
             Host.Run(2f);
             Player.Program.Execute("tap photoBack");
@@ -135,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void WithoutFullStarsTheContestEntranceOpensTheNotEnoughStarPopupAndACompletedStylingLightsTheStarAndEntersTheContest()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap ContestNPC");
             Host.Run(3f);
             Assert.True(Has<MapContestNotEnoughStarPopup>());
@@ -154,32 +142,32 @@ namespace Game.Tests
         [Fact]
         public void RenameSavesTheNewNameAndAnEmptyNameIsNotSaved()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("tap Map_Avatar");
             Player.Program.Execute("tap changename");
             Player.Program.Execute("text NameInput Alice");
             Player.Program.Execute("tap Save");
-            Assert.Equal("Alice", Saved().roleName);
+            Assert.Equal("Alice", Play.Saved().roleName);
 
             Player.Program.Execute("tap changename");
             Player.Program.Execute("text NameInput");
             Player.Program.Execute("tap Save");
-            Assert.Equal("Alice", Saved().roleName);
+            Assert.Equal("Alice", Play.Saved().roleName);
             Assert.Equal("Alice", TallenorRoot.GetInstance<GameRoleModule>().RoleName);
         }
 
         [Fact]
         public void RoleSelectAppliesSavesAndRendersTheChosenPreset()
         {
-            BootToMap();
+            Play.BootToMap();
             bool rendered = false;
             TallenorRoot.GetInstance<MapAvatarUpdatedSignal>().AddListener(() => rendered = true);
             Player.Program.Execute("tap Map_Avatar");
             Player.Program.Execute("tap EnterRoleSelect");
             Player.Program.Execute("tap character3");
             Host.Run(2f);
-            Assert.Equal(2, Saved().curRoleIndex);
-            Assert.Equal(TallenorRoot.GetInstance<GameGlobalData>().GetMultiRoleHiarIndex(2), Saved().makeUpData.GetItemData(Makeup.GameMakeupCategory.Hair).index);
+            Assert.Equal(2, Play.Saved().curRoleIndex);
+            Assert.Equal(TallenorRoot.GetInstance<GameGlobalData>().GetMultiRoleHiarIndex(2), Play.Saved().makeUpData.GetItemData(Makeup.GameMakeupCategory.Hair).index);
             Assert.True(rendered);
             Assert.False(Has<RoleSelectPopupControl>());
         }
@@ -187,10 +175,10 @@ namespace Game.Tests
         [Fact]
         public void BackOnTheMapGoesToTheCoverPage()
         {
-            BootToMap();
+            Play.BootToMap();
             Player.Program.Execute("back");
             Host.Run(3f);
-            Assert.Equal(2, Play.Log.Count(l => l == "[scene] 1 CoverPage loaded"));
+            Assert.Equal(2, Play.SceneLoads(1, "CoverPage"));
         }
     }
 }

@@ -17,17 +17,13 @@ namespace Game.Tests
         /// <summary>Boots to the map, as a returning player unless firstVisit, and taps the NPC of a styling scene; its station has come in.</summary>
         private static void EnterFromMap(string npc = "DressupNPC", bool firstVisit = false)
         {
-            Play.BootToCoverPage();
-            if (!firstVisit) GLD.FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
-            Player.Program.Execute("tap CoverPage_Start");
-            Host.Run(6f);
-            Player.Program.Execute("tap " + npc);
-            Host.Run(6f);
+            Play.EnterFromMap(npc, () =>
+            {
+                if (!firstVisit) GLD.FTUEUnit.CompleteStep(GLDFTUEStepId.Dressup);
+            });
         }
 
         private static int Stars => Host.ActiveObjects.Count(g => g.GetComponent<StylingStepStar>() != null);
-
-        private static int MapLoads => Play.Log.Count(l => l == "[scene] 2 Map loaded");
 
         [Fact]
         public void TheDressupNPCEntersTheDressupSceneWhereTheRoleAndTheDressPanelComeIn()
@@ -73,7 +69,7 @@ namespace Game.Tests
 
             Player.Program.Execute("tap Map_Styling_Complete");
             Host.Run(8f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Empty(GLD.StylingUnit.WillAddStylingTypes);
             Assert.NotNull(Play.Find("light1"));
             Assert.True(Role.Dress.ItemIsDressed("hair_005"));
@@ -87,7 +83,7 @@ namespace Game.Tests
             Player.Program.Execute("tap hair_002");
             Player.Program.Execute("tap Map_Styling_Back");
             Host.Run(8f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
             Assert.Equal(0, GLD.StylingUnit.FinalStarCount);
             Assert.Null(Play.Find("light1"));
         }
@@ -142,7 +138,7 @@ namespace Game.Tests
             Assert.NotNull(Play.Find("styling_step_unit(Clone)"));
             Player.Program.Execute("back");
             Host.Run(6f);
-            Assert.Equal(2, MapLoads);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
         }
     }
 }
