@@ -487,11 +487,17 @@ namespace UnityEngine
                 if (type == typeof(GameObject)) return child;
                 return child.AddComponent(type);
             }
-            Object asset = type == typeof(ScriptableObject) || type.IsSubclassOf(typeof(ScriptableObject))
-                ? ScriptableObject.CreateInstance(type)
-                : (Object)Activator.CreateInstance(type, true);
+            Object asset = NewAsset(type);
             asset.name = name;
             return asset;
+        }
+
+        /// <summary>A new, unnamed asset of the type: a ScriptableObject made as Unity makes one, any other through its constructor.</summary>
+        internal static Object NewAsset(Type type)
+        {
+            return type == typeof(ScriptableObject) || type.IsSubclassOf(typeof(ScriptableObject))
+                ? ScriptableObject.CreateInstance(type)
+                : (Object)Activator.CreateInstance(type, true);
         }
 
         #endregion

@@ -78,7 +78,7 @@ namespace UnityEngine
                 }
                 return type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
             }
-            Object asset = type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+            Object asset = Engine.NewAsset(type);
             if (file != null && file.EndsWith(".json")) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
             asset.name = name;
             return asset;
