@@ -196,5 +196,15 @@ namespace Game.Tests
             Assert.True(Play.SceneLoaded(2, "Map"));
             Assert.Empty(Directory.GetFiles(Application.temporaryCachePath, "shot_*.png"));
         }
+
+        [Fact]
+        public void BackInTheTrainingShootReachesTheMapWithNoExceptionLogged()
+        {
+            EnterCoverShoot("training");
+            Player.Program.Execute("back");
+            Host.Run(3f);
+            Assert.Equal(2, Play.SceneLoads(2, "Map"));
+            Assert.DoesNotContain(Play.Log, line => line.StartsWith("Exception: "));
+        }
     }
 }

@@ -45,6 +45,7 @@ namespace Game.Contest {
                 lockType = TallenorLockType.Level,
                 level = level,
             };
+            state_data.flurryKey = state_data.itemId;
             m_State.InitState(state_data, dressStateModel);
 
             // The level label and the later release effect appear only once per category. This

@@ -180,7 +180,8 @@ namespace Game.CoverShoot
 			m_Role.Animation.m_OnPlayAnimation = null;
 			m_Role.Animation.m_OnFinishAnimation = null;
 
-			AnimationClip[] clips = m_Role.Animation.animator.runtimeAnimatorController.animationClips;
+			RuntimeAnimatorController controller = m_Role.Animation.animator.runtimeAnimatorController;
+			AnimationClip[] clips = controller != null ? controller.animationClips : new AnimationClip[0];
 			foreach (AnimationClip clip in clips)
 			{
 				// This replaces the events on the controller's clip assets, so other users of
@@ -209,8 +210,8 @@ namespace Game.CoverShoot
 		{
 			base.OnDestroy ();
 
-			// Clear can run twice, once from the back button and again here; the prop and camera
-			// null checks keep the second run from failing.
+			// Clear can run twice, once from the back button and again here; the controller, prop and
+			// camera null checks keep the second run from failing.
 			Clear ();
 		}
 	}
