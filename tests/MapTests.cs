@@ -180,5 +180,27 @@ namespace Game.Tests
             Host.Run(3f);
             Assert.Equal(2, Play.SceneLoads(1, "CoverPage"));
         }
+
+        [Fact]
+        public void BackOverAPopupLeavesTheMapAndThePopupAndOverTheStagePopupClicksItsCloseButton()
+        {
+            Play.BootToMap();
+            Player.Program.Execute("tap Map_Store");
+            Player.Program.Execute("back");
+            Host.Run(3f);
+            Assert.True(Has<TallenorStorePopup>());
+            Player.Program.Execute("tap Close");
+
+            Player.Program.Execute("tap PhotoNPC");
+            Host.Run(2f);
+            bool clicked = false;
+            Object.FindObjectOfType<SelectStagePopup>().CloseButton.OnClickEvent += button => clicked = true;
+            Player.Program.Execute("back");
+            Host.Run(3f);
+            Assert.True(clicked);
+            Assert.False(Has<SelectStagePopup>());
+            Assert.Equal(MapEntranceId.None, EntranceInProgress);
+            Assert.Equal(1, Play.SceneLoads(1, "CoverPage"));
+        }
     }
 }

@@ -65,6 +65,16 @@ namespace Game
         {
         }
 
+        /// <summary>While a popup is open the press ends at it, so back never leaves a scene from under a popup.</summary>
+        protected override bool OnBackButtonPress()
+        {
+            if (TallenorMainController.isPopupShowing)
+            {
+                return true;
+            }
+            return base.OnBackButtonPress();
+        }
+
         protected override void OnBackButtonClick()
         {
             switch (gameGlobalData.CurSceneID)

@@ -20,6 +20,9 @@ namespace ZenmeNia
 
         public IModalMaskType MaskType { get; set; }
 
+        /// <summary>The popup this one was opened over, enabled again when this one closes.</summary>
+        public TallenorGenericPopupBase Beneath { get; set; }
+
         /// <summary>Called once the popup has closed.</summary>
         public System.Action onClose;
 
@@ -106,6 +109,10 @@ namespace ZenmeNia
         protected virtual void ClosePopup()
         {
             Destroy(gameObject);
+            if (Beneath != null)
+            {
+                Beneath.gameObject.SetActive(true);
+            }
             PopupClosedSignal.Dispatch(PopupKey);
             if (onClose != null)
             {

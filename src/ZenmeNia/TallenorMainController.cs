@@ -126,13 +126,19 @@ namespace ZenmeNia
             return ShowPopup<TallenorGenericPopupBase>(path, maskType, audioID);
         }
 
-        /// <summary>Opens the popup prefab at path on the UI canvas; it reports the path when it closes.</summary>
+        /// <summary>Opens the popup prefab at path on the UI canvas, over the open one, which is disabled until it closes; it reports the path when it closes.</summary>
         public static T ShowPopup<T>(string path, IModalMaskType maskType = IModalMaskType.Masked, TallenorAudioID audioID = TallenorAudioID.None) where T : TallenorGenericPopupBase
         {
             TallenorAudio.PlaySound(audioID);
+            TallenorGenericPopupBase beneath = Canvas_UI.GetComponentInChildren<TallenorGenericPopupBase>();
             T popup = TallenorLoad.Instantiate<T>(path, Canvas_UI.transform, TallenorLoad.TransStayOption.Local);
             popup.PopupKey = path;
             popup.MaskType = maskType;
+            popup.Beneath = beneath;
+            if (beneath != null)
+            {
+                beneath.gameObject.SetActive(false);
+            }
             return popup;
         }
     }

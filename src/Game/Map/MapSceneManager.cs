@@ -89,6 +89,25 @@ namespace Game.Map
 			}
 			return base.OnBackButtonPress();
 		}
+
+		protected override void OnBackButtonClick()
+		{
+			// A shown back button owner takes the press: its close button is clicked, and where it
+			// holds the back button the press ends there.
+			bool isHolded = false;
+			foreach (IBackButtonOwner owner in GetComponentsInChildren<IBackButtonOwner>().Where(owner => owner.IsShowed))
+			{
+				if (owner.CloseButton != null)
+				{
+					owner.CloseButton.OnPointerClick(null);
+				}
+				isHolded |= owner.IsBackButtonHolded;
+			}
+			if (!isHolded)
+			{
+				base.OnBackButtonClick();
+			}
+		}
 		#region Globals
 		[Inject]
 		public CinemaSwitchControl CinemaSwitchControl { get; set; }
