@@ -88,5 +88,18 @@ namespace Game.Tests
                 Assert.True(Play.SceneLoaded(6, "Contest"));
             });
         }
+
+        [Fact]
+        public void InADevelopmentBuildChoosingASceneOfTheSwitcherEntersIt()
+        {
+            WithSetting("GAME_BUILD", "development", () =>
+            {
+                Play.BootToCoverPage();
+                Player.Program.Execute("tap SceneSwitcher");
+                Player.Program.Execute("tap Dressup");
+                Host.Run(3f);
+                Assert.True(Play.SceneLoaded(4, "Dressup"));
+            });
+        }
     }
 }

@@ -48,6 +48,8 @@ namespace Game.Contest
 			// DanceControl reads the contest data set above, so it must be filled before Play.
 			DanceControl m_DanceControl=GetComponent<DanceControl>();
 			m_DanceControl.gameObject.SetActive (true);
+			m_DanceControl.Init ();
+			m_DanceControl.AddClipEvent ();
 			m_DanceControl.Play ();
 		}
 	}

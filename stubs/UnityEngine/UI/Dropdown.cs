@@ -1,10 +1,11 @@
-// Stand-in for Unity UI's Dropdown: the option texts it lists and its value-changed event.
+// Stand-in for Unity UI's Dropdown: the option texts it lists, a tap opening the list with an item per option, and its value-changed event.
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Dropdown : MonoBehaviour
+    public class Dropdown : MonoBehaviour, IPointerClickHandler
     {
         public class DropdownEvent : UnityEvent<int>
         {
@@ -12,7 +13,23 @@ namespace UnityEngine.UI
 
         [SerializeField] private List<string> m_Options = new List<string>();
 
+        [SerializeField] private int m_Value;
+
         public DropdownEvent onValueChanged = new DropdownEvent();
+
+        private GameObject m_List;
+
+        /// <summary>The chosen option's index; a new one fires onValueChanged.</summary>
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (value == m_Value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
 
         public void ClearOptions()
         {
@@ -22,6 +39,25 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> options)
         {
             m_Options.AddRange(options);
+        }
+
+        /// <summary>A tap opens the list: a child "Dropdown List" with an item per option, named by its text; tapping an item chooses it and closes the list.</summary>
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (m_List != null) return;
+            m_List = new GameObject("Dropdown List");
+            m_List.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                GameObject item = new GameObject(m_Options[i]);
+                item.transform.SetParent(m_List.transform, false);
+                item.AddComponent<Button>().onClick.AddListener(() =>
+                {
+                    Destroy(m_List);
+                    value = index;
+                });
+            }
         }
     }
 }
