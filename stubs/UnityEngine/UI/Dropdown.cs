@@ -19,18 +19,6 @@ namespace UnityEngine.UI
 
         private GameObject m_List;
 
-        /// <summary>The chosen option's index; a new one fires onValueChanged.</summary>
-        public int value
-        {
-            get { return m_Value; }
-            set
-            {
-                if (value == m_Value) return;
-                m_Value = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
         public void ClearOptions()
         {
             m_Options.Clear();
@@ -41,7 +29,7 @@ namespace UnityEngine.UI
             m_Options.AddRange(options);
         }
 
-        /// <summary>A tap opens the list: a child "Dropdown List" with an item per option, named by its text; tapping an item chooses it and closes the list.</summary>
+        /// <summary>A tap opens the list: a child "Dropdown List" with an item per option, named by its text; tapping an item closes the list and, if another than the chosen one, chooses it and fires onValueChanged.</summary>
         public void OnPointerClick(PointerEventData eventData)
         {
             if (m_List != null) return;
@@ -55,7 +43,9 @@ namespace UnityEngine.UI
                 item.AddComponent<Button>().onClick.AddListener(() =>
                 {
                     Destroy(m_List);
-                    value = index;
+                    if (index == m_Value) return;
+                    m_Value = index;
+                    onValueChanged.Invoke(index);
                 });
             }
         }
