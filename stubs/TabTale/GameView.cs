@@ -5,8 +5,8 @@ using UnityEngine;
 namespace TabTale
 {
     /// <summary>
-    /// Awake injects the [Inject] members, then OnRegister; Start adds the listeners; OnDestroy
-    /// removes them, then OnUnRegister.
+    /// Awake injects the [Inject] members, then OnRegister, then adds the listeners, so a view made
+    /// in a frame hears what is dispatched later in it; OnDestroy removes them, then OnUnRegister.
     /// </summary>
     public class GameView : MonoBehaviour
     {
@@ -14,6 +14,7 @@ namespace TabTale
         {
             InjectionBinder.Instance.Inject(this);
             OnRegister();
+            AddListeners();
         }
 
         protected virtual void OnRegister()
@@ -26,7 +27,6 @@ namespace TabTale
 
         protected virtual void Start()
         {
-            AddListeners();
         }
 
         protected virtual void OnEnable()
