@@ -22,6 +22,9 @@ namespace Player
 
         private static readonly HashSet<DrawTipModelControl> s_Shapes = new HashSet<DrawTipModelControl>();
 
+        /// <summary>How many shapes the dance has asked for since the boot.</summary>
+        private static int s_ShapesShown;
+
         public static void Main()
         {
             Boot(true);
@@ -45,6 +48,7 @@ namespace Player
             }
             s_Popups.Clear();
             s_Shapes.Clear();
+            s_ShapesShown = 0;
             Host.FrameEnded -= ReportPopups;
             Host.FrameEnded += ReportPopups;
             Host.FrameEnded -= ReportShapes;
@@ -58,6 +62,7 @@ namespace Player
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
+            int shown = s_ShapesShown;
             GameObject target = words.Length > 1 ? Find(words[1]) : null;
             GameObject dropTarget = words.Length > 2 ? Find(words[2]) : null;
             switch (words[0])
@@ -80,7 +85,7 @@ namespace Player
                     Host.PressKey(KeyCode.Escape);
                     break;
                 case "wait" when words.Length == 2:
-                    Host.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                    Host.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), () => s_ShapesShown > shown);
                     break;
                 case "quit":
                     Application.Quit();
@@ -89,13 +94,16 @@ namespace Player
                     Host.Output("cannot do: " + line);
                     return;
             }
-            Host.Run(1f);
+            // The line's game time ends at the frame where the dance asks for a shape, so that the next line can draw it in time.
+            Host.Run(1f, () => s_ShapesShown > shown);
         }
 
-        /// <summary>An active object by name (a button first, where a world object has the same name; an instance of a prefab also by the prefab's name), or a button by its key or button id.</summary>
+        /// <summary>An active object by name (a button first, where a world object has the same name; an instance of a prefab also by the prefab's name; a button also by a label it shows), or a button by its key or button id.</summary>
         private static GameObject Find(string name)
         {
-            return Host.ActiveObjects.Where(go => go.name == name || go.name == name + "(Clone)").OrderByDescending(go => go.GetComponent<TallenorUINormalButton>() != null).FirstOrDefault()
+            return Host.ActiveObjects.Where(go => go.name == name || go.name == name + "(Clone)"
+                    || go.GetComponent<TallenorUINormalButton>() != null && go.GetComponentsInChildren<UnityEngine.UI.Text>().Any(label => label.text == name))
+                .OrderByDescending(go => go.GetComponent<TallenorUINormalButton>() != null).FirstOrDefault()
                 ?? Host.ActiveObjects.Select(go => go.GetComponent<TallenorUINormalButton>())
                     .FirstOrDefault(button => button != null && (button.ButtonKey == name || button.ButtonID.ToString() == name))?.gameObject;
         }
@@ -119,7 +127,9 @@ namespace Player
             s_Shapes.RemoveWhere(tip => tip == null);
             foreach (DrawTipModelControl tip in Host.ActiveObjects.Select(go => go.GetComponent<DrawTipModelControl>()).Where(t => t != null))
             {
-                if (s_Shapes.Add(tip)) Host.Output("[draw] " + tip.ModelName.Substring("gestures_".Length) + " shown");
+                if (!s_Shapes.Add(tip)) continue;
+                Host.Output("[draw] " + tip.ModelName.Substring("gestures_".Length) + " shown");
+                s_ShapesShown++;
             }
         }
     }

@@ -72,6 +72,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADrawTypedRightAfterAShapeAskedEarlyInALinesTimeScoresTheShape()
+        {
+            Dance dance = StartDance(1);
+            TallenorRoot.GetInstance<GLDControl>().ContestUnit.GetPossibleGestures().RemoveAll(id => id != 2);
+
+            Player.Program.Execute("wait 3");
+            Player.Program.Execute("draw " + Prompt());
+            Play.RunUntil(() => !dance.Tip.InPlay);
+
+            Assert.Equal("o", Prompt());
+            Assert.Equal((1, 0), (dance.Successes, dance.Misses));
+            dance.Control.Clear();
+        }
+
+        [Fact]
         public void ThePauseButtonFreezesTheDanceAndResumeRestoresTheDrawingSpeed()
         {
             Dance dance = StartDance(1);

@@ -483,7 +483,9 @@ namespace UnityEngine
             {
                 GameObject child = new GameObject(name);
                 child.m_PlaceholderDepth = depth;
-                child.transform.SetParent(parent, false);
+                // A reference named as a prefab stands for an asset, not for an object in the scene.
+                if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) child.m_IsAsset = true;
+                else child.transform.SetParent(parent, false);
                 if (type == typeof(GameObject)) return child;
                 return child.AddComponent(type);
             }

@@ -52,10 +52,10 @@ namespace UnityEngine
             FrameEnded?.Invoke();
         }
 
-        /// <summary>Runs frames for the given game time, or until the game quits.</summary>
-        public static void Run(float seconds)
+        /// <summary>Runs frames for the given game time, or until the game quits or stop holds.</summary>
+        public static void Run(float seconds, Func<bool> stop = null)
         {
-            for (int i = 0; i < Math.Round(seconds / FrameTime) && !QuitRequested; i++) Frame();
+            for (int i = 0; i < Math.Round(seconds / FrameTime) && !QuitRequested && (stop == null || !stop()); i++) Frame();
         }
 
         /// <summary>Runs an action at the start of the next frame, as a device callback would arrive.</summary>
