@@ -64,6 +64,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterADressupVisitAndBackTheDressupNPCsTapEntersDressupAgain()
+        {
+            Play.EnterFromMap("DressupNPC");
+            Player.Program.Execute("back");
+            Host.Run(6f);
+            Player.Program.Execute("tap DressupNPC");
+            Host.Run(6f);
+            Assert.Equal(2, Play.SceneLoads(4, "Dressup"));
+        }
+
+        [Fact]
         public void ADragPansAndAPinchZoomsTheCameraRigUpToTheEndsOfItsRanges()
         {
             Play.BootToMap();

@@ -77,6 +77,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DuringTheReplayTheRankPopupUnderItTakesNoTapsAndTheMapsEndShowGoesOnAfterIt()
+        {
+            PlayFromGallery(2);
+            Player.Program.Execute("tap close");
+            Assert.NotNull(Object.FindObjectOfType<RankVideoPopup>());
+
+            while (Play.SceneLoads(2, "Map") < 2) Host.Frame();
+            GLDMapUnit map = TallenorRoot.GetInstance<GLDControl>().MapUnit;
+            Host.Run(1f);
+            Player.Program.Execute("tap close");
+            Assert.Equal(GLDMapSubFlowId.None, map.InProgressSubFlowId);
+        }
+
+        [Fact]
         public void BackPausesTheReplayResumeGoesOnAndMapLeavesBeforeTheEnd()
         {
             TallenorRoleEntity role = PlayFromGallery(1, 2, 3);

@@ -13,5 +13,8 @@ namespace UnityEngine
         public RenderMode renderMode;
 
         public Camera worldCamera;
+
+        /// <summary>Canvases of a higher order draw over those of a lower one.</summary>
+        public int sortingOrder;
     }
 }

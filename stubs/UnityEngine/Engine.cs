@@ -329,11 +329,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A parent's components go before its children, so a child moved away in OnDestroy stays.</summary>
+        /// <summary>A parent's components go before its children, so a child moved away in OnDestroy stays, and one moved in meanwhile goes too.</summary>
         private static void DestroyTree(GameObject go)
         {
             foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
-            foreach (Transform child in go.transform.m_Children.ToArray()) DestroyTree(child.gameObject);
+            for (Transform child; (child = go.transform.m_Children.Find(t => !t.gameObject.m_Destroyed)) is object;) DestroyTree(child.gameObject);
             go.m_Destroyed = true;
             s_Objects.Remove(go);
         }

@@ -131,7 +131,8 @@ namespace UnityEngine.SceneManagement
 
         private static void Unload(SceneInfo info)
         {
-            foreach (GameObject root in Roots(info)) Engine.DestroyNow(root);
+            // A root made or moved to the top while the scene's objects are destroyed goes with them.
+            for (GameObject[] roots; (roots = Roots(info)).Length > 0;) foreach (GameObject root in roots) Engine.DestroyNow(root);
             s_Scenes.Remove(info);
             if (s_Active == info.Handle) s_Active = s_Scenes.FirstOrDefault(s => s.Handle != DontDestroyOnLoadScene)?.Handle ?? 0;
         }

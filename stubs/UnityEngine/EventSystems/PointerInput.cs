@@ -20,8 +20,9 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// A later sibling's graphic that takes raycasts and lies over the object's screen point
-        /// covers it, as later siblings draw on top, and takes the tap; else the object itself.
+        /// A graphic that takes raycasts and lies over the object's screen point covers it and takes
+        /// the tap when it is a later sibling or on a canvas of a higher sorting order, as those draw
+        /// on top; else the object itself.
         /// </summary>
         private static GameObject Uncovered(GameObject target, Vector2 position)
         {
@@ -30,8 +31,10 @@ namespace UnityEngine.EventSystems
             List<RaycastResult> hits = new List<RaycastResult>();
             EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = position }, hits);
             int index = parent.m_Children.IndexOf(target.transform);
-            return hits.Select(h => h.gameObject).FirstOrDefault(g => g.transform.parent == parent && parent.m_Children.IndexOf(g.transform) > index) ?? target;
+            return hits.Select(h => h.gameObject).FirstOrDefault(g => (g.transform.parent == parent && parent.m_Children.IndexOf(g.transform) > index) || SortingOrder(g) > SortingOrder(target)) ?? target;
         }
+
+        private static int SortingOrder(GameObject go) => go.GetComponentInParent<Canvas>()?.sortingOrder ?? 0;
 
         /// <summary>Pointer down in the next frame; up and click in the one after.</summary>
         internal static void Tap(GameObject target)
