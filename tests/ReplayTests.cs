@@ -83,7 +83,7 @@ namespace Game.Tests
             Player.Program.Execute("tap close");
             Assert.NotNull(Object.FindObjectOfType<RankVideoPopup>());
 
-            while (Play.SceneLoads(2, "Map") < 2) Host.Frame();
+            Play.RunUntil(() => Play.SceneLoads(2, "Map") == 2);
             GLDMapUnit map = TallenorRoot.GetInstance<GLDControl>().MapUnit;
             Host.Run(1f);
             Player.Program.Execute("tap close");
