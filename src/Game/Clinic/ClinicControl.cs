@@ -292,6 +292,7 @@ namespace Game.Clinic
 
         private void OnPlayWinAnim() {
             _isWinning = true;
+            StopItemAnim();
             RoleUnit.PlayWinAnim();
         }
 

@@ -14,8 +14,8 @@ namespace Game.Clinic
         // 用来查看当前诊疗工具是否完成
 		private Dictionary<ClinicItemId, bool> mItemIsCompleted;
         /// <summary>
-        /// Counts only false-to-true transitions; it is never decremented when a state is set back
-        /// to false.
+        /// Counts the tools now complete: up on a false-to-true transition, down when a state is set
+        /// back to false.
         /// </summary>
         private int completeCount;
         public bool isAllComplete;
@@ -75,7 +75,9 @@ namespace Game.Clinic
                 if (completeCount == mItemIsCompleted.Count) {
                     isAllComplete = true;
                 }
-            } 
+            } else if (mItemIsCompleted[itemId] && !state) {
+                completeCount--;
+            }
             mItemIsCompleted[itemId] = state;
 
             if (state)

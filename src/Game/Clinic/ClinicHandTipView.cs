@@ -41,6 +41,8 @@ namespace Game.Clinic
         {
             if (state)
             {
+                // Cured items are destroyed, so the pick is made among those still there.
+                tipList = Array.FindAll(tipList, item => item != null);
                 if (tipList.Length>0)
                 {
                     // The index is kept so a false state clears the same item it set.

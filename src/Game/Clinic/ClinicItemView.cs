@@ -394,10 +394,9 @@ namespace Game.Clinic
 				return;
 			if (clinicData.isAllComplete)
 			{
-				WaitTime(0.5f);
-				// The win signal fires from the tool that completes last, before its own marker
-				// appears.
-				ClinicPlayWinAnimSignal.Dispatch();
+				// The win signal fires from the tool that completes last, half a second after its own
+				// marker appears.
+				StartCoroutine(TallenorWait.WaitForTime(0.5f, () => ClinicPlayWinAnimSignal.Dispatch()));
 			}
 			completeObj.transform.localScale = Vector3.zero;
 			completeObj.SetActive(true);

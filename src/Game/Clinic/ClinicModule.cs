@@ -19,6 +19,7 @@ namespace Game.Clinic
         private GameObject _roleChairGo;
 
         private TallenorRoleEntity _role;
+        private GameObject _roleChair;
         private ClinicRoleUnit _roleUnit;
         private ClinicToolUnit _toolUnit;
         private ClinicControl _control;
@@ -128,7 +129,7 @@ namespace Game.Clinic
         }
 
         private void InitUnits() {
-            TallenorLoad.Instantiate(_roleChairGo, transform, TallenorLoad.TransStayOption.Local);
+            _roleChair = TallenorLoad.Instantiate(_roleChairGo, transform, TallenorLoad.TransStayOption.Local);
             
             _roleUnit = TallenorLoad.Instantiate<ClinicRoleUnit>(_roleUnitPrefab.gameObject, RolePoint, TallenorLoad.TransStayOption.Non);
             // Role has to be set before the unit's Start, which reparents it.
@@ -140,6 +141,11 @@ namespace Game.Clinic
         }
 
         private void CleanUnits() {
+            if (_roleChair != null) {
+                Destroy(_roleChair);
+                _roleChair = null;
+            }
+
             if (_roleUnit != null) {
                 this.Unbind<ClinicRoleUnit>();
                 Destroy(_roleUnit.gameObject);

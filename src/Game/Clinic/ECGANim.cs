@@ -37,6 +37,9 @@ namespace Game.Clinic
         public IEnumerator PlayToolEffect()
         {
             //心电图
+            // The hearts start hidden on every play, so each pops again.
+            foreach (var heart in hearts)
+                heart.transform.localScale = Vector3.zero;
             TallenorAudio.PlaySound("hospital_03_move");
             // The panel starts at -200 from Init; it slides to 122 over 0.5 s, which the wait
             // below matches.

@@ -243,7 +243,9 @@ namespace Game.Dressup
 
 			_playingAnimData = animData;
 			yield return new WaitForSeconds(animLength);
-			_playingAnimData = null;
+			// A later anim may have taken the marker; only this anim's own marker is cleared.
+			if (_playingAnimData == animData)
+				_playingAnimData = null;
 		}
 		#endregion
 

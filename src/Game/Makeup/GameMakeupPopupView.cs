@@ -210,6 +210,11 @@ namespace Game.Makeup
             if (this._curModuleStylingType == Game.GLD.GLDStylingType.Hair) {
                 categoryList = this._makeupData.GetHairCategoryList ();
             }
+            // The buttons of an earlier showing go, so each showing has one set of categories.
+            foreach (var oldBtn in CategoryButtonList) {
+                Destroy (oldBtn.gameObject);
+            }
+            CategoryButtonList.Clear ();
             for (int i = 0; i < categoryList.Count; i++) {
                 MakeupCategoryButton btn = MakeupCategoryButton.Create (categoryList [i], this._categoryScrollGrid);
                 if (defaultBtn == null) {

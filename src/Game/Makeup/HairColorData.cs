@@ -258,8 +258,8 @@ namespace Game.Makeup
         }
 
         /// <summary>
-        /// Same as SetHairMaterial but for "hair_hat". Here the default preset returns without
-        /// touching the material, so any tint applied earlier stays in place.
+        /// Same as SetHairMaterial but for "hair_hat": the default preset likewise zeroes the alpha
+        /// of _Hue, so the hat hair drops a tint applied earlier as the normal hair does.
         /// </summary>
         public void SetHatHairMaterial(TallenorRoleEntity pRoleEntiry, int pIndex)
         {
@@ -273,7 +273,12 @@ namespace Game.Makeup
             HairPaintingData data = this.paintingDatas.Find(x => x.index == pIndex);
             if (data == null) {return;}
             if ( data.index == 1) //默认颜色
-            {return;}
+            {
+                Color hue = mat.GetColor("_Hue");
+                hue.a = 0;
+                mat.SetColor("_Hue", hue);
+                return;
+            }
 
             Color hue1 = Color.HSVToRGB(data.hue / 359.0f, 1, 1);
             hue1.a = 1;
@@ -288,14 +293,19 @@ namespace Game.Makeup
 
         /// <summary>
         /// Applies a preset directly to the given renderer. The material instance is fetched before
-        /// the null check on data, and index 1 leaves the material unchanged.
+        /// the null check on data, and index 1 only zeroes the alpha of _Hue.
         /// </summary>
         public void SetHairMaterial(Renderer meshrenderer, HairPaintingData data)
         {
             Material mat = meshrenderer.material;
             if (data == null) {return;}
             if ( data.index == 1) //默认颜色
-            {return;}
+            {
+                Color hue = mat.GetColor("_Hue");
+                hue.a = 0;
+                mat.SetColor("_Hue", hue);
+                return;
+            }
 
             Color hue1 = Color.HSVToRGB(data.hue / 359.0f, 1, 1);
             hue1.a = 1;

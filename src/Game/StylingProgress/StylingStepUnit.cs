@@ -210,10 +210,10 @@ namespace Game.StylingProgress
 
         List<Pair<Vector3, bool>> GenerateStarRandomPositions(int starCount)
         {
-            // The range is split into starCount slots for the vertical position and twice as many
-            // slots across, because each half of the width holds only half the stars. With -200 to
-            // 200 and 4 stars the slots are 200 wide.
-            float width = (_starPosMax.x - _starPosMin.x) / starCount * 2;
+            // The range is split into starCount slots for the vertical position and as many across,
+            // each half of the width holding half the stars. With -200 to 200 and 4 stars the slots
+            // are 100 wide.
+            float width = (_starPosMax.x - _starPosMin.x) / starCount;
             float height = (_starPosMax.y - _starPosMin.y) / starCount;
 
             var randomGenerator = new TallenorRandomIdGenerator(starCount);

@@ -56,7 +56,6 @@ namespace Game.StylingScene
 
         private void InitTouch()
         {
-            base.InitObjects();
             // Reuses a TouchPriorityControl already on this object instead of adding a second one.
             TouchPriorityControl touchPriorityControl = TallenorLoad.GetOrAddComponent<TouchPriorityControl>(gameObject);
 
@@ -72,7 +71,6 @@ namespace Game.StylingScene
         private void CleanTouch()
         {
             Unbind<TouchPriorityControl>();
-            base.CleanObjects();
         }
     }
 }
