@@ -118,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CuringEveryToolCompletesTheClinicsStylingWhichGivesKeyMediccare()
+        public void CuringEveryToolPlaysTheWinAndCompletesTheClinicsStylingWhichGivesKeyMediccare()
         {
             EnterClinic();
             Player.Program.Execute("drag Pill PillMarker");
@@ -129,9 +129,23 @@ namespace Game.Tests
             OpenBoneGame();
             Player.Program.Execute("drag Piece1 Target1");
             Player.Program.Execute("drag Piece2 Target2");
+            Animator patient = Play.Find("clinic").GetComponentInChildren<Animator>();
+            Play.RunUntil(() => patient.GetCurrentAnimatorClipInfo(0)[0].clip.name == "clinic_win");
+            Assert.Equal("clinic_win", patient.GetCurrentAnimatorClipInfo(0)[0].clip.name);
             Host.Run(12f);
             Assert.Contains("[gamecenter] key_mediccare 1", Play.Log);
             Assert.NotNull(Play.Find("Map_Styling_Complete"));
+        }
+
+        [Fact]
+        public void AToolSetBackToIncompleteAndCompletedAgainCountsOnceTowardsAllComplete()
+        {
+            EnterClinic();
+            ClinicItemId[] tools = Host.ActiveObjects.Select(g => g.GetComponent<ClinicItemView>()).Where(v => v != null).Select(v => v.ItemID).ToArray();
+            Data.SetClinicItemState(tools[0], true);
+            Data.SetClinicItemState(tools[0], false);
+            foreach (ClinicItemId tool in tools.Take(3)) Data.SetClinicItemState(tool, true);
+            Assert.False(Data.isAllComplete);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.GLD;
 using Game.Makeup;
 using Game.Nail;
@@ -61,6 +62,18 @@ namespace Game.Tests
             Assert.True(Play.SceneLoaded(2, "Map"));
             Assert.Equal("MainRoles", Role.transform.parent.name);
             Assert.Null(Play.Find("makeup_popup_view(Clone)"));
+        }
+
+        [Fact]
+        public void ThePanelShownAgainAfterItsEndHoldsOneSetOfCategories()
+        {
+            EnterFromMap();
+            MakeupModule module = Object.FindObjectOfType<MakeupModule>();
+            module.End(false, null);
+            Host.Run(1f);
+            module.Play(null);
+            Host.Run(2f);
+            Assert.Equal(4, Host.ActiveObjects.Count(g => g.GetComponent<MakeupCategoryButton>() != null));
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace Game.Clinic
 
 
 		/// <summary>
-		/// All eight tools start incomplete; isAllComplete needs all eight counted.
+		/// All eight tools start incomplete; isAllComplete needs every tool of the scene counted.
 		/// </summary>
 		public void InitClinicData()
 		{
@@ -70,9 +70,9 @@ namespace Game.Clinic
 			// 检查是否完成所有诊疗工具
 			if (!mItemIsCompleted[itemId] && state) {
                 completeCount++;
-                // With 8 tools, isAllComplete becomes true on the eighth distinct completion and
-                // stays true.
-                if (completeCount == mItemIsCompleted.Count) {
+                // The scene's tools register in AddTreatItems, so with 4 of them isAllComplete becomes
+                // true on the fourth distinct completion and stays true.
+                if (completeCount == treatItemsDic.Count) {
                     isAllComplete = true;
                 }
             } else if (mItemIsCompleted[itemId] && !state) {
