@@ -160,7 +160,7 @@ public class CoverShootCameraControl : GameView
         }
 
         SetFlowBone(index);
-        StartCoroutine(MoveInAction(index));
+        m_MoveCoroutine = StartCoroutine(MoveInAction(index));
     }
 
     void setPos(int index)

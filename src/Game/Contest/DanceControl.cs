@@ -458,10 +458,16 @@ namespace Game.Contest
             m_CameraFollow.Init();
             m_CameraFollow.Sample(norm, name, true);
             role.Animation.animator.Sample(norm, name, true);
-            m_PropAnimator.Sample(norm, name, true);
+            if (m_PropAnimator != null)
+            {
+                m_PropAnimator.Sample(norm, name, true);
+            }
             // Role and prop go on the snapshot layer for the thumbnail. ShotClear puts them back
             // on Default.
-            m_PropAnimator.transform.SetSelfAndChildLayer(GameLayerID.Snapshot);
+            if (m_PropAnimator != null)
+            {
+                m_PropAnimator.transform.SetSelfAndChildLayer(GameLayerID.Snapshot);
+            }
             role.transform.SetSelfAndChildLayer(GameLayerID.Snapshot);
         }
 
@@ -480,12 +486,18 @@ namespace Game.Contest
             // A fresh CameraFollow replaces the one sampled for the shot. The role then returns to
             // standby, whose end does not advance the step.
             m_CameraFollow = TallenorLoad.Instantiate<CameraFollow>(m_ContestType.GetCameraName(), null, TallenorLoad.TransStayOption.Non);
-            m_PropAnimator.transform.SetSelfAndChildLayer(GameLayerID.Default);
+            if (m_PropAnimator != null)
+            {
+                m_PropAnimator.transform.SetSelfAndChildLayer(GameLayerID.Default);
+            }
             role.transform.SetSelfAndChildLayer(GameLayerID.Default);
             m_CameraFollow.Stop();
             var aniName = string.Format("{0}_standby", m_ContestType.GetName());
             role.Animation.Play(aniName);
-            m_PropAnimator.Play(aniName, 0, 0);
+            if (m_PropAnimator != null)
+            {
+                m_PropAnimator.Play(aniName, 0, 0);
+            }
         }
 
         protected override void OnDestroy()

@@ -131,7 +131,10 @@ namespace Game.CoverShoot
 
 		private void StopProp()
 		{
-			m_PropAnimator.Play ("empty");
+			if (m_PropAnimator != null)
+			{
+				m_PropAnimator.Play ("empty");
+			}
 			m_CameraFollow.Stop ();
 		}
 
@@ -158,7 +161,10 @@ namespace Game.CoverShoot
 			// when the same step repeats.
 			StopProp ();
 
-			m_PropAnimator.Play (aniName, 0, 0);
+			if (m_PropAnimator != null)
+			{
+				m_PropAnimator.Play (aniName, 0, 0);
+			}
 			m_CameraFollow.Play (aniName, 0);
 
 			if (m_Index < m_StepData.Count - 1) 

@@ -143,6 +143,7 @@ namespace Game.CoverShoot
         private void ChangeFilterHandler(int index)
         {
             IsSelected = index == m_Index;
+            _selectBg.SetActive(IsSelected);
         }
 
         // ------------------------------------------------------ 锁状态相关

@@ -189,7 +189,7 @@ namespace Game.CoverShoot
             {
                 // A destroyed Unity object compares equal to null, so stickers removed from the
                 // scene but still in the list are skipped.
-                if (item.gameObject != null)
+                if (item != null)
                     item.isSelected = false;
             });
 

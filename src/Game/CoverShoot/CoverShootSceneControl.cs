@@ -227,8 +227,8 @@ namespace Game.CoverShoot
 		}
 
 		/// <summary>
-		/// Stickers whose transform is gone, or whose Unity object was destroyed, are skipped so
-		/// only stickers still on the photo are saved.
+		/// Stickers whose Unity object was destroyed are skipped so only stickers still on the
+		/// photo are saved.
 		/// </summary>
 		private void SaveStickerInfos()
 		{
@@ -236,7 +236,7 @@ namespace Game.CoverShoot
 			for (int i = 0; i < coverShootData.Stickers.Count; i++) 
 			{
 				var item = coverShootData.Stickers[i];
-				if(item.transform != null)
+				if(item != null)
 				{
 					coverShootData.PlayerStickerSaveInfos.Add(item.CreateStickerSaveInfo());
 				}

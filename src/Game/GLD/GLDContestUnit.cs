@@ -186,7 +186,8 @@ namespace Game.GLD
         
         /// <summary>
         /// Walks from the top range down and returns the highest index whose RangeMin the
-        /// performance reaches. An empty list yields -1, which callers treat as no match.
+        /// performance reaches. A performance below every RangeMin, or an empty list, yields -1,
+        /// which callers treat as no match.
         /// </summary>
         private int GetGesturePerformanceRangeIndex<T>(List<T> configDatas, int performance)
             where T : GLDGesturePerformanceRangeConfigData
@@ -199,7 +200,7 @@ namespace Game.GLD
                     return i;
                 }
             }
-            return configDatas.Count - 1;
+            return -1;
         }
 
         private GLDGestureJudgeType GetGesturePerformanceJudgeType(int performance)
