@@ -18,8 +18,10 @@ public class ContestTypeAnimation : MonoBehaviour {
     /// </summary>
     public void Init() {
         transform.localScale = Vector3.zero;
-        if (m_EffectObject != null)
+        if (m_EffectObject != null) {
+            m_EffectObject.enabled = false;
             m_EffectObject.transform.localScale = Vector3.zero;
+        }
         gameObject.SetActive(false);
     }
 

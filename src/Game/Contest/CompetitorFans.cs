@@ -20,7 +20,7 @@ namespace Game.Contest
             // The speed is at least 3000 per second, or 8% of number per second for big values;
             // for example 100000 gives speed 8000 and counts 20000 in 2.5 s.
             float a = number * 0.2f / 2.5f;
-            speed = speed < a ? a : speed;
+            speed = 3000 < a ? a : 3000;
             int num = (int)(number * 0.8f);
             m_TextFans.text = num.ToString();
             m_TextFans.gameObject.SetActive(true);

@@ -27,7 +27,7 @@ namespace Game.Contest {
 
             // The file name comes from the current tick count. Only the relative name is stored in
             // ContestData, and it resolves under persistentDataPath/contest.
-            string filePath = $"{System.DateTime.Now.Ticks.ToString()}.jpg";
+            string filePath = $"{System.DateTime.Now.Ticks.ToString()}.png";
             string fullPath = Path.Combine(directory, filePath);
             Debug.LogError("screenshot path = "+ fullPath);
             Rect rect = new Rect(0, 0, Screen.width, Screen.height);

@@ -242,6 +242,10 @@ namespace Game.Contest
             {
                 if (item.Contains(screenPos))
                 {
+                    if (stepButton.lockType == TallenorLockType.RV && _reachedRVCategoryIds.Add(stepButton.State.FlurryKey))
+                    {
+                        m_GLDConrol.ContestUnit.ReachBonusFlag(GLDContestBonusType.UseRV);
+                    }
                     item.SetStepData(stepButton.StepData);
                     UpdateGoButton();
                     m_CameraControl.PlayRolePose();

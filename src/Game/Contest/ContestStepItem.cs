@@ -204,6 +204,7 @@ namespace Game.Contest
             {
                 return;
             }
+            this.m_PlayReleaseEnable = false;
 
             LeanTween.scale(this.m_StateControl.LevelLabel, Vector3.zero, 0.3f);
 

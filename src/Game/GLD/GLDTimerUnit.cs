@@ -243,8 +243,10 @@ namespace Game.GLD
             }
 
             data.ResetFinishCount();
-            // Always saves.
-            Owner.SaveState();
+            if (saveDB)
+            {
+                Owner.SaveState();
+            }
         }
 
         public int GetTimerFinishCount(GLDTimerId timerId)
