@@ -11,8 +11,8 @@ namespace Game
         public static IEnumerator WaitForPlay(this Animator _this, string clipName, int layer = 0)
         {
             // The wait is the length of the clip the state plays: an override's clip, or a placeholder's blank clip.
-            _this.Play(clipName, 0, 0);
-            AnimatorStateInfo state = _this.GetCurrentAnimatorStateInfo(0);
+            _this.Play(clipName, layer, 0);
+            AnimatorStateInfo state = _this.GetCurrentAnimatorStateInfo(layer);
             if (state.IsName(clipName) && state.length > 0)
                 yield return new WaitForSeconds(state.length);
         }
