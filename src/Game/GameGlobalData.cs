@@ -214,7 +214,7 @@ namespace Game
         {
             //改用分辨率判断，bug截图的是iosXs版本号是12.5，google搜索到的资料里都是说12.2以下，其他platform手机也有这个判断
             //测试崩掉的时候Screen.width是1080，Screen.height是2340
-            return Screen.width / Screen.height > 16f / 9f;
+            return (float)Screen.width / Screen.height > 16f / 9f;
         }
 
         public static bool IsSafeArea()
