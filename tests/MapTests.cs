@@ -151,6 +151,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATapOnAnEntranceAfterTheFirstOfTwoFlyingStarsLandedLightsOnlyTheSecond()
+        {
+            Play.BootToCoverPage();
+            GLDControl gld = TallenorRoot.GetInstance<GLDControl>();
+            gld.FTUEUnit.CompleteStep(GLDFTUEStepId.Contest);
+            gld.StylingUnit.CompleteProgress(GLDStylingType.Dressup);
+            gld.StylingUnit.CompleteProgress(GLDStylingType.Hair);
+            Player.Program.Execute("tap CoverPage_Start");
+            Play.RunUntil(() => Play.Find("light1") != null);
+            Player.Program.Execute("tap PhotoNPC");
+            Assert.NotNull(Play.Find("light2"));
+            Assert.Null(Play.Find("light3"));
+        }
+
+        [Fact]
         public void RenameSavesTheNewNameAndAnEmptyNameIsNotSaved()
         {
             Play.BootToMap();

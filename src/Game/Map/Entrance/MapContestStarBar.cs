@@ -338,13 +338,16 @@ namespace Game.Map.Entrance
             int addedStylingTypeCount = GLDControl.StylingUnit.WillAddStylingTypes.Count;
             if (addedStylingTypeCount <= 0) return;
 
-            // Capped at the slot count. _starLightCount is not advanced here, which the rebuild in
-            // InitStars covers.
-            int endStarIndex = Mathf.Min(_starLightCount + addedStylingTypeCount, _starTotalCount);
+            // Lights up to the count a finished fly-in reaches (the stars lit before the pending
+            // ones, plus those), capped at the slot count; stars a stopped fly-in already landed
+            // are not counted twice.
+            int lightCount = Mathf.Max(GLDControl.StylingUnit.FinalStarCount - addedStylingTypeCount, 0) + addedStylingTypeCount;
+            int endStarIndex = Mathf.Min(lightCount, _starTotalCount);
             for (int i = _starLightCount; i < endStarIndex; i++)
             {
                 LightenStar(i, true);
             }
+            _starLightCount = lightCount;
 
             OnStylingStarAdded();
         }
