@@ -139,7 +139,9 @@ namespace ZenmeNia.TouchPriority
         }
 
         /// <summary>
-        /// Unsubscribes from the signal only once the last listener is gone.
+        /// Unsubscribes from the signal only once the last listener is gone. A gesture of the type
+        /// in progress then never hears its Ended, so its processing and active flags are cleared
+        /// here.
         /// </summary>
         private void RemoveEmptyEventData(PriorityTouchType touchType)
         {
@@ -155,6 +157,8 @@ namespace ZenmeNia.TouchPriority
                 return;
             }
 
+            EndTouchProcess(touchType);
+            _activingTouchTypes &= ~touchType;
             UnListenTouch(touchType);
             _eventDataDic.Remove(touchType);
         }
