@@ -85,5 +85,19 @@ namespace Game.Tests
             Assert.All(played.GetRange(0, idles), s => Assert.Equal("idle", s));
             Assert.Equal("idle", played[idles + 1]);
         }
+
+        [Fact]
+        public void ASpecialClipLoadedBeforeTheSwitcherIsReEnabledIsNotReplayedWithItsLength()
+        {
+            Animator animator = NewAnimator("animator/idle_pose_animator");
+            AnimatorIdlePoseSwitcher switcher = animator.gameObject.AddComponent<AnimatorIdlePoseSwitcher>();
+            Host.Frame();
+            Assert.Equal(2f, switcher.PlaySpecialClip(new AnimatorSpecialAnimData { ClipName = "dressup_hair", AssetPath = "dressup/anims" }));
+            switcher.enabled = false;
+            switcher.enabled = true;
+
+            Assert.Equal(0f, switcher.PlayCurrSpecialClip());
+            Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("special"));
+        }
     }
 }

@@ -145,11 +145,12 @@ namespace Game.AnimatorState
 
             // The original controller is put back before the override is destroyed, so the
             // animator never points at a destroyed controller. Only an override created here is
-            // destroyed.
+            // destroyed, and the special clip loaded into it goes with it.
             animator.runtimeAnimatorController = _originalAnimatorController;
             if (_listeningAnimatorController != _originalAnimatorController)
             {
                 Destroy(_listeningAnimatorController);
+                _currSpecialClipLength = 0;
             }
 
             _listeningAnimatorController = null;
