@@ -17,6 +17,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnAndroidTenTheTextToSpeechIsStarted()
+        {
+            Play.Boot();
+            DeviceSettings.Sdk = 29;
+            Host.Run(1f);
+            Assert.Contains("[device] text-to-speech started", Play.Log);
+        }
+
+        [Fact]
         public void ARefusedStoragePermissionIsRecordedAndAskedAgainUntilGranted()
         {
             Play.Boot();

@@ -76,11 +76,11 @@ namespace Game
         {
             Debug.LogWarning("SystemInfo.operatingSystem is:" + SystemInfo.operatingSystem);
             int i;
-            // Only the first character after the prefix is parsed, so "Android OS 9 ..." gives 9.
-            // If parsing fails, i stays 0 and the text-to-speech and dialog theme setup are
-            // skipped.
+            // The major version after the prefix is parsed, so "Android OS 9 ..." gives 9 and
+            // "Android OS 10 ..." gives 10. If parsing fails, i stays 0 and the text-to-speech and
+            // dialog theme setup are skipped.
             string temp = SystemInfo.operatingSystem.Replace("Android OS ", string.Empty);
-            int.TryParse(temp.Substring(0, 1), out i);
+            int.TryParse(temp.Split('.', ' ')[0], out i);
             if (i >= 4)
             {
                 EtceteraAndroid.initTTS();

@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Etcetera plugin (Android): the device's alert dialog answers from DeviceSettings.AlertAnswer.
+// Stand-in for the Prime31 Etcetera plugin (Android): the device's alert dialog answers from DeviceSettings.AlertAnswer; starting text-to-speech is logged.
 using System;
 using UnityEngine;
 
@@ -6,6 +6,7 @@ public static class EtceteraAndroid
 {
     public static void initTTS()
     {
+        Host.Output("[device] text-to-speech started");
     }
 
     public static void setAlertDialogTheme(int theme)
