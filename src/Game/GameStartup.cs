@@ -340,7 +340,7 @@ namespace Game
 
 
             m_ObbDownloader = GooglePlayObbDownloadManager.GetGooglePlayObbDownloader();
-            m_SeverState.text = m_ObbDownloader.GetDownloadState().GetOBBDownloadStateStr();
+            m_SeverState.text = m_ObbDownloader?.GetDownloadState().GetOBBDownloadStateStr();
             m_ProcressText.text = "Checking assets...";
 
 
