@@ -18,6 +18,7 @@ namespace Game.Map.EndShow
 		private Queue<Func<bool>> _subFlowQueue;
 		private bool _isSeasonPopupProcessed;
 		private bool _isSpecialFlowProcessed;
+		private bool _isEndShowFlowEnded;
 
 		#region GameView
 		protected override void AddListeners()
@@ -82,6 +83,7 @@ namespace Game.Map.EndShow
 
 		private void OnEndShowFlowEnded()
 		{
+			_isEndShowFlowEnded = true;
 			if(GLDControl.FTUEUnit.IsStepCompleted(GLDFTUEStepId.Map))
 			{
 				TallenorMainController.PluginManager.RegisterNotifications();
@@ -246,9 +248,13 @@ namespace Game.Map.EndShow
 		private void OnSpecialOfferPopupClose()
 		{
 			_specialOfferPopup = null;
-			// After the popup closes, the bubble stays available as a way to reopen it.
+			// After the popup closes, the bubble stays available as a way to reopen it. A popup the
+			// bubble reopened after the flow ended does not run the flow again.
 			ShowSpecialOfferBubble();
-			OnSpecialFlowEnded();
+			if(!_isEndShowFlowEnded)
+			{
+				OnSpecialFlowEnded();
+			}
 		}
 
 		private void ShowSpecialOfferBubble()
