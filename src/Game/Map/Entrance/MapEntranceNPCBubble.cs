@@ -161,10 +161,11 @@ namespace Game.Map.Entrance
                 _showFollowTrans = _currEntrance.NPC.transform;
                 _showFollowOffset = _currEntrance.NPC.CenterPos;
                 // Moves the anchor from the collider centre to its top edge, shifted right by the
-                // bone offset's x, then stores it in the character's local space.
+                // bone offset's x, then stores its offset from the character in the main camera's
+                // space, which UpdateShowUIPos turns it back from.
                 _showFollowOffset.y += _currEntrance.NPC.Height / 2f;
                 _showFollowOffset.x += _showFollowBoneOffset.x;
-                _showFollowOffset = _currEntrance.NPC.transform.InverseTransformPoint(_showFollowOffset);
+                _showFollowOffset = MainCamera.transform.InverseTransformPoint(_showFollowOffset) - MainCamera.transform.InverseTransformPoint(_showFollowTrans.position);
             }
         }
 
