@@ -100,12 +100,16 @@ namespace Game.Other
         }
 
         /// <summary>
-        /// Each load replaces the texture reference; only the texture still assigned is destroyed
-        /// in OnDestroy.
+        /// Each load destroys the texture it replaces; the one still assigned is destroyed in
+        /// OnDestroy.
         /// </summary>
         private void SetAvatarImage()
         {
             var l_Texture2D = RoleSnapshoter.Instance.LoadSnapshot(RoleSnapshotId.Profile);
+            if (_avatarImage.texture != null)
+            {
+                Destroy(_avatarImage.texture);
+            }
             _avatarImage.texture = l_Texture2D;
         }
 
