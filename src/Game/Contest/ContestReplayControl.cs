@@ -176,7 +176,10 @@ namespace Game.Contest
 
 		private void StopProp()
 		{
-			m_PropAnimator.Play("empty");
+			if (m_PropAnimator != null)
+			{
+				m_PropAnimator.Play("empty");
+			}
 			m_CameraFollow.Stop();
 		}
 
@@ -198,7 +201,10 @@ namespace Game.Contest
 			// The prop is reset to its "empty" state before the new clip so it restarts from frame
 			// 0 even if the same clip name repeats.
 			StopProp();
-			m_PropAnimator.Play(animationName, 0, 0f);
+			if (m_PropAnimator != null)
+			{
+				m_PropAnimator.Play(animationName, 0, 0f);
+			}
 			m_CameraFollow.Play(animationName);
 			m_ClipLength = m_Role.Animation.GetAnimatinClipLength(new CCAnimationData(animationName, string.Empty, WrapMode.Once));
 			PlaySceneEffect();
