@@ -420,7 +420,8 @@ namespace Game.Contest
                 int star = 0;
                 if (item == m_MainItem)
                 {
-                    star = m_JudgeResult.PlayerStars;
+                    // Without a judge result (the case GetStars logs) the player's card keeps 0 stars.
+                    star = m_JudgeResult != null ? m_JudgeResult.PlayerStars : 0;
                 }
                 else
                 {
