@@ -350,11 +350,6 @@ namespace Game.Clinic
 
         }
 
-        private IEnumerator WaitTime(float time)
-        {
-            yield return new WaitForSeconds(time);
-        }
-
         private void ClearScarAndHurtProgress(ClinicSickItemView sickItem)
         {
             var renderer = sickItem.Wound.Renderer;
