@@ -250,18 +250,17 @@ namespace Game.Replay
 				m_HasInitSized = true;
 				// Widths scale with aspect ratio against a 768-unit reference; for example at 16:9
 				// the ratio is 1.78, giving 1365 total and a video width of 832.
-				float num = (float)Screen.width / (float)Screen.height;
-				float num2 = num * 768f;
-				float num3 = num * 468f;
-				float num4 = (num2 - num3 - 330f) / 2f;
-				m_VideoRoot.SetWidth(num3);
-				float num5 = num4 + num3 - num2 / 2f;
-				m_VideoView.transform.SetLocal_X(num5);
-				m_CommentView.transform.SetLocal_X(num5);
-				GameReplayItemView[] itemArray = m_ItemArray;
-				for (int i = 0; i < itemArray.Length; i++)
+				float aspect = (float)Screen.width / Screen.height;
+				float totalWidth = aspect * 768f;
+				float videoWidth = aspect * 468f;
+				float margin = (totalWidth - videoWidth - 330f) / 2f;
+				m_VideoRoot.SetWidth(videoWidth);
+				float viewX = margin + videoWidth - totalWidth / 2f;
+				m_VideoView.transform.SetLocal_X(viewX);
+				m_CommentView.transform.SetLocal_X(viewX);
+				for (int i = 0; i < m_ItemArray.Length; i++)
 				{
-					itemArray[i].rectTransform.SetWidth(num3);
+					m_ItemArray[i].rectTransform.SetWidth(videoWidth);
 				}
 			}
 		}
