@@ -139,14 +139,14 @@ namespace Game.Replay
 		private void MoveLeft()
 		{
 			m_InMove = true;
-			GameReplayItemView gameReplayItemView = m_ItemArray[m_DataControl.leftIndex];
-			GameReplayItemView gameReplayItemView2 = m_ItemArray[m_DataControl.showIndex];
-			GameReplayItemView gameReplayItemView3 = m_ItemArray[m_DataControl.rightIndex];
+			GameReplayItemView leftItem = m_ItemArray[m_DataControl.leftIndex];
+			GameReplayItemView middleItem = m_ItemArray[m_DataControl.showIndex];
+			GameReplayItemView rightItem = m_ItemArray[m_DataControl.rightIndex];
 			TalkMoveLeft();
 			// The slot on the right wraps round to the far left before the slide.
-			gameReplayItemView3.transform.SetLocal_X(0f - m_MoveDistance);
-			LeanTween.moveLocalX(gameReplayItemView2.gameObject, m_MoveDistance, 0.3f);
-			LeanTween.moveLocalX(gameReplayItemView.gameObject, 0f, 0.3f).setOnComplete((System.Action)delegate
+			rightItem.transform.SetLocal_X(0f - m_MoveDistance);
+			LeanTween.moveLocalX(middleItem.gameObject, m_MoveDistance, 0.3f);
+			LeanTween.moveLocalX(leftItem.gameObject, 0f, 0.3f).setOnComplete((System.Action)delegate
 			{
 				m_DataControl.showIndex--;
 				m_DataControl.showID--;
@@ -166,13 +166,13 @@ namespace Game.Replay
 		private void MoveRight()
 		{
 			m_InMove = true;
-			GameReplayItemView gameReplayItemView = m_ItemArray[m_DataControl.leftIndex];
-			GameReplayItemView gameReplayItemView2 = m_ItemArray[m_DataControl.showIndex];
-			GameReplayItemView gameReplayItemView3 = m_ItemArray[m_DataControl.rightIndex];
+			GameReplayItemView leftItem = m_ItemArray[m_DataControl.leftIndex];
+			GameReplayItemView middleItem = m_ItemArray[m_DataControl.showIndex];
+			GameReplayItemView rightItem = m_ItemArray[m_DataControl.rightIndex];
 			TalkMoveRight();
-			gameReplayItemView.transform.SetLocal_X(m_MoveDistance);
-			LeanTween.moveLocalX(gameReplayItemView3.gameObject, 0f, 0.3f);
-			LeanTween.moveLocalX(gameReplayItemView2.gameObject, 0f - m_MoveDistance, 0.3f).setOnComplete((System.Action)delegate
+			leftItem.transform.SetLocal_X(m_MoveDistance);
+			LeanTween.moveLocalX(rightItem.gameObject, 0f, 0.3f);
+			LeanTween.moveLocalX(middleItem.gameObject, 0f - m_MoveDistance, 0.3f).setOnComplete((System.Action)delegate
 			{
 				m_DataControl.showIndex++;
 				m_DataControl.showID++;
@@ -189,23 +189,23 @@ namespace Game.Replay
 
 		private void TalkMoveLeft()
 		{
-			RankTalkControl rankTalkControl = m_TalkArray[m_DataControl.leftIndex];
-			RankTalkControl rankTalkControl2 = m_TalkArray[m_DataControl.showIndex];
-			LeanTween.moveLocalY(rankTalkControl2.gameObject, -500f, 0.15f).setOnCompleteParam(rankTalkControl.gameObject).setOnComplete(delegate(object obj)
+			RankTalkControl leftTalk = m_TalkArray[m_DataControl.leftIndex];
+			RankTalkControl middleTalk = m_TalkArray[m_DataControl.showIndex];
+			LeanTween.moveLocalY(middleTalk.gameObject, -500f, 0.15f).setOnCompleteParam(leftTalk.gameObject).setOnComplete(delegate(object incoming)
 			{
-				GameObject gameObject = obj as GameObject;
-				LeanTween.moveLocalY(gameObject, 0f, 0.15f);
+				GameObject incomingTalk = incoming as GameObject;
+				LeanTween.moveLocalY(incomingTalk, 0f, 0.15f);
 			});
 		}
 
 		private void TalkMoveRight()
 		{
-			RankTalkControl rankTalkControl = m_TalkArray[m_DataControl.showIndex];
-			RankTalkControl rankTalkControl2 = m_TalkArray[m_DataControl.rightIndex];
-			LeanTween.moveLocalY(rankTalkControl.gameObject, -500f, 0.15f).setOnCompleteParam(rankTalkControl2.gameObject).setOnComplete(delegate(object obj)
+			RankTalkControl middleTalk = m_TalkArray[m_DataControl.showIndex];
+			RankTalkControl rightTalk = m_TalkArray[m_DataControl.rightIndex];
+			LeanTween.moveLocalY(middleTalk.gameObject, -500f, 0.15f).setOnCompleteParam(rightTalk.gameObject).setOnComplete(delegate(object incoming)
 			{
-				GameObject gameObject = obj as GameObject;
-				LeanTween.moveLocalY(gameObject, 0f, 0.15f);
+				GameObject incomingTalk = incoming as GameObject;
+				LeanTween.moveLocalY(incomingTalk, 0f, 0.15f);
 			});
 		}
 
