@@ -24,12 +24,12 @@ namespace Game.Replay
 		{
 			get
 			{
-				int num = m_ShowIndex - 1;
-				if (num < 0)
+				int index = m_ShowIndex - 1;
+				if (index < 0)
 				{
-					num = m_IndexCount - 1;
+					index = m_IndexCount - 1;
 				}
-				return num;
+				return index;
 			}
 		}
 
@@ -37,12 +37,12 @@ namespace Game.Replay
 		{
 			get
 			{
-				int num = m_ShowIndex + 1;
-				if (num > m_IndexCount - 1)
+				int index = m_ShowIndex + 1;
+				if (index > m_IndexCount - 1)
 				{
-					num = 0;
+					index = 0;
 				}
-				return num;
+				return index;
 			}
 		}
 
@@ -101,12 +101,12 @@ namespace Game.Replay
 				{
 					return null;
 				}
-				int num = m_ShowID - 1;
-				if (num < 0)
+				int id = m_ShowID - 1;
+				if (id < 0)
 				{
 					return null;
 				}
-				return m_ReplayData[num];
+				return m_ReplayData[id];
 			}
 		}
 
@@ -118,12 +118,12 @@ namespace Game.Replay
 				{
 					return null;
 				}
-				int num = m_ShowID + 1;
-				if (num >= m_ReplayData.Count)
+				int id = m_ShowID + 1;
+				if (id >= m_ReplayData.Count)
 				{
 					return null;
 				}
-				return m_ReplayData[num];
+				return m_ReplayData[id];
 			}
 		}
 
