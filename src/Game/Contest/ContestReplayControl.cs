@@ -113,7 +113,7 @@ namespace Game.Contest
 			Debug.LogError("Start");
 			// The pause popup's map button runs Complete, so leaving from the pause ends the
 			// replay the same way as finishing it.
-			m_PausePopup.SetResumeAction(Complete);
+			m_PausePopup.SetMapAction(Complete);
 		}
 
 		private void PlayBgMusic()

@@ -28,11 +28,11 @@ namespace Game.Replay
 
 		private float mNormalAniTime = 0.5f;
 
-		private Action OnResumeAction;
+		private Action OnMapAction;
 
-		public void SetResumeAction(Action action)
+		public void SetMapAction(Action action)
 		{
-			OnResumeAction = action;
+			OnMapAction = action;
 		}
 
 		/// <summary>
@@ -62,10 +62,10 @@ namespace Game.Replay
 		private void GoMap()
 		{
 			ClosePopup();
-			if (OnResumeAction != null)
+			if (OnMapAction != null)
 			{
 				m_PauseButton.SetActive(value: false);
-				OnResumeAction();
+				OnMapAction();
 			}
 		}
 
