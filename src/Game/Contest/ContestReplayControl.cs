@@ -248,8 +248,7 @@ namespace Game.Contest
 		{
 			m_Role.Animation.m_OnPlayAnimation = null;
 			m_Role.Animation.m_OnFinishAnimation = null;
-			AnimationClip[] animationClips = m_Role.Animation.animator.runtimeAnimatorController.animationClips;
-			foreach (AnimationClip animationClip in animationClips)
+			foreach (AnimationClip animationClip in m_Role.Animation.animator.runtimeAnimatorController.animationClips)
 			{
 				animationClip.events = new AnimationEvent[0];
 			}
@@ -273,8 +272,7 @@ namespace Game.Contest
 		/// </summary>
 		private void PlaySceneEffect()
 		{
-			List<ContestEffectData> effectDataList = m_ReplayData.effectDataList;
-			foreach (ContestEffectData item in effectDataList)
+			foreach (ContestEffectData item in m_ReplayData.effectDataList)
 			{
 				if (item.aniIndex != m_Index)
 				{
@@ -282,10 +280,9 @@ namespace Game.Contest
 				}
 				// The effect index travels as the complete parameter, so each delayed call spawns
 				// its own effect.
-				LeanTween.delayedCall(base.gameObject, m_ClipLength * item.normalizedTime, delegate(object obj)
+				LeanTween.delayedCall(base.gameObject, m_ClipLength * item.normalizedTime, delegate(object effectIndex)
 				{
-					int num = (int)obj;
-					ContestEffect.Create(num, base.transform, m_Role.transform);
+					ContestEffect.Create((int)effectIndex, base.transform, m_Role.transform);
 				}).setOnCompleteParam(item.effect_index);
 			}
 		}
