@@ -32,16 +32,16 @@ namespace Game.Contest
 		/// </summary>
 		public void SetRandomTalk()
 		{
-			TallenorRandomIdGenerator tallenorRandomIdGenerator = new TallenorRandomIdGenerator(10);
-			TallenorRandomIdGenerator tallenorRandomIdGenerator2 = new TallenorRandomIdGenerator(26);
-			int num = CCRandom.Range(3, 10);
-			talkData = new List<ReplayTalkItemData>(num);
-			for (int i = 0; i < num; i++)
+			TallenorRandomIdGenerator roleIdGenerator = new TallenorRandomIdGenerator(10);
+			TallenorRandomIdGenerator talkIdGenerator = new TallenorRandomIdGenerator(26);
+			int talkCount = CCRandom.Range(3, 10);
+			talkData = new List<ReplayTalkItemData>(talkCount);
+			for (int i = 0; i < talkCount; i++)
 			{
 				talkData.Add(new ReplayTalkItemData
 				{
-					roleIndex = tallenorRandomIdGenerator.RandomId + 1,
-					talkIndex = tallenorRandomIdGenerator2.RandomId + 1
+					roleIndex = roleIdGenerator.RandomId + 1,
+					talkIndex = talkIdGenerator.RandomId + 1
 				});
 			}
 		}
