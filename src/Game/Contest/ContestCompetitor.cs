@@ -384,12 +384,11 @@ namespace Game.Contest
 
         List<int> GetScores()
         {
-            var scoreList = new List<int>
+            return new List<int>
             {
                m_VoteResult.AiVotes,
                m_VoteResult.PlayerVotes,
             };
-            return scoreList;
         }
 
         IEnumerator PlayMedal()

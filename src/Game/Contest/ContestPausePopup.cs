@@ -26,8 +26,7 @@ namespace Game.Contest {
             if (Time.timeScale < 0.02f)
                 return null;
             Time.timeScale = 0;
-            ContestPausePopup popup = TallenorMainController.ShowPopup<ContestPausePopup>("contest_popup_pause", TabTale.IModalMaskType.NonMasked, TallenorAudioID.None);
-            return popup;
+            return TallenorMainController.ShowPopup<ContestPausePopup>("contest_popup_pause", TabTale.IModalMaskType.NonMasked, TallenorAudioID.None);
         }
 
         protected override void Start() {

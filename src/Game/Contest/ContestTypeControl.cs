@@ -27,8 +27,7 @@ namespace Game.Contest
 
         public static ContestTypeControl Create(Transform parent)
         {
-            ContestTypeControl control = TallenorLoad.Instantiate<ContestTypeControl>("contest_selecttype",parent,TallenorLoad.TransStayOption.Non);
-            return control;
+            return TallenorLoad.Instantiate<ContestTypeControl>("contest_selecttype",parent,TallenorLoad.TransStayOption.Non);
         }
 
         /// <summary>
