@@ -152,10 +152,8 @@ namespace Game.Contest
             }
         }
 
-        private void ShowItem(object obj)
+        private void ShowItem(GameObject item)
         {
-            var item = (GameObject)obj;
-
             item.transform.localScale = Vector3.one * 0.5f;
             item.SetActive(true);
 
