@@ -37,20 +37,20 @@ namespace Game.Contest
 			RoleControl.CurRole = RoleControl.GetOrCreateMainRole ("tallenor", "Tallenor", true);
 			RoleControl.CurRole.gameObject.SetActive (true);
 			ContestStepConfigData configData = new ContestStepConfigData ();
-			List<ContestStepData> List = new List<ContestStepData> ();
+			List<ContestStepData> stepDataList = new List<ContestStepData> ();
 			// Step data is built from this object's type and step list, which must be valid ids
 			// for that contest type.
 			for (int i = 0; i < m_StepList.Count; i++) {
-				List.Add (configData.GetStepData (m_Type, m_StepList [i]));
+				stepDataList.Add (configData.GetStepData (m_Type, m_StepList [i]));
 			}
 			m_ContestData.contestType = m_Type;
-			m_ContestData.stepDataList = List;
+			m_ContestData.stepDataList = stepDataList;
 			// DanceControl reads the contest data set above, so it must be filled before Play.
-			DanceControl m_DanceControl=GetComponent<DanceControl>();
-			m_DanceControl.gameObject.SetActive (true);
-			m_DanceControl.Init ();
-			m_DanceControl.AddClipEvent ();
-			m_DanceControl.Play ();
+			DanceControl danceControl=GetComponent<DanceControl>();
+			danceControl.gameObject.SetActive (true);
+			danceControl.Init ();
+			danceControl.AddClipEvent ();
+			danceControl.Play ();
 		}
 	}
 }
