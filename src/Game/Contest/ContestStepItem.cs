@@ -208,9 +208,9 @@ namespace Game.Contest
 
             LeanTween.scale(this.m_StateControl.LevelLabel, Vector3.zero, 0.3f);
 
-            var obj = TallenorLoad.Instantiate("effect_level_replease", this.m_StateControl.transform, TallenorLoad.TransStayOption.Non);
+            var effect = TallenorLoad.Instantiate("effect_level_replease", this.m_StateControl.transform, TallenorLoad.TransStayOption.Non);
 
-            obj.transform.position = this.m_StateControl.LevelLabel.transform.position;
+            effect.transform.position = this.m_StateControl.LevelLabel.transform.position;
             TallenorAudio.PlaySound("button_click_09");
 
             //记录下来replay过
