@@ -81,7 +81,7 @@ namespace Game.Contest
 		public void PlayGesture(int index){
 			m_InPlay = true;
 			ShowGestureTip (index);
-			startTime = 0;
+			elapsedTime = 0;
 			m_DrawCount++;
 		}
 
@@ -110,7 +110,7 @@ namespace Game.Contest
 			}
 		}
 
-		float startTime = 0;
+		float elapsedTime = 0;
 		private void Update(){
 			if (!m_InPlay) {
 				return;
@@ -119,10 +119,10 @@ namespace Game.Contest
 			if (Time.timeScale < 0.01f) {
 				return;
 			}
-			startTime += Time.deltaTime;
+			elapsedTime += Time.deltaTime;
 			// The tip animation and the round both last 0.2 seconds of scaled time; at per 1 the
 			// round has timed out.
-			float per = startTime / 0.2f;
+			float per = elapsedTime / 0.2f;
 			per = per > 1 ? 1 : per;
 			m_GesturesTip.SetIconState (per);
 			if (m_InIntroMode && m_GesturesTip.ShowAnimationFinished) {
