@@ -154,9 +154,9 @@ namespace Game.Contest
 			} else {
 				m_PositionList.Add(pos);
 			}
-			BezierPath beziset = new BezierPath ();
-			beziset.Interpolate (m_PositionList, 0.3f);
-			List<Vector3> dotList = beziset.GetDrawingPoints2 ();
+			BezierPath bezierPath = new BezierPath ();
+			bezierPath.Interpolate (m_PositionList, 0.3f);
+			List<Vector3> dotList = bezierPath.GetDrawingPoints2 ();
 			// The line is created lazily on the first kept point; recognition is armed only if
 			// drawing was enabled at that moment.
 			if (m_LineRender == null) {
