@@ -19,12 +19,12 @@ namespace Game.Contest
         {
             // The speed is at least 3000 per second, or 8% of number per second for big values;
             // for example 100000 gives speed 8000 and counts 20000 in 2.5 s.
-            float a = number * 0.2f / 2.5f;
-            speed = 3000 < a ? a : 3000;
-            int num = (int)(number * 0.8f);
-            m_TextFans.text = num.ToString();
+            float proportionalSpeed = number * 0.2f / 2.5f;
+            speed = 3000 < proportionalSpeed ? proportionalSpeed : 3000;
+            int startNumber = (int)(number * 0.8f);
+            m_TextFans.text = startNumber.ToString();
             m_TextFans.gameObject.SetActive(true);
-            time = (number - num) / speed;
+            time = (number - startNumber) / speed;
             // Counts shorter than one second are set to 0.8 s, so a small gap always takes 0.8 s
             // rather than a minimum of 1 s.
             if (time < 1)
@@ -35,7 +35,7 @@ namespace Game.Contest
             LeanTween.value(gameObject, (float _number) =>
             {
                 m_TextFans.text = ((int)_number).ToString();
-            }, num, number, time).setOnComplete(() =>
+            }, startNumber, number, time).setOnComplete(() =>
             {
                 LeanTween.cancel(m_TextFans.gameObject);
                 LeanTween.scale(m_TextFans.gameObject, Vector3.one, 0.05f);
