@@ -57,8 +57,8 @@ namespace Game.Contest
         /// </summary>
         IEnumerator Show() {
 
-            foreach (var a in m_TypeAnimation) {
-                a.Init();
+            foreach (var item in m_TypeAnimation) {
+                item.Init();
             }
             TallenorAudio.PlaySound("contest/judge_popup_01", false);
             m_TypeAnimation[0].Show();
