@@ -27,8 +27,7 @@ namespace Game.Contest
 
         public static ContestTypeControl Create(Transform parent)
         {
-            ContestTypeControl control = TallenorLoad.Instantiate<ContestTypeControl>("contest_selecttype",parent,TallenorLoad.TransStayOption.Non);
-            return control;
+            return TallenorLoad.Instantiate<ContestTypeControl>("contest_selecttype",parent,TallenorLoad.TransStayOption.Non);
         }
 
         /// <summary>
@@ -58,8 +57,8 @@ namespace Game.Contest
         /// </summary>
         IEnumerator Show() {
 
-            foreach (var a in m_TypeAnimation) {
-                a.Init();
+            foreach (var item in m_TypeAnimation) {
+                item.Init();
             }
             TallenorAudio.PlaySound("contest/judge_popup_01", false);
             m_TypeAnimation[0].Show();
