@@ -136,8 +136,7 @@ namespace Game.GLD
         private GLDGestureLevelConfigData GetGestureLevelConfigData(int level)
         {
             int index = Mathf.Clamp(level - 1, 0, _gestureConfigData.LevelConfigDatas.Count - 1);
-            GLDGestureLevelConfigData result = _gestureConfigData.LevelConfigDatas[index];
-            return result;
+            return _gestureConfigData.LevelConfigDatas[index];
         }
 
         public List<int> GetPossibleGestures()
@@ -355,8 +354,7 @@ namespace Game.GLD
         private GLDCompetitorLevelConfigData GetCompetitorLevelConfigData(int level)
         {
             int index = Mathf.Clamp(level - 1, 0, _competitorConfigData.LevelConfigDatas.Count - 1);
-            GLDCompetitorLevelConfigData result = _competitorConfigData.LevelConfigDatas[index];
-            return result;
+            return _competitorConfigData.LevelConfigDatas[index];
         }
         
         /// <summary>

@@ -57,8 +57,7 @@ namespace Game.GLD
         public IStateData Clone()
         {
             string jsonString = JsonMapper.ToJson(this);
-            GLDStateData gldData = JsonMapper.ToObject<GLDStateData>(jsonString);
-            return gldData;
+            return JsonMapper.ToObject<GLDStateData>(jsonString);
         }
         #endregion
     }
