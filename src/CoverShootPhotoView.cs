@@ -142,7 +142,7 @@ public class CoverShootPhotoView : GameView
             pCamera = Camera.main;
         }
 
-        float curRatio = (float)Screen.width / (float)Screen.height;
+        float curRatio = (float)Screen.width / Screen.height;
         bool is_w = curRatio > ratio;
 
         int shotWidth = Screen.width;

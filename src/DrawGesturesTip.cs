@@ -31,7 +31,7 @@ public class DrawGesturesTip : MonoBehaviour
     private void InitPos()
     {
         Vector2 vector = GetSceneSize(m_Camera);
-        float screenScaleRate = (float)Screen.width / (float)Screen.height;
+        float screenScaleRate = (float)Screen.width / Screen.height;
         screenScaleRate = screenScaleRate * 768;
 
         // Positions are in a 768-high reference layout whose width follows the aspect ratio.
@@ -51,7 +51,7 @@ public class DrawGesturesTip : MonoBehaviour
     private void InitIntroMode()
     {
         Vector2 vector = GetSceneSize(m_Camera);
-        float screenScaleRate = (float)Screen.width / (float)Screen.height;
+        float screenScaleRate = (float)Screen.width / Screen.height;
         screenScaleRate = screenScaleRate * 768;
 
         // Intro mode places only the first tip, offset 314 reference units from center on x.

@@ -127,7 +127,7 @@ namespace Game.CoverShoot
         private bool CheckScreenRatio()
         {
 
-            float curRatio = ((float)Screen.width) / ((float)Screen.height);
+            float curRatio = ((float)Screen.width) / Screen.height;
             float checkRatio = 1.35f;
             if (curRatio > checkRatio)
             {
