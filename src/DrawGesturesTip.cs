@@ -30,32 +30,32 @@ public class DrawGesturesTip : MonoBehaviour
 
     private void InitPos()
     {
-        Vector2 vector = GetSceneSize(m_Camera);
+        Vector2 sceneSize = GetSceneSize(m_Camera);
         float screenScaleRate = (float)Screen.width / Screen.height;
         screenScaleRate = screenScaleRate * 768;
 
         // Positions are in a 768-high reference layout whose width follows the aspect ratio.
         // Example: at 1536x768 the width is 1536, so pos01.x 200 gives (768-200)/1536 = 0.37 of
         // the scene width.
-        float x = ((screenScaleRate / 2 - pos01.x) / screenScaleRate) * vector.x;
+        float x = ((screenScaleRate / 2 - pos01.x) / screenScaleRate) * sceneSize.x;
         // Maps the reference y (384 is the vertical center) to a fraction of the scene height; it
         // is negated below because screen y grows downward here.
-        float y = ((384 - pos01.y) / 768) * vector.y;
+        float y = ((384 - pos01.y) / 768) * sceneSize.y;
         m_TipRoot_01.transform.localPosition = new Vector3(x, -y, 0.5f);
 
-        x = ((screenScaleRate / 2 - pos02.x) / screenScaleRate) * vector.x;
-        y = ((384 - pos02.y) / 768) * vector.y;
+        x = ((screenScaleRate / 2 - pos02.x) / screenScaleRate) * sceneSize.x;
+        y = ((384 - pos02.y) / 768) * sceneSize.y;
         m_TipRoot_02.transform.localPosition = new Vector3(x, -y, 0.5f);
     }
 
     private void InitIntroMode()
     {
-        Vector2 vector = GetSceneSize(m_Camera);
+        Vector2 sceneSize = GetSceneSize(m_Camera);
         float screenScaleRate = (float)Screen.width / Screen.height;
         screenScaleRate = screenScaleRate * 768;
 
         // Intro mode places only the first tip, offset 314 reference units from center on x.
-        float x = (314 / screenScaleRate) * vector.x;
+        float x = (314 / screenScaleRate) * sceneSize.x;
         m_TipRoot_01.transform.localPosition = new Vector3(x, 0, 0.5f);
     }
 
