@@ -60,16 +60,14 @@ public class DrawTipModelControl:MonoBehaviour
 		// Input 0.25 to 1 maps to alpha 1 down to 0; 0.625 gives 0.5. Below 0.25 the model stays
 		// fully visible.
 		percent = 1-(Mathf.Clamp (percent, middlePercent, 1)-middlePercent)/(1-middlePercent);
-		Color color = new Color (1, 0.57254905f, 0.03137255f, percent);
 		m_TipColor.a = percent;
 		m_Render.material.SetColor ("_Color",m_TipColor);
 		// Particle alpha runs from 0.5 when the tip is opaque down to 0.25 when it is gone.
-		float color254 = middlePercent + middlePercent * percent;
-		Color pColor = new Color (1, 1, 1, middlePercent + middlePercent * percent);
+		float particleAlpha = middlePercent + middlePercent * percent;
 		if (m_Particle != null && m_Particle.gameObject.activeInHierarchy) {
 			for (int i = 0; i < m_ParticleRenderers.Length; i++) {
 				Color pc = m_ParticleColors [i];
-				pc.a = color254;
+				pc.a = particleAlpha;
 				m_ParticleRenderers [i].material.SetColor ("_TintColor",pc);
 			}
 		}
