@@ -16,18 +16,18 @@ public class RankTalkControl : MonoBehaviour
 	/// </summary>
 	public void Init(ContestReplayItemData replayData)
 	{
-		System.Collections.Generic.List<ReplayTalkItemData> list = ((replayData != null) ? replayData.talkData : new System.Collections.Generic.List<ReplayTalkItemData>());
+		System.Collections.Generic.List<ReplayTalkItemData> talkData = ((replayData != null) ? replayData.talkData : new System.Collections.Generic.List<ReplayTalkItemData>());
 		m_TalkRoot.RemoveAllChildren();
-		float num = 0f;
-		foreach (ReplayTalkItemData item in list)
+		float height = 0f;
+		foreach (ReplayTalkItemData item in talkData)
 		{
-			num += ReplayTalkItem.Create(item, m_TalkRoot).height;
+			height += ReplayTalkItem.Create(item, m_TalkRoot).height;
 		}
-		num += 10f;
+		height += 10f;
 		// The scroll rect is off while its content is resized and reset, so it starts from the
 		// top.
 		m_ScrollRect.enabled = false;
-		m_TalkRoot.SetHeight(num);
+		m_TalkRoot.SetHeight(height);
 		m_TalkRoot.SetLocal_Y(0f);
 		m_ScrollRect.enabled = true;
 	}
