@@ -37,7 +37,7 @@ public class CoverShootCameraControl : GameView
 
     private Transform _centerTransform;
 
-    private GameObject neck;
+    private GameObject _followBone;
 
     private bool _canMove = true;
 
@@ -78,7 +78,7 @@ public class CoverShootCameraControl : GameView
     public void SetTempCenterRole(Transform tempTrans)
     {
         _centerTransform = tempTrans;
-        neck = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
+        _followBone = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
     }
 
     void Update()
@@ -93,15 +93,14 @@ public class CoverShootCameraControl : GameView
         if (_centerTransform == null)
         {
             _centerTransform = roleControl.CurRole.transform;
-            neck = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
+            _followBone = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
         }
 
-        if (neck == null)
+        if (_followBone == null)
         {
             return;
         }
-        var beginPos = transform.position;
-        var toDir = neck.transform.position - transform.position;
+        var toDir = _followBone.transform.position - transform.position;
         var toRotation = Quaternion.LookRotation(toDir);
         // A 0.95 weight toward the current rotation turns the camera only 5% toward the target
         // each frame, so it eases in at a frame-rate-dependent speed.
@@ -180,15 +179,15 @@ public class CoverShootCameraControl : GameView
         // the upper body. Other indexes keep the current bone.
         if (index == 0)
         {
-            neck = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
+            _followBone = _centerTransform.FindNode("Bip001 Spine", true).gameObject;
         }
         else if (index == 1)
         {
-            neck = _centerTransform.FindNode("Bip001 Spine1", true).gameObject;
+            _followBone = _centerTransform.FindNode("Bip001 Spine1", true).gameObject;
         }
         else if (index == 2)
         {
-            neck = _centerTransform.FindNode("Bip001 Neck", true).gameObject;
+            _followBone = _centerTransform.FindNode("Bip001 Neck", true).gameObject;
         }
     }
 
