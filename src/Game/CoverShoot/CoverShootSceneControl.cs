@@ -249,7 +249,7 @@ namespace Game.CoverShoot
 			// filter-sticker panel stays alive beneath it until the next step replaces it.
 			if (step == CoverShootStep.Uploaing) 
 			{
-				var uploaing = TallenorLoad.Instantiate("UIPrefabs/UpLoadingPanel",_uiParent);
+				TallenorLoad.Instantiate("UIPrefabs/UpLoadingPanel",_uiParent);
 				return;
 			}
 			if(_curUIPrefab != null)
