@@ -294,8 +294,8 @@ namespace Game.CoverShoot
             Vector3 pos = contestData.GetRandomStickerPostion();
             // Vector3.zero marks a tap, which gets a random position. A drag that ends exactly at
             // world origin is treated as a tap too.
-            bool isContest = !worldPos.Equals(Vector3.zero);
-            if(isContest)
+            bool isDropped = !worldPos.Equals(Vector3.zero);
+            if(isDropped)
             {
                 pos = m_ContentImage.transform.parent.InverseTransformPoint(worldPos);
                 // In the photo parent's local space this spans x -146..146 and y -158..158. A drop
