@@ -15,7 +15,7 @@ namespace Game.CoverShoot
 
 		private TallenorRoleEntity _curRole;
 		private string _roleAnimatorName = "CS_fans_animator";
-		private GameObject _photoObj;
+		private GameObject _phoneObj;
 
 		private Animation _phoneAnimation;
 
@@ -42,8 +42,8 @@ namespace Game.CoverShoot
 
 			// The phone is parented to the role with local offsets, so it moves with the role's
 			// hand animation.
-			_photoObj = TallenorLoad.Instantiate("covershoot/phone@contest_selfie_01",RoleControl.CurRole.transform,TallenorLoad.TransStayOption.Local);
-			_phoneAnimation = _photoObj.GetComponent<Animation>();
+			_phoneObj = TallenorLoad.Instantiate("covershoot/phone@contest_selfie_01",RoleControl.CurRole.transform,TallenorLoad.TransStayOption.Local);
+			_phoneAnimation = _phoneObj.GetComponent<Animation>();
 
 			_cameraFollow = TallenorLoad.Instantiate<CameraFollow>("covershoot/cam@contest_selfie_01",null);
 		}
@@ -114,7 +114,7 @@ namespace Game.CoverShoot
 			}
 			if(_cameraFollow!=null)
 				Destroy(_cameraFollow.gameObject);
-			Destroy(_photoObj);
+			Destroy(_phoneObj);
 			_phoneAnimation = null;
 		}
 	}
