@@ -74,21 +74,19 @@ namespace Game.CoverShoot
 
 		private void InitDefaultStepData()
 		{
-			ContestStepConfigData stepData = new ContestStepConfigData ();
+			ContestStepConfigData configData = new ContestStepConfigData ();
 
 			m_StepData = new List<ContestStepData> ();
-			m_StepData.Add (stepData.GetStepData (ContestType.Cyrwheel, 1));
-			m_StepData.Add (stepData.GetStepData (ContestType.Cyrwheel, 2));
-			m_StepData.Add (stepData.GetStepData (ContestType.Cyrwheel, 3));
-			m_StepData.Add (stepData.GetStepData (ContestType.Cyrwheel, 4));
+			m_StepData.Add (configData.GetStepData (ContestType.Cyrwheel, 1));
+			m_StepData.Add (configData.GetStepData (ContestType.Cyrwheel, 2));
+			m_StepData.Add (configData.GetStepData (ContestType.Cyrwheel, 3));
+			m_StepData.Add (configData.GetStepData (ContestType.Cyrwheel, 4));
 
-			ContestReplayItemData item = new ContestReplayItemData 
+			m_ReplayData = new ContestReplayItemData 
 			{
 				type = ContestType.Cyrwheel,
 				stepDataList = m_StepData
 			};
-
-			m_ReplayData = item;
 		}
 
 		private void LoadProp()
