@@ -53,23 +53,23 @@ namespace Game.GLD
         }
 
         /// <summary>
-        /// FirstTimeFlowOver follows "skipped or any tutorial flag done". It is set when that
+        /// FirstTimeFlowOver follows "skipped or every tutorial flag done". It is set when that
         /// becomes true and cleared when it becomes false.
         /// </summary>
         private void UpdateGlobalOverState()
         {
-            bool hasDressup = Owner.StatisticsUnit.IsFlagCompleted(
+            bool allStepsCompleted = Owner.StatisticsUnit.IsFlagCompleted(
                 GLDStatisticsFlagType.Intro | GLDStatisticsFlagType.Dressup | GLDStatisticsFlagType.Contest | GLDStatisticsFlagType.RoleSeelct | GLDStatisticsFlagType.Photo);
             if (GlobalRecordModel.FirstTimeFlowOver)
             {
-                if (!IsSkiped && !hasDressup)
+                if (!IsSkiped && !allStepsCompleted)
                 {
                     GlobalRecordModel.FirstTimeFlowOver = false;
                 }
             }
             else
             {
-                if (IsSkiped || hasDressup)
+                if (IsSkiped || allStepsCompleted)
                 {
                     GlobalRecordModel.FirstTimeFlowOver = true;
                 }
