@@ -188,11 +188,11 @@ public class TrophyControl: GameView
         m_RewardScale = endHeight / startHeight;
 
         // Flight time grows with distance at a fixed speed of 13.85591 units per second.
-        var dis = (m_PlayItem.Center - m_FlyItem.transform.position).magnitude/13.85591f;
-        LeanTween.move(m_FlyItem.gameObject,m_PlayItem.Center, dis).setEaseInSine();
-        LeanTween.scale(m_FlyItem.gameObject, Vector3.one * m_RewardScale, dis).setEaseInSine();
+        var flyTime = (m_PlayItem.Center - m_FlyItem.transform.position).magnitude/13.85591f;
+        LeanTween.move(m_FlyItem.gameObject,m_PlayItem.Center, flyTime).setEaseInSine();
+        LeanTween.scale(m_FlyItem.gameObject, Vector3.one * m_RewardScale, flyTime).setEaseInSine();
 
-        yield return new WaitForSeconds(dis);
+        yield return new WaitForSeconds(flyTime);
         
         LeanTween.scale(m_FlyItem.gameObject, Vector3.one * m_RewardScale * 1.1f,0.1f);
         yield return new WaitForSeconds(0.1f);
