@@ -141,8 +141,7 @@ public class SeasonPopup : TallenorGenericPopupBase {
     };
 
     public static SeasonPopup Create() {
-        SeasonPopup popup = TallenorMainController.ShowPopup<SeasonPopup>("SeasonPopup",TabTale.IModalMaskType.Masked, Game.TallenorAudioID.None);
-        return popup;
+        return TallenorMainController.ShowPopup<SeasonPopup>("SeasonPopup",TabTale.IModalMaskType.Masked, Game.TallenorAudioID.None);
     }
 
     protected override void Start() {
