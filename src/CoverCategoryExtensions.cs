@@ -62,7 +62,6 @@ public static class CoverCategoryExtensions
         /// </summary>
         public static string GetItemPrefabsName(this CoverEditCategory category)
         {
-            string s = string.Empty;
             switch (category)
             {
                 case CoverEditCategory.BG:
@@ -74,7 +73,7 @@ public static class CoverCategoryExtensions
                 case CoverEditCategory.Sticker:
                     return "sticker_button";
             }
-            return s;
+            return string.Empty;
         }
 
 
@@ -111,8 +110,7 @@ public static class CoverCategoryExtensions
 
         }
 
-        s = string.Format("{0}_{1}", s , index);
-        return s;
+        return string.Format("{0}_{1}", s , index);
     }
 
 
@@ -135,7 +133,6 @@ public static class CoverCategoryExtensions
 
         }
 
-        s = string.Format("{0}_{1}", s, index);
-        return s;
+        return string.Format("{0}_{1}", s, index);
     }
 }
