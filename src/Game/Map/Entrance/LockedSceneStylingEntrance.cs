@@ -34,7 +34,7 @@ namespace Game.Map.Entrance
 		private void HighlightNpc()
 		{
 			// Layer 10 is used together with the mask camera to draw the NPC above the lock popup.
-			NPC.transform.SetSelfAndChildLayer(10);
+			NPC.transform.SetSelfAndChildLayer(GameLayerID.NPC);
 			if (_maskCamera == null)
 			{
 				return;

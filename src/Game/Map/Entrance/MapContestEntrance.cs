@@ -116,7 +116,7 @@ namespace Game.Map.Entrance
             if (_npcPlayer != null)
             {
                 // Moving the NPC to layer 10 lets the mask camera draw it above the dimmed map.
-                _npcPlayer.SetSelfAndChildLayer(10);
+                _npcPlayer.SetSelfAndChildLayer(GameLayerID.NPC);
             }
 
             if (_maskCamera != null)
