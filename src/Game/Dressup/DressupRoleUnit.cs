@@ -140,7 +140,7 @@ namespace Game.Dressup
 			{
 				// Adding a dress item also plays the mesh effect, the category pose and the
 				// statistics update. Removing one does none of these.
-				Role.Dress.AddDressItem(itemHolder.id, (System.Action<ZenmeNia.TallenorDressItemModelSet>)null);
+				Role.Dress.AddDressItem(itemHolder.id, null);
 				PlayDressEffect(itemHolder.id);
 
 				// Get category's animation and play
@@ -151,7 +151,7 @@ namespace Game.Dressup
 			}
 			else
 			{
-				Role.Dress.RemoveDressItem(itemHolder.id, (System.Action)null);
+				Role.Dress.RemoveDressItem(itemHolder.id, null);
 			}
 
 			ShapingRoleData shapingData = new ShapingRoleData();
