@@ -126,7 +126,7 @@ namespace Game.Clinic
                 return;
             }
             
-            var item = TallenorLoad.Instantiate<ClinicItemView>(itemData.ItemAssetPath, ToolUnit.ItemPanel as Transform, TallenorLoad.TransStayOption.Local);
+            var item = TallenorLoad.Instantiate<ClinicItemView>(itemData.ItemAssetPath, ToolUnit.ItemPanel, TallenorLoad.TransStayOption.Local);
             if (item == null) {
                 return;
             }
@@ -143,7 +143,7 @@ namespace Game.Clinic
         }
 
         private void LoadItemContent(ItemEntity itemEntity, ClinicItemData itemData) {
-            var content = TallenorLoad.Instantiate(itemData.ContentAssetPath, ToolUnit.ContentPanel as Transform, TallenorLoad.TransStayOption.Local);
+            var content = TallenorLoad.Instantiate(itemData.ContentAssetPath, ToolUnit.ContentPanel, TallenorLoad.TransStayOption.Local);
             if (content == null) {
                 return;
             }
