@@ -191,8 +191,7 @@ namespace Game.Clinic
         /// </summary>
         IEnumerator StartArrow()
         {
-            var num = 3;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < 3; i++)
             {
                 ArrowTrans.localPosition = arrowInitPos;
                 ArrowTrans.gameObject.SetActive(true);
