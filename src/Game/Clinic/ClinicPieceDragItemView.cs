@@ -58,8 +58,7 @@ namespace Game.Clinic {
                 Ray ray = UICamera.ScreenPointToRay(eventData.position);
                 // Uses 3D physics, so the target needs a 3D collider for a hit to register.
                 RaycastHit[] hit = Physics.RaycastAll(ray, 1000);
-                List<RaycastHit> hitList = new List<RaycastHit>(hit);
-                foreach (var hitItem in hitList)
+                foreach (var hitItem in hit)
                 {
                     if (hitItem.transform != null && hitItem.transform == targetTrans) {
                         {
