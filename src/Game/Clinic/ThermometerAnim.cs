@@ -40,8 +40,6 @@ namespace Game.Clinic
             LeanTween.moveLocal(gameObject,new Vector3(-20,56,0),0.3f);
             yield return new WaitForSeconds(0.3f);
             head.SetActive(false);
-            // This value is overwritten below before it is read.
-            float time = animTime - 0.2f;
             yield return new WaitForSeconds(0.2f);
             TallenorAudio.PlaySound("hospital_02_thermometer");
             // The fill goes from 0 to animTime - 0.5 over animTime seconds, e.g. with animTime 1.2
@@ -49,8 +47,7 @@ namespace Game.Clinic
             LeanTween.value(gameObject, (value) => {
                 animIamge.fillAmount = value;
             }, 0f, animTime - 0.5f, animTime);
-            time = animTime - 0.5f;
-            yield return new WaitForSeconds(time);
+            yield return new WaitForSeconds(animTime - 0.5f);
             head.SetActive(true);
         }
 
