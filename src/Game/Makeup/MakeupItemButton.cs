@@ -49,8 +49,7 @@ namespace Game.Makeup
 		/// </summary>
 		public static MakeupItemButton Create(string prefabsPath, Transform parent)
 		{
-			MakeupItemButton control = TallenorLoad.Instantiate<MakeupItemButton> (prefabsPath, parent, TallenorLoad.TransStayOption.Non);
-			return control;
+			return TallenorLoad.Instantiate<MakeupItemButton> (prefabsPath, parent, TallenorLoad.TransStayOption.Non);
 		}
 
 		public void InitInfo(MakeupRoleItemData data) {

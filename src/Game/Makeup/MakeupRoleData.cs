@@ -23,8 +23,7 @@ namespace Game.Makeup
         public MakeupRoleData Clone()
         {
             string json = JsonMapper.ToJson(this);
-            MakeupRoleData data = JsonMapper.ToObject<MakeupRoleData>(json);
-            return data;
+            return JsonMapper.ToObject<MakeupRoleData>(json);
         }
 
         /// <summary>
@@ -33,7 +32,7 @@ namespace Game.Makeup
         /// </summary>
         public static MakeupRoleData GetDefaultData()
         {
-            MakeupRoleData data = new MakeupRoleData()
+            return new MakeupRoleData()
             {
                 hairColorIndex = 1,
                 makeupDataList = new List<MakeupRoleItemData>()
@@ -88,8 +87,6 @@ namespace Game.Makeup
                 }
 
             };
-
-            return data;
         }
 
         /// <summary>
