@@ -24,7 +24,7 @@ namespace Game.Makeup
         /// before it starts.
         /// </summary>
         private GameObject _particleObj;
-        private GameObject _temp1;
+        private GameObject _secondParticleObj;
 
         /// <summary>
         /// The offsets are local to the head bone; the two eye offsets differ only in the sign of
@@ -82,12 +82,12 @@ namespace Game.Makeup
         private void PlayOnTarget2(TallenorRoleEntity role, string path, Vector3 offset)
         {
             Transform head = role.Body.GetBone(TallenorRoleBoneID.Head).transform;
-            if (_temp1 != null)
+            if (_secondParticleObj != null)
             {
-                Destroy(_temp1);
+                Destroy(_secondParticleObj);
             }
-            _temp1 = TallenorLoad.Instantiate(path, head, TallenorLoad.TransStayOption.Non);
-            _temp1.transform.localPosition += offset;
+            _secondParticleObj = TallenorLoad.Instantiate(path, head, TallenorLoad.TransStayOption.Non);
+            _secondParticleObj.transform.localPosition += offset;
         }
     }
 }
