@@ -17,13 +17,13 @@ namespace Game.Clinic
         [SerializeField]
         private GameObject head;
 
-        private Canvas uiCamera;
+        private Canvas canvas;
 
         public void Play()
         {
             transform.localPosition = new Vector3(-20,35,0);
             StartCoroutine(playAnim());
-            uiCamera = GetComponentInParent<Canvas>();
+            canvas = GetComponentInParent<Canvas>();
         }
 
         public Transform DragTrans
