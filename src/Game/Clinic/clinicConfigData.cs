@@ -55,9 +55,9 @@ namespace Game.Clinic
             }
         }
 
-        public ClinicItemAnimData GetItemAnimData(ClinicItemId categoryId)
+        public ClinicItemAnimData GetItemAnimData(ClinicItemId itemId)
         {
-            return ItemAnimDataDic.GetValue(categoryId);
+            return ItemAnimDataDic.GetValue(itemId);
         }
 	}
 
