@@ -166,8 +166,8 @@ namespace Game.Makeup
 			TallenorLockType lockType = GetItemLockType(item, inCategory, out bonusElementKey);
 			// HashSet.Add returns false for an id already used, so using an item again adds no new
 			// progress step.
-			bool isNotClear = _usedItemIds.Add(item.ItemData.GetItemOnlyId());
-			if(isNotClear){
+			bool isFirstUse = _usedItemIds.Add(item.ItemData.GetItemOnlyId());
+			if(isFirstUse){
 				// The step is flagged when the item or its category is locked.
 				ProgressAddStepSignal.Dispatch(lockType != TallenorLockType.Non);
 			}
