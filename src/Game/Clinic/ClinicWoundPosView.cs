@@ -37,11 +37,11 @@ namespace Game.Clinic
         {
             if (ObjParent != null || RootBone == null)
                 return;
-            var go = RootBone.FindNode(BoneName, true);
-            if (go == null)
+            var bone = RootBone.FindNode(BoneName, true);
+            if (bone == null)
                 return;
-            ObjParent = go.gameObject;
-            transform.SetParent(go);
+            ObjParent = bone.gameObject;
+            transform.SetParent(bone);
             transform.localPosition = pos;
             transform.localEulerAngles = rotate;
         }
