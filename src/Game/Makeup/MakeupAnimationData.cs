@@ -18,7 +18,7 @@ namespace Game.Makeup
         private CCAnimationData m_StandbyData;
         private List<CCAnimationData> m_PoseData;
         private List<CCAnimationData> m_nailPoseData;
-        private bool back;
+        private bool m_SwitchDisabled;
 
         public MakeupAnimationData()
         {
@@ -46,7 +46,7 @@ namespace Game.Makeup
         {
             // Disabled: returns standby without touching the counter, so the cycle resumes where
             // it left off.
-            if (this.back)
+            if (this.m_SwitchDisabled)
             {
                 return this.m_StandbyData;
             }
@@ -75,7 +75,7 @@ namespace Game.Makeup
         }
         public void SetEnableSwitch(bool OnOff)
         {
-            this.back = !OnOff;
+            this.m_SwitchDisabled = !OnOff;
         }
     }
 }
