@@ -53,10 +53,10 @@ namespace Game
 
             GetGlobalData();
 
-            CoverShootType at = _globalData.CurShootType;
+            CoverShootType shootType = _globalData.CurShootType;
             if (_counter < 1)
             {
-                switch (at)
+                switch (shootType)
                 {
                     case CoverShootType.Fans:
                         int findex = GetNextIndex();
@@ -79,7 +79,7 @@ namespace Game
             {
                 // Resets the turn after the standby so the next call returns a pose again.
                 _counter = 0;
-                if (at == CoverShootType.Fans)  //在fans 类型下 使用 fans 自己的站立动画 
+                if (shootType == CoverShootType.Fans)  //在fans 类型下 使用 fans 自己的站立动画 
                 {
                     return _fansTypeStandbyData;
                 }
@@ -94,8 +94,7 @@ namespace Game
             if (_globalData == null)
             {
                 // Fetched lazily, on the first call only.
-                GameGlobalData rootData = TallenorRoot.GetInstance<GameGlobalData>();
-                _globalData = rootData;
+                _globalData = TallenorRoot.GetInstance<GameGlobalData>();
 
                 Debug.LogError("------cocoroot.getInstance<globaldata>");
             }
