@@ -99,7 +99,7 @@ namespace Game
 
         public List<ContestStickerSaveInfo> GetRandomStickerSaveInfos()
         {
-            List<ContestStickerSaveInfo> l = new List<ContestStickerSaveInfo>();
+            List<ContestStickerSaveInfo> saveInfos = new List<ContestStickerSaveInfo>();
             // The int Range has an exclusive upper bound, so this makes 1 to 3 stickers.
             int counts = UnityEngine.Random.Range(1, 4);
 
@@ -114,10 +114,10 @@ namespace Game
                 // Side length is 50 to 99, and the sticker is always square.
                 info.size = Vector2.one * UnityEngine.Random.Range(50, 100);
                 // The angle is a whole number from -45 to 44 degrees.
-                info.rotation = new Vector3(0, 0, (float)UnityEngine.Random.Range(-45, 45));
-                l.Add(info);
+                info.rotation = new Vector3(0, 0, UnityEngine.Random.Range(-45, 45));
+                saveInfos.Add(info);
             }
-            return l;
+            return saveInfos;
         }
 
         public void CreateStickers(Transform parent, List<ContestStickerSaveInfo> infos = null)
