@@ -30,13 +30,12 @@ namespace Game
         {
             // Each scene maps to an array so GetSceneBgMusicID can pick randomly; a single entry
             // always yields that track. CoverPage and Map share one track.
-            var data = new Dictionary<TallenorSceneID, string[]>()
+            m_SceneBgMusics = new Dictionary<TallenorSceneID, string[]>()
             {
                 { TallenorSceneID.None, new[] { "bgm/tallenor_acrobat_activities_music" } },
                 { TallenorSceneID.CoverPage, new[] { "bgm/tallenor_acrobat_map_music" } },
                 { TallenorSceneID.Map, new[] { "bgm/tallenor_acrobat_map_music" } }
             };
-            m_SceneBgMusics = data;
         }
 
         public string GetSceneBgMusicID(TallenorSceneID sceneId)
