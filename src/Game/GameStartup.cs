@@ -75,13 +75,13 @@ namespace Game
         private void InitPermissionFlagMapping()
         {
             Debug.LogWarning("SystemInfo.operatingSystem is:" + SystemInfo.operatingSystem);
-            int i;
+            int majorVersion;
             // The major version after the prefix is parsed, so "Android OS 9 ..." gives 9 and
-            // "Android OS 10 ..." gives 10. If parsing fails, i stays 0 and the text-to-speech and
-            // dialog theme setup are skipped.
-            string temp = SystemInfo.operatingSystem.Replace("Android OS ", string.Empty);
-            int.TryParse(temp.Split('.', ' ')[0], out i);
-            if (i >= 4)
+            // "Android OS 10 ..." gives 10. If parsing fails, majorVersion stays 0 and the
+            // text-to-speech and dialog theme setup are skipped.
+            string version = SystemInfo.operatingSystem.Replace("Android OS ", string.Empty);
+            int.TryParse(version.Split('.', ' ')[0], out majorVersion);
+            if (majorVersion >= 4)
             {
                 EtceteraAndroid.initTTS();
                 EtceteraAndroid.setAlertDialogTheme(2);
