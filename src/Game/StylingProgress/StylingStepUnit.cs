@@ -118,9 +118,7 @@ namespace Game.StylingProgress
 
         StylingStepStar GenerateStar(int progress, Pair<Vector3, bool> pos)
         {
-            var trans = TallenorLoad.TransStayOption.Local;
-
-            var star = ZenmeNia.TallenorLoad.Instantiate<StylingStepStar>(_starPrefab.gameObject, StarPoint, trans);
+            var star = ZenmeNia.TallenorLoad.Instantiate<StylingStepStar>(_starPrefab.gameObject, StarPoint, TallenorLoad.TransStayOption.Local);
 
             star.transform.localPosition = pos.First;
 
@@ -164,9 +162,9 @@ namespace Game.StylingProgress
             if (_stars == null)
                 return;
 
-            foreach (var i in _stars)
+            foreach (var star in _stars)
             {
-                Destroy(i.gameObject);
+                Destroy(star.gameObject);
             }
 
             _stars = null;
@@ -260,9 +258,9 @@ namespace Game.StylingProgress
             if (_stars == null)
                 return;
 
-            foreach (var i in _stars)
+            foreach (var star in _stars)
             {
-                i.Fly();
+                star.Fly();
             }
         }
 
