@@ -63,7 +63,7 @@ namespace ZenmeNia
             {
                 for (int j = 0; j < t_Height; ++j)
                 {
-                    Color newColor = source.GetPixelBilinear((float)i / (float)t_Width, (float)j / (float)t_Height);
+                    Color newColor = source.GetPixelBilinear((float)i / t_Width, (float)j / t_Height);
                     result.SetPixel(i, j, newColor);
                 }
             }
