@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Game;
 using UnityEngine;
 
 namespace ZenmeNia
@@ -7,7 +8,7 @@ namespace ZenmeNia
     public static class CCTool
     {
         /// <summary>Unity's built-in UI layer, where the UI camera sits.</summary>
-        private const int UILayer = 5;
+        private const int UILayer = (int)GameLayerID.UI;
 
         private static long _lastTimeStamp;
 
