@@ -21,21 +21,11 @@ namespace ZenmeNia
     public class TallenorSceneLoadingFinishSignal : Signal
     {
     }
-}
-
-namespace ZenmeNia
-{
-    using strange.extensions.signal.impl;
 
     /// <summary>What the player owns in the store has changed.</summary>
     public class TallenorStoreUpdateStateSignal : Signal
     {
     }
-}
-
-namespace ZenmeNia
-{
-    using strange.extensions.signal.impl;
 
     /// <summary>Reward-video unlocks have changed, so lockable items look again.</summary>
     public class UpdateRvStatusSignal : Signal
