@@ -7,7 +7,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    public class LastTests
+    public class SettingsAndDebugToolsTests
     {
         /// <summary>Runs body with a device setting changed, restoring it afterwards.</summary>
         private static void WithSetting(string name, string value, Action body)
