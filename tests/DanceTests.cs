@@ -103,6 +103,20 @@ namespace Game.Tests
             dance.Control.Clear();
         }
 
+        [Fact]
+        public void ThePauseMapButtonAtAShapeOpensTheMapAtFullSpeed()
+        {
+            Dance dance = StartDance(1);
+            Play.RunUntil(() => dance.Tip.InPlay);
+
+            Host.Tap(Button("contest_pause"));
+            Host.Run(0.5f);
+            Host.Tap(Button("m_ButtonMap"));
+            while (!Play.SceneLoaded(2, "Map")) Host.Frame();
+
+            Assert.Equal(1f, Time.timeScale);
+        }
+
         private sealed class Dance
         {
             public DanceControl Control;

@@ -44,8 +44,9 @@ namespace Game.Contest {
         }
 
         void GoMap() {
-            // Leaving for the map also restores time through ClosePopup, so the map scene does not
-            // open frozen.
+            // ClosePopup unfreezes time, and the dance, hearing the close at a shape, goes back to
+            // the drawing speed; it sets full speed as the contest scene unloads, so the map scene
+            // opens neither frozen nor slowed.
             m_ResumeEnable = false;
             ClosePopup();
             TallenorMainController.EnterScene(TallenorSceneID.Map);

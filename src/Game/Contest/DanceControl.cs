@@ -504,6 +504,9 @@ namespace Game.Contest
         {
             base.OnDestroy();
             Clear();
+            // Leaving mid-shape (the pause popup's Map button) must not carry the drawing speed
+            // into the next scene.
+            Time.timeScale = 1;
         }
     }
 
